@@ -3,17 +3,9 @@ using System.Drawing;
 using System.Security;
 using System.Windows.Forms;
 using System.Xml;
-using Bass.Net;
-using EncodingTools;
-using Freedb;
-using KantarisMain;
-using KantarisMain.Properties;
 using Microsoft.VisualBasic;
 using Microsoft.Win32;
-using Newtonsoft.Json;
-using Newtonsoft.Json.Converters;
 using PlayUtilities;
-using PlayUtilities.Plugins;
 
 namespace CyroLia
 {

@@ -2,22 +2,18 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using System.IO;
-using OutputModules;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
 using System.Drawing.Text;
 using System.Diagnostics;
-using AudioLibrary;
 using System.Reflection;
 using CookComputing.XmlRpc;
-using kantaris;
 using CyroLia.GUI;
 using System.Collections;
 using System.Media;
 using CyroLia.Properties;
 using PlayUtilities;
-using Manina.Windows.Forms;
 
 namespace CyroLia
 {

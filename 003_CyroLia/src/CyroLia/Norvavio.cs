@@ -5,7 +5,7 @@ using System.Windows.Forms;
 
 namespace CyroLia
 {
-    public partial class Norvavio : Form
+    public partial class Kantaris : Form
     {
         private void setupContextMenu()
         {
