@@ -713,7 +713,7 @@ namespace CyroLia
           }
           else
           {
-            string delFile = pluginInfoList[currentSelectIndex].norvavioFileName;
+            string delFile = pluginInfoList[currentSelectIndex].kantarisFileName;
             if (File.Exists(this.filePathStr + delFile))
             {
               File.Delete(this.filePathStr + delFile);
@@ -741,7 +741,7 @@ namespace CyroLia
           if (this.existPlugList[i].pluginName == this.pluginInfoList[indexNum].pluginName)
           {
             this.existPlugList[i].version = this.pluginInfoList[indexNum].version;
-            this.existPlugList[i].norvavioFileName = this.pluginInfoList[indexNum].norvavioFileName;
+            this.existPlugList[i].kantarisFileName = this.pluginInfoList[indexNum].kantarisFileName;
           }
         }
       }
@@ -750,7 +750,7 @@ namespace CyroLia
         installedPluginInfo temppi = new installedPluginInfo();
         temppi.pluginName = this.pluginInfoList[indexNum].pluginName;
         temppi.version = this.pluginInfoList[indexNum].version;
-        temppi.norvavioFileName = this.pluginInfoList[indexNum].norvavioFileName;
+        temppi.kantarisFileName = this.pluginInfoList[indexNum].kantarisFileName;
         this.existPlugList.Add(temppi);
       }
       else
@@ -780,7 +780,7 @@ namespace CyroLia
         xtw.WriteStartElement("plugin");
         xtw.WriteElementString("name", n.pluginName);
         xtw.WriteElementString("version", n.version);
-        xtw.WriteElementString("norvavioFileName", n.norvavioFileName);
+        xtw.WriteElementString("norvavioFileName", n.kantarisFileName);
         xtw.WriteEndElement();
       }
       xtw.WriteEndElement();
@@ -820,7 +820,7 @@ namespace CyroLia
           installedPluginInfo temppi = new installedPluginInfo();
           temppi.pluginName = xmlItem.ChildNodes[0].InnerText;
           temppi.version = xmlItem.ChildNodes[1].InnerText;
-          temppi.norvavioFileName = xmlItem.ChildNodes[2].InnerText;
+          temppi.kantarisFileName = xmlItem.ChildNodes[2].InnerText;
           this.existPlugList.Add(temppi);
         }
       }
@@ -843,7 +843,7 @@ namespace CyroLia
             if (vsNew <= vsOld)
             {
               this.pluginInfoList[i].installState = "uninstall";
-              this.pluginInfoList[i].norvavioFileName = this.existPlugList[j].norvavioFileName;
+              this.pluginInfoList[i].kantarisFileName = this.existPlugList[j].kantarisFileName;
               break;
             }
             else
@@ -1263,7 +1263,7 @@ namespace CyroLia
             }
           }
           this.pluginInfoList[indexNum].installState = "uninstall";
-          this.pluginInfoList[indexNum].norvavioFileName = kanFile;
+          this.pluginInfoList[indexNum].kantarisFileName = kanFile;
           File.Delete(zipFilePath);
           return "";
         }
