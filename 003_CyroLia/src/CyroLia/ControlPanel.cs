@@ -185,10 +185,27 @@ namespace CyroLia
         internal string timeRText = "";
         internal ButtonState playlistState = ButtonState.STANDARD;
         internal ButtonState ejectState = ButtonState.STANDARD;
+        // ACTIVE means playing: the button then shows the pause image (playAImage).
         internal ButtonState playState = ButtonState.STANDARD;
+        internal ButtonState infoState = ButtonState.STANDARD;
+        internal ButtonState settingsState = ButtonState.STANDARD;
+        ButtonState skipBState = ButtonState.STANDARD;
+        ButtonState rewindState = ButtonState.STANDARD;
+        ButtonState stopState = ButtonState.STANDARD;
+        ButtonState fastforwardState = ButtonState.STANDARD;
+        ButtonState skipFState = ButtonState.STANDARD;
+
+        // Volume 0..100 and the played fraction 0..1 that the bars show.
+        internal int volume = 100;
+        int muteVolume = 100;
+        internal double progress;
+        bool seeking;
+        bool volumeDragging;
+        bool fullscreen;
 
         Image backImage = new Bitmap(1, 1);
         Rectangle backRect;
+        Brush ledBrush = new SolidBrush(Color.FromArgb(120, 230, 170));
 
         public ControlPanel()
         {
@@ -202,16 +219,374 @@ namespace CyroLia
             Invalidate();
         }
 
+        /// <summary>
+        /// In fullscreen the form hides and shows the panel as the mouse rests and moves; leaving
+        /// fullscreen always shows it again. The resize strip is off while fullscreen.
+        /// </summary>
         internal void setFullscreen(bool full)
         {
+            fullscreen = full;
+            if (!full)
+                Visible = true;
         }
 
+        /// <summary>
+        /// Shows the played fraction (0..1) on the seek bar. Ignored while the user drags the
+        /// handle, and a NaN from an unknown length shows as 0.
+        /// </summary>
         internal void setProgress(double progress)
         {
+            if (seeking)
+                return;
+            this.progress = double.IsNaN(progress) ? 0 : Math.Max(0, Math.Min(1, progress));
+            Invalidate();
         }
 
+        /// <summary>
+        /// Changes the volume by change (-100 mutes), keeps it in 0..100 and raises VolumeChange
+        /// with the new volume.
+        /// </summary>
         internal void volumeChange(int change)
         {
+            volume = Math.Max(0, Math.Min(100, volume + change));
+            Invalidate();
+            if (VolumeChange != null)
+                VolumeChange(this, volume);
+        }
+
+        // Skin rectangles are in the skin's coordinates. Left-anchored items keep their distance
+        // from backRect's left edge, right-anchored items from its right edge, and stretched items
+        // (screen, seek bar, title) grow with the panel's width.
+        internal Rectangle leftRect(Rectangle r)
+        {
+            return new Rectangle(r.X - backRect.X, r.Y - backRect.Y, r.Width, r.Height);
+        }
+
+        internal Rectangle rightRect(Rectangle r)
+        {
+            return new Rectangle(Width - (backRect.X + backRect.Width) + r.X, r.Y - backRect.Y, r.Width, r.Height);
+        }
+
+        internal Rectangle stretchRect(Rectangle r)
+        {
+            return new Rectangle(r.X - backRect.X, r.Y - backRect.Y, r.Width + Width - backRect.Width, r.Height);
+        }
+
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            Graphics g = e.Graphics;
+            g.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.NearestNeighbor;
+            g.DrawImage(backImage, 0, 0, Width + 1, Height);
+            g.DrawImage(deco1Image, leftRect(deco1Rect));
+            g.DrawImage(deco2Image, rightRect(deco2Rect));
+
+            // The screen, the seek bar and the volume bar are drawn as a 20 px left cap, a
+            // stretched middle and a 20 px right cap.
+            drawBar(g, stretchRect(screenBackRect), screenBackLeft, screenBackMiddle, screenBackRight);
+            g.DrawImage(sSplitterImage, rightRect(sSplitterRect));
+            StringFormat sf = new StringFormat(StringFormatFlags.NoWrap);
+            sf.Trimming = StringTrimming.EllipsisCharacter;
+            g.DrawString(titleText, titleFont, ledBrush, stretchRect(titleRect), sf);
+            sf.Alignment = StringAlignment.Far;
+            g.DrawString(timePText, timePFont, ledBrush, rightRect(timePRect), sf);
+            g.DrawString(timeRText, timeRFont, ledBrush, rightRect(timeRRect), sf);
+
+            Rectangle seek = stretchRect(seekBackRect);
+            drawBar(g, seek, seekLBack, seekBack, seekRBack);
+            drawProgress(g, stretchRect(seekprogressRect), seekleftprog, seekprogress, progress);
+            Rectangle handle = leftRect(seekHandleRect);
+            g.DrawImage(seekHandle, seek.X + (int)((seek.Width - handle.Width) * progress), handle.Y, handle.Width, handle.Height);
+
+            drawButton(g, skipBState, leftRect, skipBImage, skipBRect, skipBHImage, skipBHRect, skipBPImage, skipBPRect);
+            drawButton(g, rewindState, leftRect, rewindImage, rewindRect, rewindHImage, rewindHRect, rewindPImage, rewindPRect);
+            drawButton(g, playState, leftRect, playImage, playRect, playHImage, playHRect, playPImage, playPRect, playAImage, playARect, playAHImage, playAHRect, playAPImage, playAPRect);
+            drawButton(g, stopState, leftRect, stopImage, stopRect, stopHImage, stopHRect, stopPImage, stopPRect);
+            drawButton(g, fastforwardState, leftRect, fastforwardImage, fastforwardRect, fastforwardHImage, fastforwardHRect, fastforwardPImage, fastforwardPRect);
+            drawButton(g, skipFState, leftRect, skipFImage, skipFRect, skipFHImage, skipFHRect, skipFPImage, skipFPRect);
+            drawButton(g, ejectState, leftRect, ejectImage, ejectRect, ejectHImage, ejectHRect, ejectPImage, ejectPRect);
+            drawButton(g, settingsState, rightRect, settingsImage, settingsRect, settingsHImage, settingsHRect, settingsPImage, settingsPRect, settingsAImage, settingsARect, settingsAHImage, settingsAHRect, settingsAPImage, settingsAPRect);
+            drawButton(g, infoState, rightRect, infoImage, infoRect, infoHImage, infoHRect, infoPImage, infoPRect, infoAImage, infoARect, infoAHImage, infoAHRect, infoAPImage, infoAPRect);
+            drawButton(g, playlistState, rightRect, playlistImage, playlistRect, playlistHImage, playlistHRect, playlistPImage, playlistPRect, playlistAImage, playlistARect, playlistAHImage, playlistAHRect, playlistAPImage, playlistAPRect);
+
+            if (volume == 0)
+                g.DrawImage(muteIconImage, rightRect(muteIconRect));
+            else
+                g.DrawImage(volumeImage, rightRect(volumeRect));
+            Rectangle vol = rightRect(volBackRect);
+            drawBar(g, vol, voltback, volback, volbback);
+            drawProgress(g, rightRect(volumeProgressRect), volleftprog, volprogress, volume / 100.0);
+            handle = rightRect(volumeHandleRect);
+            g.DrawImage(volhandle, vol.X + (vol.Width - handle.Width) * volume / 100, handle.Y, handle.Width, handle.Height);
+            g.DrawImage(dragImage, rightRect(dragRect));
+        }
+
+        void drawBar(Graphics g, Rectangle r, Image leftCap, Image middle, Image rightCap)
+        {
+            g.DrawImage(leftCap, r.X, r.Y, 20, r.Height);
+            g.DrawImage(middle, r.X + 20, r.Y, r.Width - 40, r.Height);
+            g.DrawImage(rightCap, r.Right - 20, r.Y, 20, r.Height);
+        }
+
+        /// <summary>
+        /// Fills the first part of r: the 5 px cap, then the stretched rest.
+        /// </summary>
+        void drawProgress(Graphics g, Rectangle r, Image cap, Image fill, double part)
+        {
+            int w = (int)(r.Width * part);
+            if (w <= 0)
+                return;
+            g.DrawImage(cap, r.X, r.Y, Math.Min(5, w), r.Height);
+            if (w > 5)
+                g.DrawImage(fill, r.X + 5, r.Y, w - 5, r.Height);
+        }
+
+        /// <summary>
+        /// Draws the image and rectangle of the button's state: standard, hover, pressed, then the
+        /// activated three. Buttons without activated images pass only the first three pairs.
+        /// </summary>
+        void drawButton(Graphics g, ButtonState state, Func<Rectangle, Rectangle> map, params object[] skin)
+        {
+            int i = Math.Min((int)state, skin.Length / 2 - 1) * 2;
+            g.DrawImage((Image)skin[i], map((Rectangle)skin[i + 1]));
+        }
+
+        bool inResizeStrip(Point p)
+        {
+            return !fullscreen && (p.Y >= Height - 4 || rightRect(dragRect).Contains(p));
+        }
+
+        bool inSeekBar(Point p)
+        {
+            Rectangle seek = stretchRect(seekBackRect);
+            Rectangle handle = leftRect(seekHandleRect);
+            return p.X >= seek.X && p.X <= seek.Right && p.Y >= Math.Min(seek.Y, handle.Y) && p.Y < Math.Max(seek.Bottom, handle.Bottom);
+        }
+
+        bool inVolumeBar(Point p)
+        {
+            Rectangle vol = rightRect(volBackRect);
+            Rectangle handle = rightRect(volumeHandleRect);
+            return p.X >= vol.X && p.X <= vol.Right && p.Y >= Math.Min(vol.Y, handle.Y) && p.Y < Math.Max(vol.Bottom, handle.Bottom);
+        }
+
+        /// <summary>
+        /// The seek fraction is the mouse's place along the seek bar, 0 at its left end and 1 at
+        /// its right end.
+        /// </summary>
+        void seekTo(int x)
+        {
+            Rectangle seek = stretchRect(seekBackRect);
+            progress = Math.Max(0, Math.Min(1, (double)(x - seek.X) / seek.Width));
+            Invalidate();
+            if (SeekChange != null)
+                SeekChange(this, progress);
+        }
+
+        void volumeTo(int x)
+        {
+            Rectangle vol = rightRect(volBackRect);
+            int v = Math.Max(0, Math.Min(100, (int)Math.Round((x - vol.X) * 100.0 / vol.Width)));
+            volumeChange(v - volume);
+        }
+
+        /// <summary>
+        /// The state a button takes when the mouse is or is not over it; PRESSED states stay.
+        /// </summary>
+        ButtonState hover(ButtonState state, Rectangle r, Point p)
+        {
+            bool over = r.Contains(p);
+            if (state == ButtonState.STANDARD && over) return ButtonState.HOVER;
+            if (state == ButtonState.HOVER && !over) return ButtonState.STANDARD;
+            if (state == ButtonState.ACTIVE && over) return ButtonState.ACTIVEHOVER;
+            if (state == ButtonState.ACTIVEHOVER && !over) return ButtonState.ACTIVE;
+            return state;
+        }
+
+        ButtonState press(ButtonState state, Rectangle r, Point p)
+        {
+            if (!r.Contains(p)) return state;
+            return state >= ButtonState.ACTIVE ? ButtonState.ACTIVEPRESSED : ButtonState.PRESSED;
+        }
+
+        void updateHover(Point p)
+        {
+            skipBState = hover(skipBState, leftRect(skipBRect), p);
+            rewindState = hover(rewindState, leftRect(rewindRect), p);
+            playState = hover(playState, leftRect(playRect), p);
+            stopState = hover(stopState, leftRect(stopRect), p);
+            fastforwardState = hover(fastforwardState, leftRect(fastforwardRect), p);
+            skipFState = hover(skipFState, leftRect(skipFRect), p);
+            ejectState = hover(ejectState, leftRect(ejectRect), p);
+            settingsState = hover(settingsState, rightRect(settingsRect), p);
+            infoState = hover(infoState, rightRect(infoRect), p);
+            playlistState = hover(playlistState, rightRect(playlistRect), p);
+        }
+
+        protected override void OnMouseMove(MouseEventArgs e)
+        {
+            if (seeking)
+                seekTo(e.X);
+            else if (volumeDragging)
+                volumeTo(e.X);
+            else if (e.Button == MouseButtons.None)
+            {
+                Cursor = inResizeStrip(e.Location) ? Cursors.SizeNS : Cursors.Default;
+                updateHover(e.Location);
+                Invalidate();
+            }
+            base.OnMouseMove(e);
+        }
+
+        protected override void OnMouseLeave(EventArgs e)
+        {
+            updateHover(new Point(-1, -1));
+            Invalidate();
+            base.OnMouseLeave(e);
+        }
+
+        /// <summary>
+        /// A press on the bottom strip is left to the form, which resizes while the cursor is
+        /// SizeNS. Mono does not report the control's cursor as Cursor.Current, so it is set here.
+        /// </summary>
+        protected override void OnMouseDown(MouseEventArgs e)
+        {
+            if (e.Button == MouseButtons.Left)
+            {
+                Point p = e.Location;
+                if (inResizeStrip(p))
+                    Cursor.Current = Cursors.SizeNS;
+                else if (inSeekBar(p))
+                {
+                    seeking = true;
+                    seekTo(e.X);
+                }
+                else if (inVolumeBar(p))
+                {
+                    volumeDragging = true;
+                    volumeTo(e.X);
+                }
+                else if (rightRect(volume == 0 ? muteIconRect : volumeRect).Contains(p))
+                {
+                    // The speaker mutes, and unmutes to the volume it had.
+                    if (volume > 0)
+                    {
+                        muteVolume = volume;
+                        volumeChange(-100);
+                    }
+                    else
+                        volumeChange(muteVolume);
+                }
+                else
+                {
+                    skipBState = press(skipBState, leftRect(skipBRect), p);
+                    rewindState = press(rewindState, leftRect(rewindRect), p);
+                    playState = press(playState, leftRect(playRect), p);
+                    stopState = press(stopState, leftRect(stopRect), p);
+                    fastforwardState = press(fastforwardState, leftRect(fastforwardRect), p);
+                    skipFState = press(skipFState, leftRect(skipFRect), p);
+                    ejectState = press(ejectState, leftRect(ejectRect), p);
+                    settingsState = press(settingsState, rightRect(settingsRect), p);
+                    infoState = press(infoState, rightRect(infoRect), p);
+                    playlistState = press(playlistState, rightRect(playlistRect), p);
+                    Invalidate();
+                }
+            }
+            base.OnMouseDown(e);
+        }
+
+        /// <summary>
+        /// A pressed button raises its event on release. The state is set back first, so a handler
+        /// can set ACTIVE or STANDARD itself (play, pause, playlist, open).
+        /// </summary>
+        protected override void OnMouseUp(MouseEventArgs e)
+        {
+            seeking = false;
+            volumeDragging = false;
+            if (skipBState == ButtonState.PRESSED)
+            {
+                skipBState = ButtonState.HOVER;
+                if (SkipBackward != null)
+                    SkipBackward(this, new EventArgs());
+            }
+            if (rewindState == ButtonState.PRESSED)
+            {
+                rewindState = ButtonState.HOVER;
+                if (rewind != null)
+                    rewind(this, new EventArgs());
+            }
+            if (playState == ButtonState.PRESSED)
+            {
+                playState = ButtonState.HOVER;
+                if (PlayEvent != null)
+                    PlayEvent(this, new EventArgs());
+            }
+            else if (playState == ButtonState.ACTIVEPRESSED)
+            {
+                playState = ButtonState.ACTIVEHOVER;
+                if (PauseEvent != null)
+                    PauseEvent(this, new EventArgs());
+            }
+            if (stopState == ButtonState.PRESSED)
+            {
+                stopState = ButtonState.HOVER;
+                if (StopEvent != null)
+                    StopEvent(this, new EventArgs());
+            }
+            if (fastforwardState == ButtonState.PRESSED)
+            {
+                fastforwardState = ButtonState.HOVER;
+                if (fastForward != null)
+                    fastForward(this, new EventArgs());
+            }
+            if (skipFState == ButtonState.PRESSED)
+            {
+                skipFState = ButtonState.HOVER;
+                if (SkipForward != null)
+                    SkipForward(this, new EventArgs());
+            }
+            if (ejectState == ButtonState.PRESSED)
+            {
+                ejectState = ButtonState.HOVER;
+                if (OpenEvent != null)
+                    OpenEvent(this, new EventArgs());
+            }
+            if (playlistState == ButtonState.PRESSED)
+            {
+                playlistState = ButtonState.HOVER;
+                if (ShowPlaylist != null)
+                    ShowPlaylist(this, new EventArgs());
+            }
+            else if (playlistState == ButtonState.ACTIVEPRESSED)
+            {
+                playlistState = ButtonState.ACTIVEHOVER;
+                if (HidePlaylist != null)
+                    HidePlaylist(this, new EventArgs());
+            }
+            // The info button keeps its own state: it shows the info panel when pressed from
+            // STANDARD and hides it when pressed from ACTIVE.
+            if (infoState == ButtonState.PRESSED)
+            {
+                infoState = ButtonState.ACTIVEHOVER;
+                if (ShowInfoEvent != null)
+                    ShowInfoEvent(this, new EventArgs());
+            }
+            else if (infoState == ButtonState.ACTIVEPRESSED)
+            {
+                infoState = ButtonState.HOVER;
+                if (HideInfoEvent != null)
+                    HideInfoEvent(this, new EventArgs());
+            }
+            // The settings button is lit while the settings dialog is open.
+            if (settingsState == ButtonState.PRESSED || settingsState == ButtonState.ACTIVEPRESSED)
+            {
+                settingsState = ButtonState.ACTIVE;
+                Invalidate();
+                if (ShowSettingsEvent != null)
+                    ShowSettingsEvent(this, new EventArgs());
+                settingsState = ButtonState.STANDARD;
+            }
+            Invalidate();
+            base.OnMouseUp(e);
         }
     }
 }

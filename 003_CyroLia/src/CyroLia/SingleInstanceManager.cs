@@ -15,10 +15,9 @@ namespace CyroLia
         protected override bool OnStartup(StartupEventArgs e)
         {
             app = new Kantaris(e);
-            Application.Run(app);
-            // Application.Run blocks until the main window closes. Returning false keeps the base
-            // class from starting a second run.
-            return false;
+            // The base class runs the main form; a later launch then reaches OnStartupNextInstance.
+            MainForm = app;
+            return true;
         }
         protected override void OnStartupNextInstance(StartupNextInstanceEventArgs eventArgs)
         {
