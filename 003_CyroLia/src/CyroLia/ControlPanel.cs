@@ -286,10 +286,10 @@ namespace CyroLia
             g.DrawImage(sSplitterImage, rightRect(sSplitterRect));
             StringFormat sf = new StringFormat(StringFormatFlags.NoWrap);
             sf.Trimming = StringTrimming.EllipsisCharacter;
-            g.DrawString(titleText, titleFont, ledBrush, stretchRect(titleRect), sf);
+            drawText(g, titleText, titleFont, stretchRect(titleRect), sf);
             sf.Alignment = StringAlignment.Far;
-            g.DrawString(timePText, timePFont, ledBrush, rightRect(timePRect), sf);
-            g.DrawString(timeRText, timeRFont, ledBrush, rightRect(timeRRect), sf);
+            drawText(g, timePText, timePFont, rightRect(timePRect), sf);
+            drawText(g, timeRText, timeRFont, rightRect(timeRRect), sf);
 
             Rectangle seek = stretchRect(seekBackRect);
             drawBar(g, seek, seekLBack, seekBack, seekRBack);
@@ -318,6 +318,20 @@ namespace CyroLia
             handle = rightRect(volumeHandleRect);
             g.DrawImage(volhandle, vol.X + (vol.Width - handle.Width) * volume / 100, handle.Y, handle.Width, handle.Height);
             g.DrawImage(dragImage, rightRect(dragRect));
+        }
+
+        /// <summary>
+        /// libgdiplus draws the fonts of a PrivateFontCollection as empty boxes, so under Mono the
+        /// LED font is drawn by its family name, which fontconfig finds (the skin's screenfont.ttf
+        /// is an installed font).
+        /// </summary>
+        void drawText(Graphics g, string text, Font font, Rectangle r, StringFormat sf)
+        {
+            if (Type.GetType("Mono.Runtime") == null)
+                g.DrawString(text, font, ledBrush, r, sf);
+            else
+                using (Font f = new Font(font.Name, font.Size, font.Style, font.Unit))
+                    g.DrawString(text, f, ledBrush, r, sf);
         }
 
         void drawBar(Graphics g, Rectangle r, Image leftCap, Image middle, Image rightCap)
@@ -445,17 +459,15 @@ namespace CyroLia
         }
 
         /// <summary>
-        /// A press on the bottom strip is left to the form, which resizes while the cursor is
-        /// SizeNS. Mono does not report the control's cursor as Cursor.Current, so it is set here.
+        /// A press on the bottom strip (SizeNS cursor) is left to the form's MouseDown handler,
+        /// which resizes the window.
         /// </summary>
         protected override void OnMouseDown(MouseEventArgs e)
         {
-            if (e.Button == MouseButtons.Left)
+            if (e.Button == MouseButtons.Left && !inResizeStrip(e.Location))
             {
                 Point p = e.Location;
-                if (inResizeStrip(p))
-                    Cursor.Current = Cursors.SizeNS;
-                else if (inSeekBar(p))
+                if (inSeekBar(p))
                 {
                     seeking = true;
                     seekTo(e.X);

@@ -394,11 +394,11 @@ namespace CyroLia
             int X = System.Windows.Forms.Control.MousePosition.X;
             int Y = System.Windows.Forms.Control.MousePosition.Y;
 
-            if (Cursor.Current == System.Windows.Forms.Cursors.SizeWE)
+            if (rightEdge.Cursor == System.Windows.Forms.Cursors.SizeWE)
             {
                 this.Width = System.Windows.Forms.Control.MousePosition.X - this.Location.X;
             }
-            else if (Cursor.Current == System.Windows.Forms.Cursors.SizeNESW)
+            else if (rightEdge.Cursor == System.Windows.Forms.Cursors.SizeNESW)
             {
 
                 // The bottom edge is stored before the form moves, so the bottom stays fixed while
@@ -412,7 +412,7 @@ namespace CyroLia
                 this.Height = H - Y;
                 this.Width = X - Location.X;
             }
-            else if (Cursor.Current == System.Windows.Forms.Cursors.SizeNWSE)
+            else if (rightEdge.Cursor == System.Windows.Forms.Cursors.SizeNWSE)
             {
                 this.Height = Y - Location.Y;
                 this.Width = X - Location.X;
@@ -442,7 +442,7 @@ namespace CyroLia
             int X = System.Windows.Forms.Control.MousePosition.X;
             int Y = System.Windows.Forms.Control.MousePosition.Y;
 
-            if (Cursor.Current == System.Windows.Forms.Cursors.SizeWE)
+            if (leftEdge.Cursor == System.Windows.Forms.Cursors.SizeWE)
             {
                 int W = Location.X + this.Width;
                 Location = new Point(X, Location.Y);
@@ -450,7 +450,7 @@ namespace CyroLia
                 this.Width = W - X;
             }
 
-            else if (Cursor.Current == System.Windows.Forms.Cursors.SizeNESW)
+            else if (leftEdge.Cursor == System.Windows.Forms.Cursors.SizeNESW)
             {
                 int W = Location.X + this.Width;
                 Location = new Point(X, Location.Y);
@@ -460,7 +460,7 @@ namespace CyroLia
                 // the current top. The NESW shape on this edge resizes the bottom-left corner.
                 this.Height = Y - Location.Y;
             }
-            else if (Cursor.Current == System.Windows.Forms.Cursors.SizeNWSE)
+            else if (leftEdge.Cursor == System.Windows.Forms.Cursors.SizeNWSE)
             {
                 // Both far edges are read before the form moves to the mouse position, which
                 // anchors the bottom-right corner.
@@ -476,7 +476,7 @@ namespace CyroLia
 
         private void controlPanel_MouseDown(object sender, MouseEventArgs e)
         {
-            if (Cursor.Current == System.Windows.Forms.Cursors.SizeNS)
+            if (controlPanel.Cursor == System.Windows.Forms.Cursors.SizeNS)
                 timerDown.Start();
         }
 
@@ -530,7 +530,7 @@ namespace CyroLia
                 return;
             }
 
-            if (Cursor.Current == System.Windows.Forms.Cursors.SizeNS)
+            if (tabsControl.Cursor == System.Windows.Forms.Cursors.SizeNS)
             {
                 timerUp.Start();
             }
@@ -560,7 +560,8 @@ namespace CyroLia
         /// </summary>
         private void tabsControl_MaximizedEvent(object sender, EventArgs e)
         {
-            if (WindowState == FormWindowState.Maximized)
+            // Mono reports a maximized window as Normal; its bounds tell.
+            if (WindowState == FormWindowState.Maximized || Bounds == MaximizedBounds)
             {
                 WindowState = FormWindowState.Normal;
                 tabsControl.maxState = TabsControl.ButtonState.STANDARD;
@@ -586,6 +587,9 @@ namespace CyroLia
                 // leaves the taskbar visible.
                 MaximizedBounds = SystemInformation.WorkingArea;
                 WindowState = FormWindowState.Maximized;
+                // Without a window manager Mono cannot maximize, so the bounds are set.
+                if (WindowState != FormWindowState.Maximized)
+                    Bounds = MaximizedBounds;
             }
         }
 
