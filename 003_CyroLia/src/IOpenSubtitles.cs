@@ -11,4 +11,18 @@ public interface IOpenSubtitles : IXmlRpcProxy {
 
 	[XmlRpcMethod("LogIn")]
 	XmlRpcStruct LogIn(string username, string password, string language, string useragent);
+
+	/// <summary>
+	/// Each query holds moviehash and moviebytesize, or query (words of the name), and may hold
+	/// sublanguageid. The reply's "data" lists one struct per subtitle file found.
+	/// </summary>
+	[XmlRpcMethod("SearchSubtitles")]
+	XmlRpcStruct SearchSubtitles(string token, XmlRpcStruct[] queries);
+
+	/// <summary>
+	/// The reply's "data" lists, per IDSubtitleFile asked for, "idsubtitlefile" and "data", the
+	/// file gzipped and in base64.
+	/// </summary>
+	[XmlRpcMethod("DownloadSubtitles")]
+	XmlRpcStruct DownloadSubtitles(string token, string[] idsubtitlefiles);
 }
