@@ -8,6 +8,8 @@ using System.Drawing.Imaging;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
 using System.ComponentModel;
+using Matrix = Microsoft.DirectX.Matrix;
+using Blend = Microsoft.DirectX.Direct3D.Blend;
 
 
 using Trailers.Properties;

@@ -207,6 +207,7 @@ namespace CyroLia
             int destHeight = (int)(sourceHeight * nPercent);
 
             Bitmap bmPhoto = new Bitmap(destWidth, destHeight, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
+            if (imgPhoto.HorizontalResolution > 0 && imgPhoto.VerticalResolution > 0) // libgdiplus gives new bitmaps 0 dpi
             bmPhoto.SetResolution(imgPhoto.HorizontalResolution, imgPhoto.VerticalResolution);
 
             Graphics grPhoto = Graphics.FromImage(bmPhoto);
@@ -708,9 +709,9 @@ namespace CyroLia
             movieName = new string[nodes.Count];
             Image a;
             PictureBox pb = new PictureBox();
-            // The path is cut back to the last backslash, so posters are cached in the parent
-            // folder of UserAppDataPath rather than in the per-version folder.
-            string path = Application.UserAppDataPath.Substring(0, Application.UserAppDataPath.LastIndexOf("\\") + 1);
+            // The path is cut back to the last directory separator, so posters are cached in the
+            // parent folder of UserAppDataPath rather than in the per-version folder.
+            string path = Application.UserAppDataPath.Substring(0, Application.UserAppDataPath.LastIndexOf(Path.DirectorySeparatorChar) + 1);
             for (int i = 0; i < nodes.Count; i++)
             {
                 // A failing poster is skipped, leaving its movieName and texturePath entries null
