@@ -372,9 +372,10 @@ namespace CyroLia
 
         void DXcovers_MouseMove(object sender, MouseEventArgs e)
         {
-            // Clicks == 0 limits this to drag moves. Horizontal motion sets goingTo and vertical
-            // motion sets zoom, both in pixels since the last event.
-            if (e.Clicks == 0 && (e.Button == MouseButtons.Left || e.Button == MouseButtons.Right))
+            // A held button limits this to drag moves (Mono's moves carry the last press's Clicks).
+            // Horizontal motion sets goingTo and vertical motion sets zoom, both in pixels since
+            // the last event.
+            if (e.Button == MouseButtons.Left || e.Button == MouseButtons.Right)
             {
                 c3d.goingTo = e.X - previousX;
                 c3d.zoom = e.Y - previousY;
