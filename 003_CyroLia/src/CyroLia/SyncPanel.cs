@@ -95,7 +95,8 @@ namespace CyroLia
             // or the buttons stay 1x1.
             saveRect = new Rectangle(titleTextRect.X, titleTextRect.Y + 120, saveImage.Width, saveImage.Height);
             syncRect = new Rectangle(titleTextRect.X, titleTextRect.Y + 50, syncImage.Width, syncImage.Height);
-            // Items are appended to whatever the list already holds.
+            // The list is emptied first, so its rows stay in step with su.Paragraphs.
+            kantarisList1.Items.Clear();
             foreach (Dorvorio.SubtitleEdit.Logic.Paragraph s in su.Paragraphs)
             {
                 string fullText = s.Text.Replace("\n", " ");
@@ -189,7 +190,7 @@ namespace CyroLia
             if ((saveRect.X - backRect.X - 20 < e.X) && (saveRect.X - backRect.X - 20 + saveRect.Width > e.X) && (saveRect.Y - backRect.Y < e.Y) && (saveRect.Y - backRect.Y + saveRect.Height > e.Y))
             {
                 saveState = ButtonState.PRESSED;
-                var su2 = su;
+                var su2 = new Dorvorio.SubtitleEdit.Logic.Subtitle(su);
                 // Iterating backwards keeps RemoveAt from skipping the element after a removed
                 // one. A line whose shifted start falls below zero is dropped even if its end
                 // stays positive.
@@ -206,8 +207,8 @@ namespace CyroLia
                 Kantaris.ff = new CyroLia.GUI.FileForm();
                 Kantaris.ff.Show();
                 Kantaris.ff.TopMost = true;
-                // The paragraph times are already shifted at this point, whether or not a file
-                // name comes back. Null leaves nothing written.
+                // Only the copy is shifted, so the live subtitle keeps its times whether or not a
+                // file name comes back. Null leaves nothing written.
                 string fileName = Kantaris.ff.saveSubtitles();
                 if (fileName != null)
                 {
