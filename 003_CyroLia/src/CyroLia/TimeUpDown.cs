@@ -16,15 +16,10 @@ namespace CyroLia
         private const double step = 100;
 
         /// <summary>
-        /// Null empties the box. Reading gives null while the text is not a time.
+        /// Shows the time; null empties the box.
         /// </summary>
         public TimeCode TimeCode
         {
-            get
-            {
-                double? ms = GetTotalMilliseconds();
-                return ms.HasValue ? new TimeCode(TimeSpan.FromMilliseconds(ms.Value)) : null;
-            }
             set { Text = value == null ? "" : value.ToString(); }
         }
 
