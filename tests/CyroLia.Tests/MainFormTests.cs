@@ -1,0 +1,84 @@
+using System.Collections.ObjectModel;
+using System.Drawing;
+using System.IO;
+using System.Windows.Forms;
+using Microsoft.VisualBasic.ApplicationServices;
+using Xunit;
+
+namespace CyroLia.Tests {
+    public class MainFormTests {
+        // A title-bar button keeps its distance from the bar's right edge.
+        static Point rightButton(TabsControl tabs, Rectangle r) {
+            Rectangle back = tabs.backRect;
+            return MainFormFixture.Center(new Rectangle(tabs.Width - (back.X + back.Width) + r.X, r.Y - back.Y, r.Width, r.Height));
+        }
+
+        [Fact]
+        public void WindowComesUpSkinnedAndItsMenusFullscreenSecondLaunchAndCloseAct() {
+            MainFormFixture.Run(f => {
+                var tabs = f.Get<TabsControl>("tabsControl");
+                var panel = f.Get<ControlPanel>("controlPanel");
+                Assert.Equal(41, tabs.Height);
+                Assert.Equal(76, panel.Height);
+                Assert.Equal(new[] { "PLAYBACK", "PLUGIN MANAGER" }, tabs.tabTitles);
+                Assert.Equal("DejaVu Sans Mono", panel.titleFont.Name);
+
+                var strip = f.Get<ContextMenuStrip>("playContextMenuStrip");
+                f.Click(tabs, MainFormFixture.Center(tabs.playTextRect));
+                Assert.True(strip.Visible);
+                strip.Close();
+                f.Pump();
+                Assert.Equal(TabsControl.ButtonState.STANDARD, tabs.playTextState);
+
+                Rectangle normal = f.Form.Bounds;
+                f.Click(tabs, rightButton(tabs, tabs.fullRect));
+                Assert.Equal(Screen.FromControl(f.Form).Bounds, f.Form.Bounds);
+                Assert.False(f.Get<formEdge>("leftEdge").Visible);
+                f.Click(tabs, rightButton(tabs, tabs.fullRect));
+                Assert.Equal(normal, f.Form.Bounds);
+
+                string a = Path.GetTempFileName(), b = Path.GetTempFileName();
+                f.Form.NextInstance(new StartupNextInstanceEventArgs(new ReadOnlyCollection<string>(new[] { a, b }), false));
+                Assert.Equal(2, f.Get<playlistcontrol>("playlistcontrol1").count);
+                Assert.False(f.Get<CustomSplitContainer>("splitContainer").Panel2Collapsed);
+
+                f.Form.Location = new Point(123, 45);
+                f.Click(tabs, rightButton(tabs, tabs.closeRect));
+                Properties.Settings.Default.Reload();
+                Assert.Equal(new Rectangle(123, 45, 720, 536), Properties.Settings.Default.WRect);
+            });
+        }
+
+        [Fact]
+        public void ControlPanelTurnsClicksIntoSeekVolumeAndPlayOrPause() {
+            MainFormFixture.Run(f => {
+                var panel = f.Get<ControlPanel>("controlPanel");
+                double seek = -1;
+                int volume = -1;
+                string pressed = "";
+                panel.SeekChange += (s, p) => seek = p;
+                panel.VolumeChange += (s, v) => volume = v;
+                panel.PlayEvent += (s, e) => pressed += "play ";
+                panel.PauseEvent += (s, e) => pressed += "pause ";
+
+                Rectangle seekBar = panel.stretchRect(panel.seekBackRect);
+                f.Click(panel, new Point(seekBar.X + seekBar.Width / 4, seekBar.Y + seekBar.Height / 2));
+                Assert.Equal(0.25, seek, 2);
+
+                panel.volumeChange(10);
+                Assert.Equal(100, volume);
+                panel.volumeChange(-100);
+                Assert.Equal(0, volume);
+                Rectangle volumeBar = panel.rightRect(panel.volBackRect);
+                f.Click(panel, MainFormFixture.Center(volumeBar));
+                Assert.Equal(50, volume);
+
+                Point play = MainFormFixture.Center(panel.leftRect(panel.playRect));
+                f.Click(panel, play);
+                panel.playState = ControlPanel.ButtonState.ACTIVE;
+                f.Click(panel, play);
+                Assert.Equal("play pause ", pressed);
+            });
+        }
+    }
+}
