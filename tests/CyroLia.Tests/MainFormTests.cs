@@ -7,6 +7,8 @@ using Xunit;
 
 namespace CyroLia.Tests {
     public class MainFormTests {
+        const System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+
         // A title-bar button keeps its distance from the bar's right edge.
         static Point rightButton(TabsControl tabs, Rectangle r) {
             Rectangle back = tabs.backRect;
@@ -23,12 +25,29 @@ namespace CyroLia.Tests {
                 Assert.Equal(new[] { "PLAYBACK", "PLUGIN MANAGER" }, tabs.tabTitles);
                 Assert.Equal("DejaVu Sans Mono", panel.titleFont.Name);
 
-                var strip = f.Get<ContextMenuStrip>("playContextMenuStrip");
-                f.Click(tabs, MainFormFixture.Center(tabs.playTextRect));
-                Assert.True(strip.Visible);
-                strip.Close();
-                f.Pump();
-                Assert.Equal(TabsControl.ButtonState.STANDARD, tabs.playTextState);
+                // Each text of the title bar opens its strip under it; closing the strip sets the
+                // text back. Audio and video playing add their texts.
+                var menus = new[] {
+                    (TabsControl.PlayState.IDLE, "play", "playContextMenuStrip"),
+                    (TabsControl.PlayState.IDLE, "controls", "controlsContextMenuStrip"),
+                    (TabsControl.PlayState.IDLE, "help", "helpContextMenuStrip"),
+                    (TabsControl.PlayState.AUDIO, "visualization", "visualizationContextMenuStrip"),
+                    (TabsControl.PlayState.VIDEO, "video", "menuvContextMenuStrip"),
+                    (TabsControl.PlayState.VIDEO, "audio", "menuAContextMenuStrip"),
+                    (TabsControl.PlayState.VIDEO, "subtitles", "subtitlesContextMenuStrip") };
+                foreach (var menu in menus) {
+                    tabs.playState = menu.Item1;
+                    f.Pump();
+                    var text = (Rectangle)typeof(TabsControl).GetField(menu.Item2 + "TextRect", flags).GetValue(tabs);
+                    var strip = f.Get<ContextMenuStrip>(menu.Item3);
+                    f.Click(tabs, MainFormFixture.Center(text));
+                    Assert.True(strip.Visible, menu.Item2);
+                    Assert.Equal(new Point(text.X, text.Bottom), tabs.PointToClient(strip.Location));
+                    strip.Close();
+                    f.Pump();
+                    Assert.Equal(TabsControl.ButtonState.STANDARD, typeof(TabsControl).GetField(menu.Item2 + "TextState", flags).GetValue(tabs));
+                }
+                tabs.playState = TabsControl.PlayState.IDLE;
 
                 Rectangle normal = f.Form.Bounds;
                 f.Click(tabs, rightButton(tabs, tabs.fullRect));
