@@ -162,16 +162,43 @@ namespace CyroLia
 
         /// <summary>
         /// The cursor shows and hides with the control panel. Leaving fullscreen shows the panel,
-        /// so the cursor comes back too.
+        /// so the cursor comes back too. Mono does not hide the cursor for ShowCursor, so the form
+        /// also takes a blank cursor meanwhile.
         /// </summary>
         private void controlPanel_VisibleChanged(object sender, EventArgs e) {
             if (controlPanel.Visible != showMouse && (fullScreen || !showMouse)) {
                 showMouse = controlPanel.Visible;
-                if (showMouse)
-                    Cursor.Show();
-                else
-                    Cursor.Hide();
+                if (showMouse) {
+                    Cursor = myCursor;
+                } else {
+                    if (hiddenCursor == null)
+                        hiddenCursor = blankCursor();
+                    myCursor = Cursor;
+                    Cursor = hiddenCursor;
+                }
+                ShowCursor(showMouse);
             }
+        }
+
+        /// <summary>
+        /// A 32x32 cursor file whose AND mask leaves every pixel transparent.
+        /// </summary>
+        private static Cursor blankCursor() {
+            byte[] cur = new byte[22 + 40 + 8 + 128 + 128];
+            BitConverter.GetBytes((short)2).CopyTo(cur, 2);        // a cursor file
+            BitConverter.GetBytes((short)1).CopyTo(cur, 4);        // one image
+            cur[6] = 32;
+            cur[7] = 32;
+            BitConverter.GetBytes(cur.Length - 22).CopyTo(cur, 14);
+            BitConverter.GetBytes(22).CopyTo(cur, 18);
+            BitConverter.GetBytes(40).CopyTo(cur, 22);             // BITMAPINFOHEADER
+            BitConverter.GetBytes(32).CopyTo(cur, 26);
+            BitConverter.GetBytes(64).CopyTo(cur, 30);             // XOR and AND masks
+            BitConverter.GetBytes((short)1).CopyTo(cur, 34);
+            BitConverter.GetBytes((short)1).CopyTo(cur, 36);       // 1 bit per pixel
+            for (int i = 22 + 40 + 8 + 128; i < cur.Length; i++)
+                cur[i] = 0xFF;
+            return new Cursor(new MemoryStream(cur));
         }
 
         /// <summary>
