@@ -840,10 +840,10 @@ namespace CyroLia
           double vsOld = System.Convert.ToDouble(this.existPlugList[j].version);
           if (this.pluginInfoList[i].pluginName == this.existPlugList[j].pluginName)
           {
+            this.pluginInfoList[i].kantarisFileName = this.existPlugList[j].kantarisFileName;
             if (vsNew <= vsOld)
             {
               this.pluginInfoList[i].installState = "uninstall";
-              this.pluginInfoList[i].kantarisFileName = this.existPlugList[j].kantarisFileName;
               break;
             }
             else
@@ -1138,6 +1138,7 @@ namespace CyroLia
         if (returnPro)
           return;
 
+        string oldState = this.pluginInfoList[ta].installState;
         string ts = this.UnZipFile(this.filePathStr + fileName, ta);
         if (ts != "")
         {
@@ -1146,7 +1147,7 @@ namespace CyroLia
         this.pluginInfoList[ta].progressStart = false;
         this.pluginInfoList[ta].progressPercentage = 0;
         this.Cursor = Cursors.Default;
-        if (this.pluginInfoList[ta].installState == "update")
+        if (oldState == "update")
         {
           this.updateExitPluginInfoFun("update", ta);
           this.writeInfoToinstallFile();
@@ -1256,7 +1257,7 @@ namespace CyroLia
                 }
               }
               catch (Exception) { }
-              if (Path.GetExtension(this.filePathStr + theEntry.Name).Equals(".norvavio") && kanFile == "")
+              if (Path.GetExtension(this.filePathStr + theEntry.Name).Equals(".kantaris") && kanFile == "")
               {
                 kanFile = Path.GetFileName(this.filePathStr + theEntry.Name);
               }
