@@ -9,9 +9,6 @@ using System.Windows.Forms;
 using System.Xml;
 using Xunit;
 
-// The tests set the process-wide default web proxy: one at a time.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace CyroLia.Tests {
     public class PluginManagerTests {
         // The manager as the user drives it: clicks on the first (selected) row's buttons.
