@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO.Compression;
 using System.IO;
-using Un4seen.Bass.AddOn.Tags;
 using System.Resources;
 using System.ComponentModel;
 

@@ -1,0 +1,230 @@
+// Stand-in for the video engine (an nVLC-style wrapper over a native media library): a player
+// factory, a media made from a path and a video player. It decodes and draws nothing. The player
+// keeps its state, a clock for the time played and a volume; the media's length is read through
+// the MediaInfo stand-in (Debian's libmediainfo). The end of the media is reported when the clock
+// passes the length, an error when the media has no video or audio track.
+using System;
+using System.Diagnostics;
+using System.Globalization;
+using System.Threading;
+using Declarations;
+using Declarations.Events;
+using Declarations.Media;
+using Declarations.Players;
+
+namespace Declarations
+{
+    public interface IMediaPlayerFactory : IDisposable
+    {
+        T CreateMedia<T>(string input) where T : IMedia;
+        T CreatePlayer<T>() where T : IPlayer;
+    }
+}
+
+namespace Declarations.Media
+{
+    public interface IMedia : IDisposable
+    {
+        string Input { get; }
+    }
+}
+
+namespace Declarations.Events
+{
+    /// <summary>
+    /// Raised on a thread of the engine, not on the UI thread.
+    /// </summary>
+    public interface IMediaPlayerEvents
+    {
+        event EventHandler MediaEnded;
+        event EventHandler PlayerEncounteredError;
+    }
+}
+
+namespace Declarations.Players
+{
+    public interface IPlayer : IDisposable
+    {
+        void Open(IMedia media);
+        void Play();
+        void Pause();
+        void Stop();
+        /// <summary>Fraction 0..1 of the length.</summary>
+        float Position { get; set; }
+        /// <summary>Milliseconds played.</summary>
+        long Time { get; set; }
+        /// <summary>Milliseconds, 0 when unknown.</summary>
+        long Length { get; }
+        /// <summary>0..100.</summary>
+        int Volume { get; set; }
+        IMediaPlayerEvents Events { get; }
+    }
+
+    public interface IVideoPlayer : IPlayer
+    {
+    }
+}
+
+namespace Implementation
+{
+    public class MediaPlayerFactory : IMediaPlayerFactory
+    {
+        public T CreateMedia<T>(string input) where T : IMedia
+        {
+            return (T)(object)new BasicMedia(input);
+        }
+
+        public T CreatePlayer<T>() where T : IPlayer
+        {
+            return (T)(object)new VideoPlayer();
+        }
+
+        public void Dispose()
+        {
+        }
+    }
+
+    class BasicMedia : IMedia
+    {
+        internal bool playable;
+        internal long length;
+
+        internal BasicMedia(string input)
+        {
+            Input = input;
+            MediaInfo mi = new MediaInfo();
+            if (mi.Open(input) == 0)
+                return;
+            playable = mi.Count_Get(StreamKind.Video) + mi.Count_Get(StreamKind.Audio) > 0;
+            double ms;
+            if (double.TryParse(mi.Get(StreamKind.General, 0, "Duration"), NumberStyles.Float, CultureInfo.InvariantCulture, out ms))
+                length = (long)ms;
+            mi.Close();
+        }
+
+        public string Input { get; private set; }
+
+        public void Dispose()
+        {
+        }
+    }
+
+    class VideoPlayer : IVideoPlayer, IMediaPlayerEvents
+    {
+        readonly object sync = new object();
+        readonly Stopwatch clock = new Stopwatch();
+        readonly Timer watch;
+        BasicMedia media;
+        long baseTime;
+        int volume = 100;
+
+        public event EventHandler MediaEnded;
+        public event EventHandler PlayerEncounteredError;
+
+        internal VideoPlayer()
+        {
+            watch = new Timer(check, null, Timeout.Infinite, Timeout.Infinite);
+        }
+
+        public IMediaPlayerEvents Events { get { return this; } }
+
+        public void Open(IMedia media)
+        {
+            Stop();
+            this.media = (BasicMedia)media;
+        }
+
+        public void Play()
+        {
+            lock (sync)
+            {
+                if (media == null)
+                    return;
+                if (!media.playable)
+                {
+                    ThreadPool.QueueUserWorkItem(delegate { raise(PlayerEncounteredError); });
+                    return;
+                }
+                clock.Start();
+                watch.Change(100, 100);
+            }
+        }
+
+        public void Pause()
+        {
+            lock (sync)
+                clock.Stop();
+        }
+
+        public void Stop()
+        {
+            lock (sync)
+            {
+                clock.Reset();
+                baseTime = 0;
+                watch.Change(Timeout.Infinite, Timeout.Infinite);
+            }
+        }
+
+        public long Length
+        {
+            get { return media == null ? 0 : media.length; }
+        }
+
+        public long Time
+        {
+            get
+            {
+                lock (sync)
+                    return Math.Min(baseTime + clock.ElapsedMilliseconds, Length);
+            }
+            set
+            {
+                lock (sync)
+                {
+                    baseTime = Math.Max(0, Math.Min(value, Length));
+                    bool running = clock.IsRunning;
+                    clock.Reset();
+                    if (running)
+                        clock.Start();
+                }
+            }
+        }
+
+        public float Position
+        {
+            get { return Length > 0 ? (float)Time / Length : 0; }
+            set { Time = (long)(value * Length); }
+        }
+
+        public int Volume
+        {
+            get { return volume; }
+            set { volume = Math.Max(0, Math.Min(100, value)); }
+        }
+
+        // The end is reached when the clock passes the length; the clock then stands at the end.
+        void check(object state)
+        {
+            lock (sync)
+            {
+                if (!clock.IsRunning || Length <= 0 || baseTime + clock.ElapsedMilliseconds < Length)
+                    return;
+                clock.Stop();
+                watch.Change(Timeout.Infinite, Timeout.Infinite);
+            }
+            raise(MediaEnded);
+        }
+
+        void raise(EventHandler handler)
+        {
+            if (handler != null)
+                handler(this, EventArgs.Empty);
+        }
+
+        public void Dispose()
+        {
+            watch.Dispose();
+        }
+    }
+}
