@@ -231,10 +231,11 @@ namespace CyroLia
         }
 
         /// <summary>
-        /// Playback started: the update timer runs, the play button shows pause, and the info
-        /// panel of what plays shows for the info timer's while.
+        /// Playback started: its title shows, the update timer runs, the play button shows pause,
+        /// and the info panel of what plays shows for the info timer's while.
         /// </summary>
         private void outputWindow_PlayEvent(object sender, EventArgs e) {
+            controlPanel.titleText = outputWindow.playItem.title;
             controlPanel.playState = ControlPanel.ButtonState.ACTIVE;
             updateControls();
             timerUpdate.Start();

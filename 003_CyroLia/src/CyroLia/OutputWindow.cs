@@ -61,11 +61,11 @@ namespace CyroLia
             backPanel.Dock = DockStyle.Fill;
             backPanel.BackColor = Color.Black;
             Controls.Add(backPanel);
-            // The info panels lie over the top of the picture; the skin sets their height.
-            musicInfoPanel.Dock = DockStyle.Top;
+            // The info panels lie along the bottom of the picture; the skin sets their height.
+            musicInfoPanel.Dock = DockStyle.Bottom;
             musicInfoPanel.Visible = false;
             Controls.Add(musicInfoPanel);
-            videoInfoPanel.Dock = DockStyle.Top;
+            videoInfoPanel.Dock = DockStyle.Bottom;
             videoInfoPanel.Visible = false;
             Controls.Add(videoInfoPanel);
 
@@ -155,19 +155,24 @@ namespace CyroLia
         }
 
         /// <summary>
-        /// True while media is loaded and has not ended, paused included. Music that waits for
-        /// its stream turns MUSICBUFFERING, and MUSICPLAYING again when data comes.
+        /// True while media is loaded and has not ended, paused included; at the end the state
+        /// turns IDLE. Music that waits for its stream turns MUSICBUFFERING, and MUSICPLAYING
+        /// again when data comes.
         /// </summary>
         internal bool IsPlaying()
         {
             if (mediaState == MediaState.MUSICPLAYING || mediaState == MediaState.MUSICBUFFERING)
             {
                 BASSActive active = Bass.BASS_ChannelIsActive(stream);
-                mediaState = active == BASSActive.BASS_ACTIVE_STALLED ? MediaState.MUSICBUFFERING : MediaState.MUSICPLAYING;
-                return active != BASSActive.BASS_ACTIVE_STOPPED;
+                if (active == BASSActive.BASS_ACTIVE_STOPPED)
+                    mediaState = MediaState.IDLE;
+                else
+                    mediaState = active == BASSActive.BASS_ACTIVE_STALLED ? MediaState.MUSICBUFFERING : MediaState.MUSICPLAYING;
             }
-            if (mediaState == MediaState.VIDEOPLAYING && videoEnded)
+            else if (mediaState == MediaState.VIDEOPLAYING && videoEnded)
+            {
                 mediaState = MediaState.IDLE;
+            }
             return mediaState != MediaState.IDLE;
         }
 
