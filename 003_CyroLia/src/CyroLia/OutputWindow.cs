@@ -133,11 +133,12 @@ namespace CyroLia
         /// <summary>
         /// Fills the artist, album and track the item lacks from the file's tags and returns a
         /// line of stats: format, then the sample rate and channels of music or the size of video.
+        /// A stream or a disc has none.
         /// </summary>
         private string readInfo(PlayItem item, StreamKind kind)
         {
             MediaInfo mi = new MediaInfo();
-            if (mi.Open(item.filename) == 0)
+            if (!System.IO.File.Exists(item.filename) || mi.Open(item.filename) == 0)
                 return "";
             if (item.artist.Length == 0)
                 item.artist = mi.Get(StreamKind.General, 0, "Performer");
@@ -145,13 +146,13 @@ namespace CyroLia
                 item.album = mi.Get(StreamKind.General, 0, "Album");
             if (item.track.Length == 0)
                 item.track = mi.Get(StreamKind.General, 0, "Track");
-            string stats = mi.Get(StreamKind.General, 0, "Format");
-            if (kind == StreamKind.Audio)
-                stats += "  " + mi.Get(kind, 0, "SamplingRate") + " Hz  " + mi.Get(kind, 0, "Channel(s)") + " ch";
-            else
-                stats += "  " + mi.Get(kind, 0, "Width") + "x" + mi.Get(kind, 0, "Height");
+            string format = mi.Get(StreamKind.General, 0, "Format");
+            string a = mi.Get(kind, 0, kind == StreamKind.Audio ? "SamplingRate" : "Width");
+            string b = mi.Get(kind, 0, kind == StreamKind.Audio ? "Channel(s)" : "Height");
             mi.Close();
-            return stats;
+            if (a.Length == 0)
+                return format;
+            return kind == StreamKind.Audio ? format + "  " + a + " Hz  " + b + " ch" : format + "  " + a + "x" + b;
         }
 
         /// <summary>
