@@ -864,7 +864,7 @@ namespace CyroLia
                 else if (nextFile.ToLower().EndsWith(".asx"))
                 {
                     playlistcontrol1.remove(playlistcontrol1.count - 1);
-                    playlistcontrol1.loadASX(nextFile, false);
+                    playlistcontrol1.loadASX(File.ReadAllText(nextFile), false);
                     playlistcontrol1.updateList();
                     playlistShow();
                 }

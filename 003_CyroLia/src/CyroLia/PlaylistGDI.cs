@@ -24,6 +24,7 @@ namespace CyroLia
         public event ChangeListDelegate ChangeListEvent;
         public Image playImage = null;
         public Image selectImage = null;
+        internal int timeColumnWidth = 50;
         public int playingIndex
         {
             get
@@ -126,7 +127,7 @@ namespace CyroLia
                     format2.Trimming = StringTrimming.EllipsisCharacter;
                     format2.Alignment = StringAlignment.Far;
                     ImageAttributes im = new ImageAttributes();
-                    int timewidth = 50;
+                    int timewidth = timeColumnWidth;
                     Rectangle rect2 = new Rectangle(0, 0, 1, 1); //Download counter
                     Rectangle rect3 = new Rectangle(0, 0, 1, 1); //Rating
                     Rectangle rect4 = new Rectangle(0, 0, 1, 1); //Trackname
@@ -153,7 +154,7 @@ namespace CyroLia
                         else
                         {
                             // Rows without an image split the width between the artist text and a
-                            // 50 pixel time column on the right.
+                            // timeColumnWidth pixel time column on the right.
                             rect = new Rectangle(5, (i - this.currentStarIndex) * this.rowHeight, (this.Width - timewidth) - 1, 14);
                             rect1 = new Rectangle(this.Width - timewidth, (i - this.currentStarIndex) * this.rowHeight, timewidth - 3, 14);
                         }

@@ -36,10 +36,10 @@ namespace CyroLia
             // gives the pattern "movie.*rar"; the .part1/.part01/.part001 volume becomes
             // this.fileName so extraction starts at the first volume.
             if (fileName.ToLower().Contains(".part")) {
-                // fileName must contain a backslash; otherwise LastIndexOf returns -1 and
+                // fileName must contain a directory separator; otherwise LastIndexOf returns -1 and
                 // Substring throws.
-                d = new DirectoryInfo(fileName.Substring(0, fileName.LastIndexOf("\\")));
-                f = d.GetFiles(fileName.Substring(fileName.LastIndexOf("\\") + 1, fileName.ToLower().LastIndexOf(".part") - fileName.LastIndexOf("\\")) + "*rar");
+                d = new DirectoryInfo(fileName.Substring(0, fileName.LastIndexOf(Path.DirectorySeparatorChar)));
+                f = d.GetFiles(fileName.Substring(fileName.LastIndexOf(Path.DirectorySeparatorChar) + 1, fileName.ToLower().LastIndexOf(".part") - fileName.LastIndexOf(Path.DirectorySeparatorChar)) + "*rar");
                 for (int i = 0; i < f.Length; i++) {
                     if (f[i].Name.ToLower().EndsWith("rar")) {
                         length += f[i].Length;
@@ -48,10 +48,10 @@ namespace CyroLia
                 }
             }
             else {
-                d = new DirectoryInfo(fileName.Substring(0, fileName.LastIndexOf("\\")));
+                d = new DirectoryInfo(fileName.Substring(0, fileName.LastIndexOf(Path.DirectorySeparatorChar)));
                 // The last three characters are dropped, e.g. "C:\v\movie.rar" gives "movie.r*",
                 // which also matches volumes like movie.r00.
-                f = d.GetFiles(fileName.Substring(fileName.LastIndexOf("\\") + 1, fileName.Length - 3 - fileName.LastIndexOf("\\")) + "*");
+                f = d.GetFiles(fileName.Substring(fileName.LastIndexOf(Path.DirectorySeparatorChar) + 1, fileName.Length - 3 - fileName.LastIndexOf(Path.DirectorySeparatorChar)) + "*");
                 for (int i = 0; i < f.Length; i++) length += f[i].Length;
             }
             unrar = new Unrar();
@@ -64,7 +64,7 @@ namespace CyroLia
                 if (NoExtractionEvent != null) NoExtractionEvent(this, new EventArgs());
             }
             else {
-                dialog.textBox1.Text = fileName.Substring(0, fileName.LastIndexOf("\\"));
+                dialog.textBox1.Text = fileName.Substring(0, fileName.LastIndexOf(Path.DirectorySeparatorChar));
                 dialog.Show();
             }
         }
@@ -95,7 +95,7 @@ namespace CyroLia
             dialog.progressBar1.Value = 0;
             // The target is the chosen folder plus the archive name without its last extension,
             // e.g. "D:\out" and "movie.part1.rar" give "D:\out\movie.part1".
-            unrar.DestinationPath = dialog.textBox1.Text + "\\" + fileName.Substring(fileName.LastIndexOf("\\") + 1, fileName.LastIndexOf(".") - fileName.LastIndexOf("\\") - 1);
+            unrar.DestinationPath = dialog.textBox1.Text + "\\" + fileName.Substring(fileName.LastIndexOf(Path.DirectorySeparatorChar) + 1, fileName.LastIndexOf(".") - fileName.LastIndexOf(Path.DirectorySeparatorChar) - 1);
             compressedFile = unrar.DestinationPath;
             DirectoryInfo d = new DirectoryInfo(compressedFile);
             if (!d.Exists) d.Create();

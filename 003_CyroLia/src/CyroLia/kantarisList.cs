@@ -39,6 +39,15 @@ namespace CyroLia
         }
 
         /// <summary>
+        /// Width in pixels of the right-hand time column (50 unless set).
+        /// </summary>
+        public int timeColumnWidth
+        {
+            get { return playlistGDI1.timeColumnWidth; }
+            set { playlistGDI1.timeColumnWidth = value; }
+        }
+
+        /// <summary>
         /// Reading this resets the stored drag target to -1, so each drop position is returned only
         /// once.
         /// </summary>

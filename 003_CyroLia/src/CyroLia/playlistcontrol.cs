@@ -58,7 +58,11 @@ namespace CyroLia
             if (fileName != null)
             {
                 tracksList.Clear();
-                load(fileName);
+                // The parser is chosen by the extension, as for a playlist opened as media.
+                if (fileName.ToLower().EndsWith(".pls")) loadPLS(fileName);
+                else if (fileName.ToLower().EndsWith(".asx")) loadASX(System.IO.File.ReadAllText(fileName), false);
+                else if (fileName.ToLower().EndsWith(".xspf")) loadXSPF(fileName);
+                else load(fileName);
                 updateList();
             }
             plControl1.loadState = PlControl.ButtonState.STANDARD;
@@ -212,11 +216,11 @@ namespace CyroLia
             pi.filename = fileName;
             try
             {
-                // Title is the text between the last backslash and the last dot. For
-                // "C:\Music\song.mp3" that is "song". If there is no dot after the last backslash
+                // Title is the text between the last directory separator and the last dot. For
+                // "C:\Music\song.mp3" that is "song". If there is no dot after the last separator
                 // the length is negative, Substring throws, and the whole path is used as the
                 // title.
-                pi.title = fileName.Substring(fileName.LastIndexOf("\\")+1,fileName.LastIndexOf(".")-fileName.LastIndexOf("\\")-1);
+                pi.title = fileName.Substring(fileName.LastIndexOf(System.IO.Path.DirectorySeparatorChar)+1,fileName.LastIndexOf(".")-fileName.LastIndexOf(System.IO.Path.DirectorySeparatorChar)-1);
             }
             catch(Exception)
             {
@@ -236,7 +240,7 @@ namespace CyroLia
 
         public void remove(int index)
         {
-            if (index > 0)
+            if (index >= 0)
                 tracksList.RemoveAt(index);
         }
 
@@ -290,8 +294,9 @@ namespace CyroLia
                     else
                     {
                         string fullPath;
-                        // A drive separator or a URL scheme marks the entry as already absolute.
-                        if (s.Contains(@":\") || s.Contains(@"://"))
+                        // A drive separator, a URL scheme or a leading / marks the entry as already
+                        // absolute.
+                        if (s.Contains(@":\") || s.Contains(@"://") || s.StartsWith("/"))
                             fullPath = s;
                         else
                             if (s.Contains(@"..\"))
@@ -315,7 +320,7 @@ namespace CyroLia
                                 // A bare name is taken relative to the list's folder. If no file
                                 // exists there, the first two characters of the list path (the
                                 // drive, such as "C:") are put in front instead.
-                                fullPath = fileName.Substring(0, fileName.LastIndexOf(@"\") + 1) + s;
+                                fullPath = fileName.Substring(0, fileName.LastIndexOf(System.IO.Path.DirectorySeparatorChar) + 1) + s;
                                 if (!System.IO.File.Exists(fullPath))
                                     fullPath = fileName.Substring(0, 2) + s;
                             }
@@ -511,14 +516,14 @@ namespace CyroLia
             int index2 = 1;
             // Second pass: TitleN and LengthN are matched by counters that advance only on a
             // match. Entries must appear in order 1, 2, 3…; a gap stops further matches of that
-            // kind. Titles go into artist, not title.
+            // kind.
             for (int j = 0; j < lines.Length; j++)
             {
                 if (lines[j].ToLower().Contains("title" + index))
                 {
                     if (pil.Count > 0)
                     {
-                        pil[index - 1].artist = lines[j].Substring(lines[j].IndexOf("=") + 1);
+                        pil[index - 1].title = lines[j].Substring(lines[j].IndexOf("=") + 1);
                         index++;
                     }
                 }

@@ -144,8 +144,8 @@ namespace CyroLia.GUI {
             // openFileDialog1
             // 
             this.openFileDialog1.FileName = "openFileDialog1";
-            // Limits the playlist picker to .m3u, .pls, .asx and .cda files.
-            this.openFileDialog1.Filter = "Playlist|*.m3u;*.pls;*.asx;*.cda";
+            // Limits the playlist picker to .m3u, .pls, .asx, .xspf and .cda files.
+            this.openFileDialog1.Filter = "Playlist|*.m3u;*.pls;*.asx;*.xspf;*.cda";
             // 
             // saveFileDialog2
             // 
