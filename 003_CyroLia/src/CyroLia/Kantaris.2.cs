@@ -25,6 +25,7 @@ namespace CyroLia
 			// plugin's file by its index in that list, so both lists must keep the same order and
 			// length.
 			this.pluginControls = this.loadPlugins(out this.pluginFileNames);
+			Options.setPlugins(this.pluginControls, this.pluginFileNames);
 			this.tabsControl.addTab(Options.txt_pluginManager);
 			foreach (PluginControl.PluginMain current in this.pluginControls)
 			{
@@ -59,6 +60,9 @@ namespace CyroLia
 			if (this.opt == null || this.opt.IsDisposed)
 			{
 				this.opt = new Options();
+				this.opt.FormClosed += new FormClosedEventHandler(this.opt_FormClosed);
+				this.opt.SaveEvent += new Options.SaveEventDelegate(this.opt_SaveEvent);
+				this.opt.EventToMain += new Options.EventToMainDelegate(this.opt_EventToMain);
 			}
 			if (!this.opt.hasInit())
 			{
@@ -88,6 +92,9 @@ namespace CyroLia
 			if (this.opt == null || this.opt.IsDisposed)
 			{
 				this.opt = new Options();
+				this.opt.FormClosed += new FormClosedEventHandler(this.opt_FormClosed);
+				this.opt.SaveEvent += new Options.SaveEventDelegate(this.opt_SaveEvent);
+				this.opt.EventToMain += new Options.EventToMainDelegate(this.opt_EventToMain);
 			}
 			if (!this.opt.hasInit())
 			{
