@@ -37,7 +37,7 @@ namespace Un4seen.Bass
         BASS_ACTIVE_PAUSED = 3
     }
 
-    public static class Bass
+    public static partial class Bass
     {
         static bool init;
         static int lastHandle;
@@ -340,18 +340,18 @@ namespace Un4seen.Bass
 namespace Un4seen.Bass.AddOn.Vis
 {
     /// <summary>
-    /// Sonique visualisation plug-ins: there are none to run, so nothing is drawn.
+    /// Sonique visualisation plug-ins: made from a file or folder (BassAddOns.cs); nothing is drawn.
     /// </summary>
-    public static class BassVis
+    public static partial class BassVis
     {
         public static bool BASS_SONIQUEVIS_Render(int handle, int channel, IntPtr hdc)
         {
-            return false;
+            return plugins.ContainsKey(handle) && Bass.BASS_ChannelIsActive(channel) != BASSActive.BASS_ACTIVE_STOPPED;
         }
 
         public static bool BASS_SONIQUEVIS_Resize(int handle, int width, int height)
         {
-            return false;
+            return plugins.ContainsKey(handle);
         }
     }
 }

@@ -60,7 +60,7 @@ namespace Declarations.Players
         IMediaPlayerEvents Events { get; }
     }
 
-    public interface IVideoPlayer : IPlayer
+    public partial interface IVideoPlayer : IPlayer
     {
     }
 }
@@ -71,7 +71,7 @@ namespace Implementation
     {
         public T CreateMedia<T>(string input) where T : IMedia
         {
-            return (T)(object)new BasicMedia(input);
+            return (T)(object)(input.StartsWith("dvd://") ? new DvdMedia(input) : new BasicMedia(input));
         }
 
         public T CreatePlayer<T>() where T : IPlayer
@@ -109,7 +109,7 @@ namespace Implementation
         }
     }
 
-    class VideoPlayer : IVideoPlayer, IMediaPlayerEvents
+    partial class VideoPlayer : IVideoPlayer, IMediaPlayerEvents
     {
         readonly object sync = new object();
         readonly Stopwatch clock = new Stopwatch();
