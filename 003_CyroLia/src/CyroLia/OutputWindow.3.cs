@@ -19,6 +19,8 @@ namespace CyroLia
         private double sizeFactor = 1;
         private bool sizing;
         internal VisualizationControl vis = new VisualizationControl();
+        // The folder of the visualizations, one folder each, as the main form lists them.
+        internal string visPath = Application.StartupPath + "\\Vis\\";
         // The equalizer's bands on the music channel, one effect a band.
         private int[] eqEffects = new int[0];
 
@@ -312,7 +314,7 @@ namespace CyroLia
         internal void SelectVis(string name)
         {
             clearVis();
-            int plugin = BassVis.BASS_SONIQUEVIS_CreateVis(Application.StartupPath + "\\Vis\\" + name, "", backPanel.Width, backPanel.Height);
+            int plugin = BassVis.BASS_SONIQUEVIS_CreateVis(visPath + name, "", backPanel.Width, backPanel.Height);
             if (plugin == 0)
                 return;
             vis.plugin = plugin;

@@ -1,0 +1,206 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Reflection;
+using System.Text;
+using System.Windows.Forms;
+using Un4seen.Bass;
+using Xunit;
+
+namespace CyroLia.Tests
+{
+    public class VideoTests
+    {
+        const BindingFlags flags = BindingFlags.Instance | BindingFlags.NonPublic;
+
+        [Fact]
+        public void VideoMenusSizeTheVideoAreaAndReachTheEngine()
+        {
+            string dir = MediaFiles.Folder();
+            string clip = MediaFiles.Avi(Path.Combine(dir, "clip.avi"), 30, 10);
+            try
+            {
+                MainFormFixture.Run(f =>
+                {
+                    OutputWindow ow = f.Get<OutputWindow>("outputWindow");
+                    call(f.Form, "fileHandler", clip);
+                    f.Pump();
+                    Assert.Equal(OutputWindow.MediaState.VIDEOPLAYING, ow.mediaState);
+
+                    // the clip is 8x8: half is 0.7 of it, double 1.4, centred in the window
+                    f.Get<ToolStripMenuItem>("halfSizeToolStripMenuItem").PerformClick();
+                    Assert.Equal(new Size(6, 6), ow.backPanel.Size);
+                    Assert.Equal((ow.ClientSize.Width - 6) / 2, ow.backPanel.Left);
+                    f.Get<ToolStripMenuItem>("menudoubleSizeToolStripMenuItem").PerformClick();
+                    Assert.Equal(new Size(11, 11), ow.backPanel.Size);
+                    f.Get<ToolStripMenuItem>("origSizeToolStripMenuItem").PerformClick();
+                    Assert.Equal(new Size(8, 8), ow.backPanel.Size);
+                    f.Get<ToolStripMenuItem>("scaleToFitToolStripMenuItem").PerformClick();
+                    Assert.Equal(DockStyle.Fill, ow.backPanel.Dock);
+                    Assert.Equal(ow.ClientSize.Width, ow.backPanel.Width);
+
+                    item(f, "aspectRatioToolStripMenuItem", "2.21:1").PerformClick();
+                    Assert.Equal("221:100", ow.videoPlayer.AspectRatio);
+                    item(f, "menucropModesToolStripMenuItem", "1.85:1").PerformClick();
+                    Assert.Equal("185:100", ow.videoPlayer.CropGeometry);
+                    item(f, "menuaspectRatioToolStripMenuItem", "Standard").PerformClick();
+                    Assert.Equal("", ow.videoPlayer.AspectRatio);
+
+                    // a press on each bar of the adjustments at three quarters of its width
+                    f.Get<ToolStripMenuItem>("videoAdjustToolStripMenuItem").PerformClick();
+                    VideoProperties vp = ow.videoProperties;
+                    Assert.True(vp.Visible);
+                    foreach (Rectangle bar in new[] { vp.brightnessBarRect, vp.contrastBarRect, vp.hueBarRect, vp.saturationBarRect })
+                        f.Click(vp, new Point(bar.X - vp.backRect.X + bar.Width * 3 / 4, bar.Y - vp.backRect.Y + bar.Height / 2));
+                    Assert.True(ow.videoPlayer.Adjust.Enabled);
+                    Assert.Equal(1.5, ow.videoPlayer.Adjust.Brightness, 2);
+                    Assert.Equal(1.5, ow.videoPlayer.Adjust.Contrast, 2);
+                    Assert.Equal(90, ow.videoPlayer.Adjust.Hue, 0);
+                    Assert.Equal(1.5, ow.videoPlayer.Adjust.Saturation, 2);
+                    ow.stop();
+                });
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+            }
+        }
+
+        [Fact]
+        public void EqualizerSetsItsBandAndVisualizationsStartAndStopOnTheMusic()
+        {
+            string dir = MediaFiles.Folder();
+            string song = MediaFiles.Wav(Path.Combine(dir, "song.wav"), 30);
+            // beside the program: under dotnet test the fixture's folder
+            string vis = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Vis");
+            Directory.CreateDirectory(Path.Combine(vis, "Bars"));
+            Directory.CreateDirectory(Path.Combine(vis, "Waves"));
+            try
+            {
+                MainFormFixture.Run(f =>
+                {
+                    OutputWindow ow = f.Get<OutputWindow>("outputWindow");
+                    ow.visPath = vis + "/";
+                    call(f.Form, "fileHandler", song);
+                    Assert.Equal(OutputWindow.MediaState.MUSICPLAYING, ow.mediaState);
+
+                    call(f.Form, "tabsControl_MenuEqualizerEvent", f.Form, EventArgs.Empty);
+                    Assert.True(ow.equalizer.Visible);
+                    ow.equalizer.sliders[2].KeyWasPressed(new KeyEventArgs(Keys.PageUp));
+                    BASS_DX8_PARAMEQ eq = new BASS_DX8_PARAMEQ();
+                    Assert.True(Bass.BASS_FXGetParameters(((int[])typeof(OutputWindow).GetField("eqEffects", flags).GetValue(ow))[2], eq));
+                    Assert.Equal(5f, eq.fGain);
+                    Assert.Equal(Equalizer.centers[2], eq.fCenter);
+
+                    ContextMenuStrip strip = f.Get<ContextMenuStrip>("visualizationContextMenuStrip");
+                    Assert.Equal(new[] { "Disable", "Bars", "Waves" }, new[] { strip.Items[0].Text, strip.Items[1].Text, strip.Items[2].Text });
+                    strip.Items[2].PerformClick();
+                    Timer timerVis = (Timer)typeof(VisualizationControl).GetField("timerVis", flags).GetValue(ow.vis);
+                    Assert.True(timerVis.Enabled);
+                    Assert.NotEqual(0, ow.vis.plugin);
+                    Assert.Equal(ow.stream, ow.vis._stream);
+                    Assert.True(ow.vis.Visible);
+                    strip.Items[0].PerformClick();
+                    Assert.False(timerVis.Enabled);
+                    Assert.Equal(0, ow.vis.plugin);
+                    ow.stop();
+                });
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+                Directory.Delete(vis, true);
+            }
+        }
+
+        [Fact]
+        public void DiscDrivesPlayTheDvdsChaptersAndTheCdsTracks()
+        {
+            string dir = MediaFiles.Folder();
+            string dvd = Path.Combine(dir, "dvd"), cd = Path.Combine(dir, "cd");
+            Directory.CreateDirectory(Path.Combine(dvd, "VIDEO_TS"));
+            MediaFiles.Avi(Path.Combine(dvd, "VIDEO_TS", "VTS_01_1.VOB"), 30, 10);
+            MediaFiles.Avi(Path.Combine(dvd, "VIDEO_TS", "VTS_01_2.VOB"), 20, 10);
+            Directory.CreateDirectory(cd);
+            cda(Path.Combine(cd, "Track01.cda"), 1, 75 * 200);
+            cda(Path.Combine(cd, "Track02.cda"), 2, 75 * 100);
+            Environment.SetEnvironmentVariable("BASSCD_DRIVES", cd + Path.PathSeparator + dvd);
+            try
+            {
+                MainFormFixture.Run(f =>
+                {
+                    OutputWindow ow = f.Get<OutputWindow>("outputWindow");
+                    call(f.Form, "openDVD");
+                    Assert.True(ow.playingDVD);
+                    call(f.Form, "timerUpdate_Tick", f.Form, EventArgs.Empty);
+                    ContextMenuStrip chapters = f.Get<ContextMenuStrip>("chaptersContextMenuStrip");
+                    Assert.Equal(2, chapters.Items.Count);
+                    chapters.Items[1].PerformClick();
+                    Assert.InRange(ow.elapsedTime(), 3000, 3500);
+                    // the menu's first button plays the first chapter
+                    ow.DvdNavUp();
+                    ow.DvdNavActivate();
+                    Assert.InRange(ow.elapsedTime(), 0, 500);
+
+                    call(f.Form, "openCD");
+                    Assert.Equal(2, f.Get<playlistcontrol>("playlistcontrol1").count);
+                    Assert.Equal(OutputWindow.MediaState.MUSICPLAYING, ow.mediaState);
+                    Assert.Equal(200, ow.getTotalTime());
+                    ow.stop();
+                });
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("BASSCD_DRIVES", null);
+                Directory.Delete(dir, true);
+            }
+        }
+
+        [Fact]
+        public void SizeFactorRoundsAndCyclesWrapToStandard()
+        {
+            // 320 * 0.7 is 223.99..., which must not drop to 223
+            Assert.Equal(new Size(224, 168), OutputWindow.videoSize(320, 240, 0.7));
+            Assert.Equal(Size.Empty, OutputWindow.videoSize(0, 0, 1.4));
+            MainFormFixture.Run(f =>
+            {
+                OutputWindow ow = f.Get<OutputWindow>("outputWindow");
+                call(f.Form, "cycleAspect");
+                Assert.Equal("1:1", ow.videoPlayer.AspectRatio);
+                for (int i = 0; i < 6; i++)
+                    call(f.Form, "cycleAspect");
+                Assert.Equal("", ow.videoPlayer.AspectRatio);
+                for (int i = 0; i < 8; i++)
+                    call(f.Form, "cycleCrop");
+                Assert.Equal("235:100", ow.videoPlayer.CropGeometry);
+                call(f.Form, "cycleCrop");
+                call(f.Form, "cycleCrop");
+                Assert.Equal("", ow.videoPlayer.CropGeometry);
+            });
+        }
+
+        static ToolStripItem item(MainFormFixture f, string menu, string text)
+        {
+            foreach (ToolStripItem i in f.Get<ToolStripMenuItem>(menu).DropDownItems)
+                if (i.Text == text)
+                    return i;
+            throw new ArgumentException(text);
+        }
+
+        // A Windows CD track file: RIFF "CDDA" with the track number and its length in sectors.
+        static void cda(string path, int track, int sectors)
+        {
+            using (BinaryWriter w = new BinaryWriter(File.Create(path)))
+            {
+                w.Write(Encoding.ASCII.GetBytes("RIFF")); w.Write(36); w.Write(Encoding.ASCII.GetBytes("CDDAfmt "));
+                w.Write(24); w.Write((short)1); w.Write((short)track); w.Write(0x1234); w.Write(0); w.Write(sectors);
+                w.Write(0); w.Write(0);
+            }
+        }
+
+        static void call(object o, string name, params object[] args)
+        {
+            o.GetType().BaseType.GetMethod(name, flags).Invoke(o, args);
+        }
+    }
+}
