@@ -26,9 +26,7 @@ namespace CyroLia.Tests {
             }";
 
         static void install(string file) {
-            var options = new CompilerParameters { OutputAssembly = file };
-            options.ReferencedAssemblies.Add(typeof(PluginMain).Assembly.Location);
-            options.ReferencedAssemblies.Add(typeof(Control).Assembly.Location);
+            var options = new CompilerParameters(new[] { "System.dll", "System.Windows.Forms.dll", typeof(PluginMain).Assembly.Location }, file);
             CompilerResults r = new CSharpCodeProvider().CompileAssemblyFromSource(options, pluginSource);
             Assert.False(r.Errors.HasErrors);
         }
@@ -69,21 +67,25 @@ namespace CyroLia.Tests {
                         return split.Panel2Collapsed != before;
                     };
                     Keys oldKey = (Keys)Properties.Settings.Default.KeyPlaylist, newKey = Keys.Control | Keys.K;
-                    Assert.True(pressToggles(oldKey));
+                    try {
+                        Assert.True(pressToggles(oldKey));
 
-                    saveInDialog(plugin, opt => ((HotKeySet)opt.Controls.Find("hotKeySet9", true).Single()).setKeys((int)newKey));
-                    Assert.True(pressToggles(newKey));
-                    Assert.False(pressToggles(oldKey));
-                    Assert.Equal(new object[] { "saved" }, saved);
+                        saveInDialog(plugin, opt => ((HotKeySet)opt.Controls.Find("hotKeySet9", true).Single()).setKeys((int)newKey));
+                        Assert.True(pressToggles(newKey));
+                        Assert.False(pressToggles(oldKey));
+                        Assert.Equal(new object[] { "saved" }, saved);
 
-                    // The plug-in's event shows the dialog without blocking; closing disposes it.
-                    plugin.GetType().GetMethod("toSettings").Invoke(plugin, null);
-                    Options first = f.Get<Options>("opt");
-                    first.Close();
-                    f.Pump();
-                    Assert.True(first.IsDisposed);
-                    Assert.NotSame(first, saveInDialog(plugin, opt => { }));
-                    Assert.Equal(new object[] { "saved", "saved" }, saved);
+                        // The plug-in's event shows the dialog without blocking; closing disposes it.
+                        plugin.GetType().GetMethod("toSettings").Invoke(plugin, null);
+                        Options first = f.Get<Options>("opt");
+                        first.Close();
+                        f.Pump();
+                        Assert.True(first.IsDisposed);
+                        Assert.NotSame(first, saveInDialog(plugin, opt => { }));
+                        Assert.Equal(new object[] { "saved", "saved" }, saved);
+                    } finally {
+                        Properties.Settings.Default.Reset();
+                    }
                 });
             } finally {
                 File.Delete(file);
