@@ -88,6 +88,7 @@ namespace Implementation
     {
         internal bool playable;
         internal long length;
+        internal int width, height;
 
         internal BasicMedia(string input)
         {
@@ -99,6 +100,8 @@ namespace Implementation
             double ms;
             if (double.TryParse(mi.Get(StreamKind.General, 0, "Duration"), NumberStyles.Float, CultureInfo.InvariantCulture, out ms))
                 length = (long)ms;
+            int.TryParse(mi.Get(StreamKind.Video, 0, "Width"), out width);
+            int.TryParse(mi.Get(StreamKind.Video, 0, "Height"), out height);
             mi.Close();
         }
 

@@ -1,6 +1,6 @@
 // Stand-in for the video engine, part two: what the player keeps about the picture (aspect ratio,
-// crop, the adjust filter, the video's size read through libmediainfo), chapters and DVD menu
-// navigation. Nothing is drawn: the values are kept for whoever asks. A DVD is a folder holding
+// crop, the adjust filter, the picture's size as the media read it through libmediainfo), chapters
+// and DVD menu navigation. Nothing is drawn: the values are kept for whoever asks. A DVD is a folder holding
 // a Video_TS folder; its first title is the VTS_01_1.VOB, VTS_01_2.VOB, ... files there, each one
 // a chapter, their lengths read through libmediainfo. The DVD menu has one button per chapter:
 // up and left move to the one before, down and right to the next, activate plays its chapter.
@@ -114,9 +114,17 @@ namespace Implementation
             {
                 starts.Add(length);
                 MediaInfo mi = new MediaInfo();
+                if (mi.Open(part) == 0)
+                    continue;
                 double ms;
-                if (mi.Open(part) != 0 && double.TryParse(mi.Get(StreamKind.General, 0, "Duration"), NumberStyles.Float, CultureInfo.InvariantCulture, out ms))
+                if (double.TryParse(mi.Get(StreamKind.General, 0, "Duration"), NumberStyles.Float, CultureInfo.InvariantCulture, out ms))
                     length += (long)ms;
+                // the picture's size is the first part's
+                if (width == 0)
+                {
+                    int.TryParse(mi.Get(StreamKind.Video, 0, "Width"), out width);
+                    int.TryParse(mi.Get(StreamKind.Video, 0, "Height"), out height);
+                }
                 mi.Close();
             }
             playable = parts.Count > 0;
@@ -127,8 +135,7 @@ namespace Implementation
     {
         readonly AdjustFilter adjust = new AdjustFilter();
         string aspectRatio = "", cropGeometry = "";
-        BasicMedia sizedMedia;
-        int videoWidth, videoHeight, menuButton;
+        int menuButton;
 
         public string AspectRatio
         {
@@ -158,31 +165,12 @@ namespace Implementation
 
         public int VideoWidth
         {
-            get { readSize(); return videoWidth; }
+            get { return media == null ? 0 : media.width; }
         }
 
         public int VideoHeight
         {
-            get { readSize(); return videoHeight; }
-        }
-
-        // The picture's size, read once a media: of a DVD, its first part's.
-        void readSize()
-        {
-            if (sizedMedia == media)
-                return;
-            sizedMedia = media;
-            videoWidth = videoHeight = 0;
-            if (media == null)
-                return;
-            DvdMedia dvd = media as DvdMedia;
-            string file = dvd == null ? media.Input : dvd.parts.Count > 0 ? dvd.parts[0] : "";
-            MediaInfo mi = new MediaInfo();
-            if (mi.Open(file) == 0)
-                return;
-            int.TryParse(mi.Get(StreamKind.Video, 0, "Width"), out videoWidth);
-            int.TryParse(mi.Get(StreamKind.Video, 0, "Height"), out videoHeight);
-            mi.Close();
+            get { return media == null ? 0 : media.height; }
         }
 
         public int ChapterCount
