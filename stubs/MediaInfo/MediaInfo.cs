@@ -2,6 +2,7 @@
 // libmediainfo (libmediainfo.so.0) through its MediaInfoA_* exports, with UTF-8 strings.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Runtime.InteropServices;
 using System.Text;
 
@@ -20,6 +21,10 @@ public class MediaInfo
     [DllImport(Lib)] static extern void MediaInfoA_Delete(IntPtr handle);
     [DllImport(Lib)] static extern UIntPtr MediaInfoA_Open(IntPtr handle, byte[] fileName);
     [DllImport(Lib)] static extern void MediaInfoA_Close(IntPtr handle);
+    [DllImport(Lib)] static extern UIntPtr MediaInfoA_Open_Buffer_Init(IntPtr handle, ulong fileSize, ulong fileOffset);
+    [DllImport(Lib)] static extern UIntPtr MediaInfoA_Open_Buffer_Continue(IntPtr handle, byte[] buffer, UIntPtr size);
+    [DllImport(Lib)] static extern ulong MediaInfoA_Open_Buffer_Continue_GoTo_Get(IntPtr handle);
+    [DllImport(Lib)] static extern UIntPtr MediaInfoA_Open_Buffer_Finalize(IntPtr handle);
     [DllImport(Lib)] static extern IntPtr MediaInfoA_Get(IntPtr handle, int streamKind, UIntPtr streamNumber, byte[] parameter, int infoKind, int searchKind);
     [DllImport(Lib)] static extern IntPtr MediaInfoA_Option(IntPtr handle, byte[] option, byte[] value);
     [DllImport(Lib)] static extern UIntPtr MediaInfoA_Count_Get(IntPtr handle, int streamKind, IntPtr streamNumber);
@@ -46,7 +51,50 @@ public class MediaInfo
     /// </summary>
     public int Open(string fileName)
     {
+        // The player's paths use backslashes, which Mono maps (MONO_IOMAP) for managed code only.
+        if (File.Exists(fileName))
+            fileName = Path.GetFullPath(fileName);
         return (int)MediaInfoA_Open(handle, utf8(fileName));
+    }
+
+    /// <summary>
+    /// As Open, for media read from streams that open() gives (a file inside an archive) of that
+    /// length. A jump the library asks for is made by reading on, or from a new stream when back.
+    /// </summary>
+    public int Open(Func<Stream> open, long length)
+    {
+        MediaInfoA_Open_Buffer_Init(handle, (ulong)length, 0);
+        Stream s = open();
+        try
+        {
+            byte[] buffer = new byte[65536];
+            long position = 0;
+            int n;
+            while ((n = s.Read(buffer, 0, buffer.Length)) > 0)
+            {
+                position += n;
+                // Bit 3 of the answer: the library has read all it needs.
+                if (((ulong)MediaInfoA_Open_Buffer_Continue(handle, buffer, (UIntPtr)n) & 8) != 0)
+                    break;
+                ulong goTo = MediaInfoA_Open_Buffer_Continue_GoTo_Get(handle);
+                if (goTo == ulong.MaxValue)
+                    continue;
+                if ((long)goTo < position)
+                {
+                    s.Dispose();
+                    s = open();
+                    position = 0;
+                }
+                for (; position < (long)goTo && (n = s.Read(buffer, 0, (int)Math.Min(buffer.Length, (long)goTo - position))) > 0; position += n) ;
+                MediaInfoA_Open_Buffer_Init(handle, (ulong)length, (ulong)position);
+            }
+        }
+        finally
+        {
+            s.Dispose();
+        }
+        MediaInfoA_Open_Buffer_Finalize(handle);
+        return 1;
     }
 
     public void Close()

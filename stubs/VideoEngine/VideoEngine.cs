@@ -2,15 +2,18 @@
 // factory, a media made from a path and a video player. It decodes and draws nothing. The player
 // keeps its state, a clock for the time played and a volume; the media's length is read through
 // the MediaInfo stand-in (Debian's libmediainfo). The end of the media is reported when the clock
-// passes the length, an error when the media has no video or audio track.
+// passes the length, an error when the media has no video or audio track. A stored RAR or a zip
+// is read from inside, its first file through SharpCompress, as the engine's archive access does.
 using System;
 using System.Diagnostics;
 using System.Globalization;
+using System.Linq;
 using System.Threading;
 using Declarations;
 using Declarations.Events;
 using Declarations.Media;
 using Declarations.Players;
+using SharpCompress.Archives;
 
 namespace Declarations
 {
@@ -95,11 +98,27 @@ namespace Implementation
             MediaInfo mi = new MediaInfo();
             if (mi.Open(input) == 0)
                 return;
+            // An archive plays from inside, as the engine's archive access reads a stored RAR or
+            // a zip: its first file is the media.
+            string format = mi.Get(StreamKind.General, 0, "Format");
+            if (format == "RAR" || format == "ZIP")
+                openEntry(mi, input);
             playable = mi.Count_Get(StreamKind.Video) + mi.Count_Get(StreamKind.Audio) > 0;
             double ms;
             if (double.TryParse(mi.Get(StreamKind.General, 0, "Duration"), NumberStyles.Float, CultureInfo.InvariantCulture, out ms))
                 length = (long)ms;
             mi.Close();
+        }
+
+        static void openEntry(MediaInfo mi, string input)
+        {
+            using (IArchive archive = ArchiveFactory.Open(input))
+            {
+                IArchiveEntry entry = archive.Entries.FirstOrDefault(e => !e.IsDirectory);
+                mi.Close();
+                if (entry != null)
+                    mi.Open(() => entry.OpenEntryStream(), entry.Size);
+            }
         }
 
         public string Input { get; private set; }

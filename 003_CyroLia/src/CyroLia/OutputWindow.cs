@@ -90,6 +90,8 @@ namespace CyroLia
         internal void load(PlayItem item)
         {
             stopMedia();
+            if (openRar(item))
+                return;
             if (item.filename.Contains("://"))
                 stream = Bass.BASS_StreamCreateURL(item.filename, 0, BASSFlag.BASS_DEFAULT);
             else
