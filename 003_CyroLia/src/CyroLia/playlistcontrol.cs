@@ -11,7 +11,7 @@ namespace CyroLia
     public partial class playlistcontrol : UserControl
     {
         private bool waitForWorker = false;
-        internal int count { get { return kantarisList1.Items.Count; } }
+        internal int count { get { return tracksList.Count; } }
         private List<PlayUtilities.PlayItem> tracksList = new List<PlayUtilities.PlayItem>();
         List<PlayUtilities.PlayItem> shuffleList = new List<PlayUtilities.PlayItem>();
         ImageList ilist = new ImageList();
@@ -415,7 +415,8 @@ namespace CyroLia
             {
                 // In shuffle mode the next track follows shuffleList. After the last one a new
                 // order is built and play restarts from its first track, whether or not repeat is
-                // on.
+                // on. An order made before tracks were added or removed is made again.
+                if (shuffleList.Count != tracksList.Count || !shuffleList.TrueForAll(tracksList.Contains)) shufflePlist();
                 int i_ = shuffleList.IndexOf(tracksList[getCurrentIndex()]);
                 if (i_ < shuffleList.Count - 1)
                     setCurrentIndex(tracksList.IndexOf(shuffleList[i_ + 1]));
@@ -455,6 +456,7 @@ namespace CyroLia
                 int index = 0;
                 if (tracksList.Count > 0)
                 {
+                    if (shuffleList.Count != tracksList.Count || !shuffleList.TrueForAll(tracksList.Contains)) shufflePlist();
                     // In shuffle mode the previous track wraps from the first in shuffleList to
                     // its last.
                     int i_ = shuffleList.IndexOf(tracksList[getCurrentIndex()]);
