@@ -29,13 +29,27 @@ namespace CyroLia.Tests {
             }
         }
 
+        /// <summary>
+        /// Mono's WindowsFormsSynchronizationContext posts to the thread that made the first one,
+        /// an earlier test's, and each new control puts one back: background workers' events are
+        /// posted to this test's form instead.
+        /// </summary>
+        class FormContext : SynchronizationContext {
+            readonly Control form;
+            public FormContext(Control form) { this.form = form; }
+            public override void Post(SendOrPostCallback d, object state) { form.BeginInvoke(d, state); }
+            public override SynchronizationContext CreateCopy() { return this; }
+        }
+
         public static void Run(Action<MainFormFixture> test, params string[] args) {
             Exception failure = null;
             var thread = new Thread(() => {
                 var fixture = new MainFormFixture();
                 try {
                     Properties.Settings.Default.Reset();
+                    WindowsFormsSynchronizationContext.AutoInstall = false;
                     fixture.Form = new TestKantaris(new StartupEventArgs(new ReadOnlyCollection<string>(args)));
+                    SynchronizationContext.SetSynchronizationContext(new FormContext(fixture.Form));
                     fixture.Form.Show();
                     fixture.Pump();
                     test(fixture);

@@ -1,0 +1,142 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Net;
+using System.Windows.Forms;
+using PlayUtilities;
+using Xunit;
+
+namespace CyroLia.Tests {
+    public class StreamsTests {
+        // Pumps the form until the condition holds or five seconds have passed.
+        static void until(MainFormFixture f, Func<bool> done) {
+            for (var sw = Stopwatch.StartNew(); !done() && sw.ElapsedMilliseconds < 5000; )
+                f.Pump();
+        }
+
+        static string[] rows(playlistcontrol pc) {
+            return pc.kantarisList1.Items.Select(i => i.artist.Trim()).ToArray();
+        }
+
+        [Fact]
+        public void StreamPlaysAndABufferedOneIsCopiedToTheTempFolderAndPlaysFromThereWithItsFigure() {
+            string data = MediaFiles.Folder(), name = "long" + Guid.NewGuid().ToString("N") + ".wav";
+            Directory.CreateDirectory(Path.Combine(data, "media", "media.example"));
+            string served = MediaFiles.Wav(Path.Combine(data, "media", "media.example", name), 40);
+            var server = new WebStandIn.WebServer(data);
+            IWebProxy old = WebRequest.DefaultWebProxy;
+            WebRequest.DefaultWebProxy = new WebProxy("127.0.0.1", server.Start(0));
+            try {
+                MainFormFixture.Run(f => {
+                    var pc = f.Get<playlistcontrol>("playlistcontrol1");
+                    var ow = f.Get<OutputWindow>("outputWindow");
+                    string url = "http://media.example/" + name;
+                    pc.add(new PlayItem() { filename = url, stream = true });
+                    until(f, () => ow.mediaState == OutputWindow.MediaState.MUSICPLAYING);
+                    Assert.Equal(url, ow.playItem.filename);
+
+                    // As the trailers plug-in asks: a buffered stream.
+                    pc.add(new PlayItem() { filename = url, stream = true, buffer = true });
+                    pc.playIndex(1);
+                    string copy = Path.Combine(Path.GetTempPath(), "kantaris", name);
+                    until(f, () => ow.playItem.filename != url && ow.mediaState == OutputWindow.MediaState.MUSICPLAYING);
+                    Assert.Equal(copy, Path.GetFullPath(ow.playItem.filename));
+                    until(f, () => !f.Get<System.ComponentModel.BackgroundWorker>("bufferWorker").IsBusy);
+                    Assert.Equal(File.ReadAllBytes(served), File.ReadAllBytes(copy));
+                    until(f, () => f.Get<ControlPanel>("controlPanel").titleText.StartsWith("buffering:"));
+                    Assert.Equal("buffering:" + (new FileInfo(served).Length / 10485.76 / 10), f.Get<ControlPanel>("controlPanel").titleText);
+                    File.Delete(copy);
+                });
+            } finally {
+                WebRequest.DefaultWebProxy = old;
+                server.Stop();
+            }
+        }
+
+        [Fact]
+        public void PlaylistFileOpenedAsMediaIsReplacedByItsEntries() {
+            string dir = MediaFiles.Folder();
+            string one = MediaFiles.Wav(Path.Combine(dir, "one.wav"), 1), two = MediaFiles.Wav(Path.Combine(dir, "two.wav"), 1);
+            string pls = Path.Combine(dir, "l.pls"), asx = Path.Combine(dir, "l.asx");
+            File.WriteAllText(pls, "[playlist]\nFile1=" + one + "\nTitle1=One\nNumberOfEntries=1\n");
+            File.WriteAllText(asx, "<asx version=\"3.0\">\n<entry>\n<title>Two</title>\n<ref href=\"" + two + "\"/>\n</entry>\n</asx>\n");
+            MainFormFixture.Run(f => {
+                var pc = f.Get<playlistcontrol>("playlistcontrol1");
+                // The first into an empty list, the second after it.
+                foreach (string list in new[] { pls, asx })
+                    f.Form.NextInstance(new Microsoft.VisualBasic.ApplicationServices.StartupNextInstanceEventArgs(new System.Collections.ObjectModel.ReadOnlyCollection<string>(new[] { list }), false));
+                Assert.Equal(new[] { "One", "Two" }, rows(pc));
+                pc.playIndex(1);
+                until(f, () => f.Get<OutputWindow>("outputWindow").mediaState == OutputWindow.MediaState.MUSICPLAYING);
+                Assert.Equal(two, f.Get<OutputWindow>("outputWindow").playItem.filename);
+            });
+        }
+
+        [Fact]
+        public void StoredRarPlaysFromInsideCompressedOneIsExtractedAndPlayedAndKanIsUnzippedBeforePlaying() {
+            string dir = MediaFiles.Folder();
+            byte[] wav = RarTests.wav(1);
+            string stored = Path.Combine(dir, "stored.rar"), packed = Path.Combine(dir, "packed.rar"), kan = Path.Combine(dir, "show.kan");
+            File.WriteAllBytes(stored, RarTests.rar("a.wav", wav, false));
+            File.WriteAllBytes(packed, RarTests.rar("b.wav", wav, true));
+            using (ZipArchive zip = new ZipArchive(File.Create(kan), ZipArchiveMode.Create))
+                using (Stream s = zip.CreateEntry("show.wav").Open())
+                    s.Write(wav, 0, wav.Length);
+            MainFormFixture.Run(f => {
+                var pc = f.Get<playlistcontrol>("playlistcontrol1");
+                var ow = f.Get<OutputWindow>("outputWindow");
+                pc.add(stored);
+                until(f, () => ow.mediaState == OutputWindow.MediaState.VIDEOPLAYING);
+                Assert.Equal(stored, ow.playItem.filename);
+                Assert.Equal(1000, ow.getTotalTime());
+
+                pc.add(packed);
+                pc.updateList();
+                pc.playIndex(1);
+                f.Pump();
+                RarDialog dialog = Application.OpenForms.OfType<RarDialog>().Last();
+                dialog.extract.PerformClick();
+                until(f, () => ow.playItem.filename.EndsWith("b.wav"));
+                Assert.Equal(Path.Combine(dir, "packed", "b.wav"), Path.GetFullPath(ow.playItem.filename));
+                Assert.Equal(new[] { "stored", "b" }, rows(pc));
+                Assert.Equal(OutputWindow.MediaState.MUSICPLAYING, ow.mediaState);
+
+                pc.add(kan);
+                pc.updateList();
+                pc.playIndex(2);
+                Assert.Equal(wav, File.ReadAllBytes(Path.Combine(dir, "show.wav")));
+                Assert.Equal(kan, ow.playItem.filename);
+                Assert.Equal(1000, ow.getTotalTime());
+            });
+        }
+
+        [Fact]
+        public void RepeatWrapsToTheFirstAndShuffleGoesThroughAListChangedSinceItWasOn() {
+            var pc = new playlistcontrol();
+            var menu = typeof(playlistcontrol).GetMethods(System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            foreach (string n in new[] { "a", "b", "c" }) pc.add(n + ".wav");
+            pc.updateList();
+            pc.playIndex(2);
+            Assert.False(pc.nextTrack());
+            menu.Single(m => m.Name == "repeatToolStripMenuItem_Click").Invoke(pc, new object[] { null, EventArgs.Empty });
+            Assert.True(pc.nextTrack());
+            Assert.Equal("a.wav", pc.getCurrent().filename);
+
+            menu.Single(m => m.Name == "shuffleToolStripMenuItem_Click").Invoke(pc, new object[] { null, EventArgs.Empty });
+            pc.clear();
+            foreach (string n in new[] { "x", "y", "z", "w" }) pc.add(n + ".wav");
+            pc.updateList();
+            // The order is made again with the new tracks, followed, and made anew at its end.
+            Assert.True(pc.nextTrack());
+            var order = (System.Collections.Generic.List<PlayItem>)typeof(playlistcontrol).GetField("shuffleList", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(pc);
+            Assert.Equal(new[] { "w.wav", "x.wav", "y.wav", "z.wav" }, order.Select(p => p.filename).OrderBy(p => p));
+            for (int i = order.IndexOf(pc.getCurrent()) + 1; i < order.Count; i++) {
+                Assert.True(pc.nextTrack());
+                Assert.Same(order[i], pc.getCurrent());
+            }
+            Assert.True(pc.nextTrack());
+        }
+    }
+}
