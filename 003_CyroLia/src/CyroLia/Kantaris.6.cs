@@ -132,6 +132,9 @@ namespace CyroLia
         private void opt_FormClosed(object sender, FormClosedEventArgs e) {
             tabsControl.settingsTextState = TabsControl.ButtonState.STANDARD;
             tabsControl.Invalidate();
+            // Under Mono the keys stay with the closed dialog; once it is gone the form takes them
+            // back, so the hot keys act again.
+            BeginInvoke(new MethodInvoker(delegate { Focus(); }));
         }
 
         private void aboutShow() {

@@ -31,6 +31,8 @@ namespace CyroLia
         // pages and pageFiles are parallel: pageFiles[i] is the plugin file that offered pages[i].
         List<PluginSettings> pages = new List<PluginSettings>();
         List<string> pageFiles = new List<string>();
+        // The page showPluginSettings asked for, selected when the dialog shows.
+        TabPage shownPage;
 
         public Options()
         {
@@ -120,11 +122,23 @@ namespace CyroLia
             pageFiles.Clear();
         }
 
+        /// <summary>
+        /// The page is selected once the dialog shows: Mono's TabControl keeps showing the old page
+        /// when the tab changes while the dialog is hidden.
+        /// </summary>
         internal void showPluginSettings(string pluginFile)
         {
             for (int i = 0; i < pages.Count; i++)
                 if (pageFiles[i].Equals(pluginFile))
-                    tabControl.SelectedTab = (TabPage)pages[i].Parent;
+                    shownPage = (TabPage)pages[i].Parent;
+        }
+
+        protected override void OnVisibleChanged(EventArgs e)
+        {
+            base.OnVisibleChanged(e);
+            if (Visible && shownPage != null)
+                tabControl.SelectedTab = shownPage;
+            shownPage = null;
         }
 
         internal void forwardEvent(string pluginFile, string eventType, object value)
