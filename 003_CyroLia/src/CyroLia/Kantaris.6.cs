@@ -29,6 +29,7 @@ namespace CyroLia
             menutoggleSubsToolStripMenuItem.Text = showSubtitles;
             tabsControl.setLanguage(lines);
             playlistcontrol1.setLanguage(lines);
+            Options.setLanguage(lines);
         }
 
         /// <summary>
