@@ -21,6 +21,7 @@ namespace CyroLia.Tests {
                     OutputWindow ow = f.Get<OutputWindow>("outputWindow");
                     ControlPanel cp = f.Get<ControlPanel>("controlPanel");
                     playlistcontrol pl = f.Get<playlistcontrol>("playlistcontrol1");
+                    SynchronizationContext.SetSynchronizationContext(new FormContext(f.Form));
                     call(f.Form, "Kantaris_DragDrop", f.Form, new DragEventArgs(new DataObject(DataFormats.FileDrop, new[] { dir }), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.None));
                     Stopwatch sw = Stopwatch.StartNew();
                     while ((f.Get<BackgroundWorker>("dirSearch").IsBusy || pl.count < 2) && sw.ElapsedMilliseconds < 5000)
@@ -46,7 +47,7 @@ namespace CyroLia.Tests {
                     call(f.Form, "controlPanel_SkipForward", cp, EventArgs.Empty);
                     Assert.Equal(OutputWindow.MediaState.VIDEOPLAYING, ow.mediaState);
                     call(f.Form, "timerUpdate_Tick", f.Form, EventArgs.Empty);
-                    Assert.Equal("-0.03", cp.timeRText);
+                    Assert.EndsWith("clip 0.00 - 0.03", f.Form.Text);
                     call(f.Form, "controlPanel_SkipBackward", cp, EventArgs.Empty);
                     Assert.Equal(OutputWindow.MediaState.MUSICPLAYING, ow.mediaState);
 
@@ -108,6 +109,17 @@ namespace CyroLia.Tests {
                 ow.Dispose();
                 Directory.Delete(dir, true);
             }
+        }
+
+        /// <summary>
+        /// Mono's WindowsFormsSynchronizationContext posts through one control, made on the first
+        /// thread that made a control (an earlier test's, gone by now); the folder search's worker
+        /// reports to this form's thread instead.
+        /// </summary>
+        class FormContext : SynchronizationContext {
+            readonly Control form;
+            public FormContext(Control form) { this.form = form; }
+            public override void Post(SendOrPostCallback d, object state) { form.BeginInvoke(d, state); }
         }
 
         // A private member of the main form, called as its events call it.
