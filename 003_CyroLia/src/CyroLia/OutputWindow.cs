@@ -68,6 +68,10 @@ namespace CyroLia
             videoInfoPanel.Dock = DockStyle.Bottom;
             videoInfoPanel.Visible = false;
             Controls.Add(videoInfoPanel);
+            // Hidden until shown (a control that has no parent reads as visible, and the main
+            // form's mouse wheel leaves the volume alone while these read visible).
+            subsPanel.Visible = false;
+            subSyncPanel.Visible = false;
 
             Bass.BASS_Init(-1, 44100, BASSInit.BASS_DEVICE_DEFAULT, IntPtr.Zero);
             videoPlayer = factory.CreatePlayer<IVideoPlayer>();
