@@ -68,6 +68,10 @@ namespace CyroLia
             videoInfoPanel.Dock = DockStyle.Bottom;
             videoInfoPanel.Visible = false;
             Controls.Add(videoInfoPanel);
+            // Hidden until shown (a control that has no parent reads as visible, and the main
+            // form's mouse wheel leaves the volume alone while these read visible).
+            subsPanel.Visible = false;
+            subSyncPanel.Visible = false;
 
             Bass.BASS_Init(-1, 44100, BASSInit.BASS_DEVICE_DEFAULT, IntPtr.Zero);
             videoPlayer = factory.CreatePlayer<IVideoPlayer>();
@@ -91,6 +95,8 @@ namespace CyroLia
         internal void load(PlayItem item)
         {
             stopMedia();
+            if (openRar(item))
+                return;
             if (item.filename.Contains("://"))
                 stream = Bass.BASS_StreamCreateURL(item.filename, 0, BASSFlag.BASS_DEFAULT);
             else
