@@ -60,7 +60,7 @@ namespace Declarations.Players
         IMediaPlayerEvents Events { get; }
     }
 
-    public interface IVideoPlayer : IPlayer
+    public partial interface IVideoPlayer : IPlayer
     {
     }
 }
@@ -84,7 +84,7 @@ namespace Implementation
         }
     }
 
-    class BasicMedia : IMedia
+    partial class BasicMedia : IMedia
     {
         internal bool playable;
         internal long length;
@@ -109,7 +109,7 @@ namespace Implementation
         }
     }
 
-    class VideoPlayer : IVideoPlayer, IMediaPlayerEvents
+    partial class VideoPlayer : IVideoPlayer, IMediaPlayerEvents
     {
         readonly object sync = new object();
         readonly Stopwatch clock = new Stopwatch();

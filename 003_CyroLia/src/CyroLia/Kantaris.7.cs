@@ -243,7 +243,11 @@ namespace CyroLia
             timerVideoInfo.Stop();
             outputWindow.showInfo();
             if (outputWindow.mediaState == OutputWindow.MediaState.VIDEOPLAYING)
+            {
                 timerVideoInfo.Start();
+                // The video's own subtitle and audio tracks go into their menus.
+                videoUpdate();
+            }
             else
                 timerMusicInfo.Start();
         }

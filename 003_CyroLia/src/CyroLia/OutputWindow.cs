@@ -74,6 +74,7 @@ namespace CyroLia
             // The engine raises these on its own thread: only a flag is set, IsPlaying reads it.
             videoPlayer.Events.MediaEnded += new EventHandler(videoPlayer_Ended);
             videoPlayer.Events.PlayerEncounteredError += new EventHandler(videoPlayer_Ended);
+            initSubs();
         }
 
         private void videoPlayer_Ended(object sender, EventArgs e)

@@ -6,6 +6,15 @@ namespace CyroLia.Properties {
     internal sealed partial class Settings : global::System.Configuration.ApplicationSettingsBase {
         private static Settings defaultInstance = ((Settings)(global::System.Configuration.ApplicationSettingsBase.Synchronized(new Settings())));
 
+        // Mono writes a setting that still has its default value as an empty value, which reads
+        // back as nothing (no colour, no key) at the next start: each is set to itself first.
+        public Settings() {
+            SettingsSaving += delegate {
+                foreach (global::System.Configuration.SettingsProperty property in Properties)
+                    this[property.Name] = this[property.Name];
+            };
+        }
+
         public static Settings Default {
             get {
                 return defaultInstance;
