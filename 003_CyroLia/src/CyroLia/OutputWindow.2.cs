@@ -20,7 +20,7 @@ namespace CyroLia
         private double syncOffset;
         private SubDisplayer subDisplayer = new SubDisplayer();
         private System.Windows.Forms.Timer subTimer = new System.Windows.Forms.Timer();
-        // The index of the line shown, -1 when none.
+        // The index of the line shown, -1 when none; -2 has the next tick show the line anew.
         private int subLine = -1;
         // The online search: the session's token and the file id of each row of the list.
         private string subToken;
@@ -155,7 +155,7 @@ namespace CyroLia
         private void subSyncPanel_SyncEvent(object sender, double offset)
         {
             syncOffset = offset;
-            subLine = -1;
+            subLine = -2;
         }
 
         private void subSyncPanel_CloseEvent(object sender, EventArgs e)

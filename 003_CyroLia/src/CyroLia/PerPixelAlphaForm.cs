@@ -55,6 +55,15 @@ namespace CyroLia
             TopMost = topMost;
             if (!Visible)
                 Show();
+            // Mono gives a form that shows the focus, whatever ShowWithoutActivation says: it goes
+            // back to the owner, whose keys would stop working otherwise.
+            if (owner != null && ContainsFocus)
+            {
+                if (owner.ActiveControl != null)
+                    owner.ActiveControl.Focus();
+                else
+                    owner.Focus();
+            }
         }
 
         protected override void OnPaint(PaintEventArgs e)
