@@ -29,6 +29,7 @@ namespace CyroLia
             menutoggleSubsToolStripMenuItem.Text = showSubtitles;
             tabsControl.setLanguage(lines);
             playlistcontrol1.setLanguage(lines);
+            Options.setLanguage(lines);
         }
 
         /// <summary>
@@ -132,6 +133,9 @@ namespace CyroLia
         private void opt_FormClosed(object sender, FormClosedEventArgs e) {
             tabsControl.settingsTextState = TabsControl.ButtonState.STANDARD;
             tabsControl.Invalidate();
+            // Under Mono the keys stay with the closed dialog; once it is gone the form takes them
+            // back, so the hot keys act again.
+            BeginInvoke(new MethodInvoker(delegate { Focus(); }));
         }
 
         private void aboutShow() {
