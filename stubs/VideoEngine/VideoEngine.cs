@@ -74,7 +74,7 @@ namespace Implementation
     {
         public T CreateMedia<T>(string input) where T : IMedia
         {
-            return (T)(object)new BasicMedia(input);
+            return (T)(object)(input.StartsWith("dvd://") ? new DvdMedia(input) : new BasicMedia(input));
         }
 
         public T CreatePlayer<T>() where T : IPlayer
@@ -91,6 +91,7 @@ namespace Implementation
     {
         internal bool playable;
         internal long length;
+        internal int width, height;
 
         internal BasicMedia(string input)
         {
@@ -107,6 +108,8 @@ namespace Implementation
             double ms;
             if (double.TryParse(mi.Get(StreamKind.General, 0, "Duration"), NumberStyles.Float, CultureInfo.InvariantCulture, out ms))
                 length = (long)ms;
+            int.TryParse(mi.Get(StreamKind.Video, 0, "Width"), out width);
+            int.TryParse(mi.Get(StreamKind.Video, 0, "Height"), out height);
             mi.Close();
         }
 
