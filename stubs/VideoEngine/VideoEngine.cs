@@ -87,7 +87,7 @@ namespace Implementation
         }
     }
 
-    class BasicMedia : IMedia
+    partial class BasicMedia : IMedia
     {
         internal bool playable;
         internal long length;

@@ -79,6 +79,7 @@ namespace CyroLia
             videoPlayer.Events.MediaEnded += new EventHandler(videoPlayer_Ended);
             videoPlayer.Events.PlayerEncounteredError += new EventHandler(videoPlayer_Ended);
             initVideo();
+            initSubs();
         }
 
         private void videoPlayer_Ended(object sender, EventArgs e)
