@@ -70,15 +70,6 @@ namespace Un4seen.Bass
             }
         }
 
-        public static bool BASS_ChannelRemoveFX(int handle, int fx)
-        {
-            lock (effects)
-            {
-                Effect e;
-                return effects.TryGetValue(fx, out e) && e.channel == handle && effects.Remove(fx);
-            }
-        }
-
         public static bool BASS_FXSetParameters(int handle, object par)
         {
             Effect e = effect(handle);

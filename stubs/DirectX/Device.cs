@@ -1,7 +1,6 @@
 // Stand-in for the DirectX managed assemblies (Microsoft.DirectX.Direct3D): no rendering. The
 // device keeps its states, transforms and viewport; draw calls and Present draw nothing (no GPU
-// here). It starts only on a live window, and not at all where the setting DIRECTX_NO_DEVICE is
-// set (a machine whose graphics card has no 3D device).
+// here). It starts only on a live window.
 using System;
 using System.ComponentModel;
 using System.Drawing;
@@ -81,8 +80,6 @@ namespace Microsoft.DirectX.Direct3D
 
         public Device(int adapter, DeviceType deviceType, IntPtr renderWindowHandle, CreateFlags behaviorFlags, params PresentParameters[] presentationParameters)
         {
-            if (Environment.GetEnvironmentVariable("DIRECTX_NO_DEVICE") != null || adapter != 0)
-                throw new NotSupportedException("no Direct3D device on this adapter");
             window = Control.FromHandle(renderWindowHandle);
             if (window == null || presentationParameters.Length == 0 || !presentationParameters[0].Windowed)
                 throw new ArgumentException("a windowed device needs a live window");

@@ -28,7 +28,6 @@ namespace Declarations.Media
 {
     public interface IMedia : IDisposable
     {
-        string Input { get; }
     }
 }
 
@@ -124,7 +123,7 @@ namespace Implementation
             }
         }
 
-        public string Input { get; private set; }
+        internal readonly string Input;
 
         public void Dispose()
         {

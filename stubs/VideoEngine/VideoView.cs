@@ -1,9 +1,10 @@
 // Stand-in for the video engine, part two: what the player keeps about the picture (aspect ratio,
 // crop, the adjust filter, the picture's size as the media read it through libmediainfo), chapters
-// and DVD menu navigation. Nothing is drawn: the values are kept for whoever asks. A DVD is a folder holding
-// a Video_TS folder; its first title is the VTS_01_1.VOB, VTS_01_2.VOB, ... files there, each one
-// a chapter, their lengths read through libmediainfo. The DVD menu has one button per chapter:
-// up and left move to the one before, down and right to the next, activate plays its chapter.
+// and DVD menu navigation. Nothing is drawn: the values are kept for whoever asks. A DVD is a
+// folder holding a Video_TS folder; its first title is the VTS_01_1.VOB, VTS_01_2.VOB, ... files
+// there, each one a chapter, their lengths read through libmediainfo. The DVD menu has one button
+// per chapter: up and left move to the one before, down and right to the next, activate plays its
+// chapter.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -49,8 +50,6 @@ namespace Declarations.Players
         int ChapterCount { get; }
         /// <summary>The chapter that plays, 0 based; setting it moves there.</summary>
         int Chapter { get; set; }
-        /// <summary>The highlighted button of the DVD menu.</summary>
-        int MenuButton { get; }
         void Navigate(NavigationMode mode);
     }
 }
@@ -204,17 +203,13 @@ namespace Implementation
             }
         }
 
-        public int MenuButton
-        {
-            get { return Math.Min(menuButton, Math.Max(0, ChapterCount - 1)); }
-        }
-
         public void Navigate(NavigationMode mode)
         {
             int count = ChapterCount;
             if (count == 0)
                 return;
-            int button = MenuButton;
+            // the highlighted button, within the menu of the DVD that plays now
+            int button = Math.Min(menuButton, count - 1);
             if (mode == NavigationMode.Up || mode == NavigationMode.Left)
                 menuButton = Math.Max(0, button - 1);
             else if (mode == NavigationMode.Down || mode == NavigationMode.Right)

@@ -1,14 +1,13 @@
 // Stand-in for the XML-RPC.NET client: XmlRpcProxyGen.Create<T>() gives an object implementing the
-// interface T; each call posts an XML-RPC methodCall to the interface's XmlRpcUrl (or the proxy's
-// Url) through WebRequest, so the default proxy (http_proxy under Mono) applies, and decodes the
-// methodResponse. A fault is thrown as XmlRpcFaultException.
+// interface T; each call posts an XML-RPC methodCall to the interface's XmlRpcUrl through
+// WebRequest, so the default proxy (http_proxy under Mono) applies, and decodes the
+// methodResponse. A fault is thrown as an exception whose message holds its code and text.
 using System;
 using System.IO;
 using System.Net;
 using System.Reflection;
 using System.Runtime.Remoting.Messaging;
 using System.Runtime.Remoting.Proxies;
-using System.Runtime.Serialization;
 using System.Text;
 using System.Xml;
 
@@ -17,8 +16,6 @@ namespace CookComputing.XmlRpc
     /// <summary>Base of every proxy interface.</summary>
     public interface IXmlRpcProxy
     {
-        /// <summary>Where the calls are posted; starts as the interface's XmlRpcUrl.</summary>
-        string Url { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Interface | AttributeTargets.Class)]
@@ -35,32 +32,6 @@ namespace CookComputing.XmlRpc
         public string Method { get; private set; }
     }
 
-    /// <summary>A methodResponse that holds a fault. Serializable, since the remoting proxy
-    /// hands it back to the caller by serializing it.</summary>
-    [Serializable]
-    public class XmlRpcFaultException : Exception
-    {
-        public XmlRpcFaultException(int faultCode, string faultString)
-            : base("XML-RPC fault " + faultCode + ": " + faultString)
-        {
-            FaultCode = faultCode;
-            FaultString = faultString;
-        }
-        protected XmlRpcFaultException(SerializationInfo info, StreamingContext context) : base(info, context)
-        {
-            FaultCode = info.GetInt32("FaultCode");
-            FaultString = info.GetString("FaultString");
-        }
-        public override void GetObjectData(SerializationInfo info, StreamingContext context)
-        {
-            base.GetObjectData(info, context);
-            info.AddValue("FaultCode", FaultCode);
-            info.AddValue("FaultString", FaultString);
-        }
-        public int FaultCode { get; private set; }
-        public string FaultString { get; private set; }
-    }
-
     public static class XmlRpcProxyGen
     {
         public static T Create<T>()
@@ -70,7 +41,7 @@ namespace CookComputing.XmlRpc
 
         class ClientProxy : RealProxy
         {
-            string url;
+            readonly string url;
 
             internal ClientProxy(Type type) : base(type)
             {
@@ -86,14 +57,7 @@ namespace CookComputing.XmlRpc
                 try
                 {
                     object ret;
-                    if (mi.DeclaringType == typeof(IXmlRpcProxy) && mi.Name == "get_Url")
-                        ret = url;
-                    else if (mi.DeclaringType == typeof(IXmlRpcProxy) && mi.Name == "set_Url")
-                    {
-                        url = (string)call.Args[0];
-                        ret = null;
-                    }
-                    else if (mi.DeclaringType == typeof(object))
+                    if (mi.DeclaringType == typeof(object))
                         ret = mi.Name == "GetType" ? (object)GetProxiedType() : mi.Invoke(this, call.Args);
                     else
                         ret = ToType(Post(mi, call.Args), mi.ReturnType);
@@ -145,7 +109,7 @@ namespace CookComputing.XmlRpc
                     XmlRpcStruct f = XmlRpcValue.Read(fault["value"]) as XmlRpcStruct;
                     object code = f == null ? null : f["faultCode"];
                     object text = f == null ? null : f["faultString"];
-                    throw new XmlRpcFaultException(code is int ? (int)code : 0, text as string);
+                    throw new Exception("XML-RPC fault " + code + ": " + text);
                 }
                 XmlElement p = root["params"] == null ? null : root["params"]["param"];
                 return p == null ? null : XmlRpcValue.Read(p["value"]);

@@ -3,7 +3,7 @@
 // absolute URLs and are dispatched on host and path:
 //   plugins.example        the plug-in catalogue, downloads, icons and previews (Plugins.cs)
 //   www.apple.com          the trailers feed, its posters and trailer media (Trailers.cs)
-//   www.opensubtitles.org  the subtitle service's XML-RPC; dl.opensubtitles.org its files (Subtitles.cs)
+//   www.opensubtitles.org  the subtitle service's XML-RPC (Subtitles.cs)
 //   any other host         data/media/<host>/<path>, e.g. a stream played or buffered
 // Start: mono WebStandIn.exe <port> [dataDir]   (dataDir defaults to "data" beside the exe)
 //        mono WebStandIn.exe --samples <dataDir> writes the sample media files (done by the build).
@@ -186,8 +186,6 @@ namespace WebStandIn
                 return trailers.Handle(path);
             if (host == "www.opensubtitles.org" && path == "/xml-rpc")
                 return method == "POST" ? subtitles.Call(body) : Reply.Text(405, "XML-RPC takes POST");
-            if (host == "dl.opensubtitles.org")
-                return subtitles.Download(path);
             return Reply.FromFile(Path.Combine(data, "media"), host + path);
         }
 

@@ -5,13 +5,14 @@
 //   media/media.example/clip.avi     the video the sample subtitles were written for (its hash and
 //                                    size are in subtitles/index.txt, so its bytes must not change)
 //   media/media.example/tone.wav     a short tone, an audio stream
+// The tests write their media files with Avi and Wav too.
 using System;
 using System.IO;
 using System.Text;
 
 namespace WebStandIn
 {
-    static class SampleMedia
+    public static class SampleMedia
     {
         internal static void Write(string data)
         {
@@ -41,7 +42,7 @@ namespace WebStandIn
         }
 
         /// <summary>An uncompressed 24-bit RIFF AVI of frames shaded by frame number and seed.</summary>
-        static byte[] Avi(int width, int height, int fps, int frames, int seed)
+        public static byte[] Avi(int width, int height, int fps, int frames, int seed)
         {
             int frameSize = width * height * 3;
             MemoryStream ms = new MemoryStream();
@@ -90,9 +91,9 @@ namespace WebStandIn
         }
 
         /// <summary>A 16-bit mono PCM WAV: a 440 Hz square tone.</summary>
-        static byte[] Wav(int rate, int seconds)
+        public static byte[] Wav(int rate, double seconds)
         {
-            int n = rate * seconds;
+            int n = (int)(rate * seconds);
             MemoryStream ms = new MemoryStream();
             BinaryWriter w = new BinaryWriter(ms);
             w.Write(Encoding.ASCII.GetBytes("RIFF")); w.Write(36 + n * 2); w.Write(Encoding.ASCII.GetBytes("WAVE"));

@@ -3,15 +3,13 @@
 //   <file.srt>  <movie hash, 16 hex digits>  <movie byte size>  <language id, e.g. eng>  <movie name>
 // where the hash (the 64-bit sum of the first and last 64 KiB, taken as little-endian longs, plus
 // the size) and the size are those of the video the file was written for. Methods:
-//   ServerInfo()                    {application, xmlrpc_version, xmlrpc_url, subs_subtitle_files, seconds}
 //   LogIn(user, pass, lang, agent)  {token, status "200 OK", seconds}
 //   SearchSubtitles(token, [ {moviehash, moviebytesize[, sublanguageid]} or {query[, sublanguageid]} ... ])
-//                                   {status, data: [ {IDSubtitleFile, SubFileName, SubDownloadLink, MovieName,
-//                                    MovieHash, MovieByteSize, SubLanguageID, SubFormat, SubSize} ... ], seconds}
+//                                   {status, data: [ {IDSubtitleFile, SubFileName, MovieName, MovieHash,
+//                                    MovieByteSize, SubLanguageID, SubFormat, SubSize} ... ], seconds}
 //   DownloadSubtitles(token, [IDSubtitleFile ...])
 //                                   {status, data: [ {idsubtitlefile, data: base64 of the gzipped file} ... ], seconds}
-// A bad token gives status "401 Unauthorized"; an unknown method a fault. SubDownloadLink
-// (dl.opensubtitles.org/en/download/filead/<id>.gz) serves the same gzipped file over plain HTTP.
+// A bad token gives status "401 Unauthorized"; an unknown method a fault.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -71,14 +69,7 @@ namespace WebStandIn
             XmlRpcStruct result = new XmlRpcStruct();
             lock (tokens)
             {
-                if (method == "ServerInfo")
-                {
-                    result["application"] = "WebStandIn";
-                    result["xmlrpc_version"] = "0.1";
-                    result["xmlrpc_url"] = "http://www.opensubtitles.org/xml-rpc";
-                    result["subs_subtitle_files"] = Index().Count.ToString();
-                }
-                else if (method == "LogIn" && args.Count == 4)
+                if (method == "LogIn" && args.Count == 4)
                 {
                     string token = Guid.NewGuid().ToString("N").Substring(0, 26);
                     tokens.Add(token);
@@ -142,7 +133,6 @@ namespace WebStandIn
                     XmlRpcStruct r = new XmlRpcStruct();
                     r["IDSubtitleFile"] = s.Id;
                     r["SubFileName"] = s.File;
-                    r["SubDownloadLink"] = "http://dl.opensubtitles.org/en/download/filead/" + s.Id + ".gz";
                     r["MovieName"] = s.Movie;
                     r["MovieHash"] = s.Hash;
                     r["MovieByteSize"] = s.Size;
@@ -204,19 +194,6 @@ namespace WebStandIn
                 gz.Write(b, 0, b.Length);
             }
             return ms.ToArray();
-        }
-
-        /// <summary>The SubDownloadLink of a file: /en/download/filead/&lt;id&gt;.gz.</summary>
-        public Reply Download(string path)
-        {
-            const string prefix = "/en/download/filead/";
-            if (!path.StartsWith(prefix) || !path.EndsWith(".gz"))
-                return null;
-            string id = path.Substring(prefix.Length, path.Length - prefix.Length - 3);
-            foreach (Sub s in Index())
-                if (s.Id == id)
-                    return new Reply { ContentType = "application/x-gzip", Body = Gzip(s) };
-            return null;
         }
     }
 }

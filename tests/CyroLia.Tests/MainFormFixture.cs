@@ -75,6 +75,13 @@ namespace CyroLia.Tests {
         }
 
         /// <summary>
+        /// Calls a private method of the form, as its events call it.
+        /// </summary>
+        public void Call(string method, params object[] args) {
+            typeof(Kantaris).GetMethod(method, flags).Invoke(Form, args);
+        }
+
+        /// <summary>
         /// Handles pending messages and paints the form, so rectangles set while painting (the
         /// title bar's menu texts) are there.
         /// </summary>

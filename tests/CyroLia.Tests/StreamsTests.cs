@@ -59,15 +59,17 @@ namespace CyroLia.Tests {
         public void PlaylistFileOpenedAsMediaIsReplacedByItsEntries() {
             string dir = MediaFiles.Folder();
             string one = MediaFiles.Wav(Path.Combine(dir, "one.wav"), 1), two = MediaFiles.Wav(Path.Combine(dir, "two.wav"), 1);
-            string pls = Path.Combine(dir, "l.pls"), asx = Path.Combine(dir, "l.asx");
+            string pls = Path.Combine(dir, "l.pls"), asx = Path.Combine(dir, "l.asx"), xspf = Path.Combine(dir, "l.xspf");
             File.WriteAllText(pls, "[playlist]\nFile1=" + one + "\nTitle1=One\nNumberOfEntries=1\n");
-            File.WriteAllText(asx, "<asx version=\"3.0\">\n<entry>\n<title>Two</title>\n<ref href=\"" + two + "\"/>\n</entry>\n</asx>\n");
+            File.WriteAllText(asx, "<asx version=\"3.0\">\n<entry>\n<title>Two</title>\n<author>Band</author>\n<ref href=\"" + two + "\"/>\n</entry>\n</asx>\n");
+            File.WriteAllText(xspf, "<?xml version=\"1.0\"?>\n<playlist version=\"1\" xmlns=\"http://xspf.org/ns/0/\"><trackList>" +
+                "<track><location>file:///m/three.ogg</location><title>Three</title></track></trackList></playlist>");
             MainFormFixture.Run(f => {
                 var pc = f.Get<playlistcontrol>("playlistcontrol1");
-                // The first into an empty list, the second after it.
-                foreach (string list in new[] { pls, asx })
+                // The first into an empty list, the others after it.
+                foreach (string list in new[] { pls, asx, xspf })
                     f.Form.NextInstance(new Microsoft.VisualBasic.ApplicationServices.StartupNextInstanceEventArgs(new System.Collections.ObjectModel.ReadOnlyCollection<string>(new[] { list }), false));
-                Assert.Equal(new[] { "One", "Two" }, rows(pc));
+                Assert.Equal(new[] { "One", "Band - Two", "Three" }, rows(pc));
                 pc.playIndex(1);
                 until(f, () => f.Get<OutputWindow>("outputWindow").mediaState == OutputWindow.MediaState.MUSICPLAYING);
                 Assert.Equal(two, f.Get<OutputWindow>("outputWindow").playItem.filename);
@@ -77,10 +79,10 @@ namespace CyroLia.Tests {
         [Fact]
         public void StoredRarPlaysFromInsideCompressedOneIsExtractedAndPlayedAndKanIsUnzippedBeforePlaying() {
             string dir = MediaFiles.Folder();
-            byte[] wav = RarTests.wav(1);
+            byte[] wav = WebStandIn.SampleMedia.Wav(8000, 1);
             string stored = Path.Combine(dir, "stored.rar"), packed = Path.Combine(dir, "packed.rar"), kan = Path.Combine(dir, "show.kan");
-            File.WriteAllBytes(stored, RarTests.rar("a.wav", wav, false));
-            File.WriteAllBytes(packed, RarTests.rar("b.wav", wav, true));
+            File.WriteAllBytes(stored, MediaFiles.Rar("a.wav", wav, false));
+            File.WriteAllBytes(packed, MediaFiles.Rar("b.wav", wav, true));
             using (ZipArchive zip = new ZipArchive(File.Create(kan), ZipArchiveMode.Create))
                 using (Stream s = zip.CreateEntry("show.wav").Open())
                     s.Write(wav, 0, wav.Length);

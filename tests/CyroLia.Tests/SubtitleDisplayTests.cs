@@ -56,6 +56,15 @@ namespace CyroLia.Tests {
                 toggle.PerformClick();
                 Assert.Equal(hide, toggle.Text);
 
+                // An open menu of the form lies over the overlay, which is topmost again after.
+                var overlay = (Form)typeof(SubDisplayer).GetField("alphaForm", flags).GetValue(typeof(OutputWindow).GetField("subDisplayer", flags).GetValue(ow));
+                var menu = f.Get<ContextMenuStrip>("contextMenuStrip");
+                menu.Show(f.Form, 10, 10);
+                Assert.False(overlay.TopMost);
+                menu.Close();
+                f.Pump();
+                Assert.True(overlay.TopMost);
+
                 // A typed offset of +2 s shows the lines 2 s later: none at 5 s.
                 f.Get<ToolStripMenuItem>("syncSubtitlesToolStripMenuItem").PerformClick();
                 SyncPanel sync = ow.subSyncPanel;

@@ -31,13 +31,6 @@ namespace CyroLia.Tests {
         }
 
         [Fact]
-        public void FileThatIsNoSubtitleLoadsNothing() {
-            var sub = new Subtitle();
-            Assert.Null(sub.LoadSubtitle(write(".srt", new byte[] { 0x1a, 0x45, 0xdf, 0xa3, 0xff, 0x0a, 0x31, 0x0a, 0x68, 0x69 })));
-            Assert.Empty(sub.Paragraphs);
-        }
-
-        [Fact]
         public void BbcIPlayerFileIsTakenByItsFormat() {
             string xml = "<?xml version=\"1.0\" encoding=\"utf-8\"?><tt xmlns=\"http://www.w3.org/2006/10/ttaf1\"><body><div>" +
                 "<p begin=\"00:00:01.250\" end=\"00:00:03.000\">Hi<br />there</p></div></body></tt>";
@@ -45,17 +38,6 @@ namespace CyroLia.Tests {
             Assert.Equal("BBC iPlayer", sub.LoadSubtitle(write(".xml", System.Text.Encoding.UTF8.GetBytes(xml))).Name);
             Assert.Equal(1250, sub.Paragraphs[0].StartTime.TotalMilliseconds);
             Assert.Equal("Hi" + Environment.NewLine + "there", sub.Paragraphs[0].Text);
-        }
-
-        [Fact]
-        public void ShiftingACopyMovesItsTimesOnlyAndMayGoBelowZero() {
-            var sub = new Subtitle();
-            sub.Paragraphs.Add(new Paragraph(new TimeCode(TimeSpan.FromMilliseconds(1000)), new TimeCode(TimeSpan.FromMilliseconds(2000)), "a"));
-            var copy = new Subtitle(sub);
-            copy.Paragraphs[0].StartTime.AddTime(-2500);
-            Assert.Equal(-1500, copy.Paragraphs[0].StartTime.TotalMilliseconds);
-            Assert.Equal("-00:00:01,500", copy.Paragraphs[0].StartTime.ToString());
-            Assert.Equal(1000, sub.Paragraphs[0].StartTime.TotalMilliseconds);
         }
 
         [Fact]

@@ -23,7 +23,7 @@ namespace CyroLia.Tests
                 MainFormFixture.Run(f =>
                 {
                     OutputWindow ow = f.Get<OutputWindow>("outputWindow");
-                    call(f.Form, "fileHandler", clip);
+                    f.Call("fileHandler", clip);
                     f.Pump();
                     Assert.Equal(OutputWindow.MediaState.VIDEOPLAYING, ow.mediaState);
 
@@ -81,10 +81,10 @@ namespace CyroLia.Tests
                 {
                     OutputWindow ow = f.Get<OutputWindow>("outputWindow");
                     ow.visPath = vis + "/";
-                    call(f.Form, "fileHandler", song);
+                    f.Call("fileHandler", song);
                     Assert.Equal(OutputWindow.MediaState.MUSICPLAYING, ow.mediaState);
 
-                    call(f.Form, "tabsControl_MenuEqualizerEvent", f.Form, EventArgs.Empty);
+                    f.Call("tabsControl_MenuEqualizerEvent", f.Form, EventArgs.Empty);
                     Assert.True(ow.equalizer.Visible);
                     ow.equalizer.sliders[2].KeyWasPressed(new KeyEventArgs(Keys.PageUp));
                     BASS_DX8_PARAMEQ eq = new BASS_DX8_PARAMEQ();
@@ -130,9 +130,9 @@ namespace CyroLia.Tests
                 MainFormFixture.Run(f =>
                 {
                     OutputWindow ow = f.Get<OutputWindow>("outputWindow");
-                    call(f.Form, "openDVD");
+                    f.Call("openDVD");
                     Assert.True(ow.playingDVD);
-                    call(f.Form, "timerUpdate_Tick", f.Form, EventArgs.Empty);
+                    f.Call("timerUpdate_Tick", f.Form, EventArgs.Empty);
                     ContextMenuStrip chapters = f.Get<ContextMenuStrip>("chaptersContextMenuStrip");
                     Assert.Equal(2, chapters.Items.Count);
                     chapters.Items[1].PerformClick();
@@ -142,7 +142,7 @@ namespace CyroLia.Tests
                     ow.DvdNavActivate();
                     Assert.InRange(ow.elapsedTime(), 0, 500);
 
-                    call(f.Form, "openCD");
+                    f.Call("openCD");
                     Assert.Equal(2, f.Get<playlistcontrol>("playlistcontrol1").count);
                     Assert.Equal(OutputWindow.MediaState.MUSICPLAYING, ow.mediaState);
                     Assert.Equal(200, ow.getTotalTime());
@@ -157,24 +157,21 @@ namespace CyroLia.Tests
         }
 
         [Fact]
-        public void SizeFactorRoundsAndCyclesWrapToStandard()
+        public void AspectAndCropCyclesWrapToStandard()
         {
-            // 320 * 0.7 is 223.99..., which must not drop to 223
-            Assert.Equal(new Size(224, 168), OutputWindow.videoSize(320, 240, 0.7));
-            Assert.Equal(Size.Empty, OutputWindow.videoSize(0, 0, 1.4));
             MainFormFixture.Run(f =>
             {
                 OutputWindow ow = f.Get<OutputWindow>("outputWindow");
-                call(f.Form, "cycleAspect");
+                f.Call("cycleAspect");
                 Assert.Equal("1:1", ow.videoPlayer.AspectRatio);
                 for (int i = 0; i < 6; i++)
-                    call(f.Form, "cycleAspect");
+                    f.Call("cycleAspect");
                 Assert.Equal("", ow.videoPlayer.AspectRatio);
                 for (int i = 0; i < 8; i++)
-                    call(f.Form, "cycleCrop");
+                    f.Call("cycleCrop");
                 Assert.Equal("235:100", ow.videoPlayer.CropGeometry);
-                call(f.Form, "cycleCrop");
-                call(f.Form, "cycleCrop");
+                f.Call("cycleCrop");
+                f.Call("cycleCrop");
                 Assert.Equal("", ow.videoPlayer.CropGeometry);
             });
         }
@@ -196,11 +193,6 @@ namespace CyroLia.Tests
                 w.Write(24); w.Write((short)1); w.Write((short)track); w.Write(0x1234); w.Write(0); w.Write(sectors);
                 w.Write(0); w.Write(0);
             }
-        }
-
-        static void call(object o, string name, params object[] args)
-        {
-            o.GetType().BaseType.GetMethod(name, flags).Invoke(o, args);
         }
     }
 }

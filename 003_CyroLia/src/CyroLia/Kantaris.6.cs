@@ -244,19 +244,22 @@ namespace CyroLia
         }
 
         /// <summary>
-        /// Opens a launch's arguments as openFile opens a choice: several go to the playlist, a
-        /// single file is played through fileHandler and a single folder is searched.
+        /// Opens a launch's arguments or dropped paths as openFile opens a choice: a folder (the
+        /// first path) is searched, several files go to the playlist and a single file is played
+        /// through fileHandler.
         /// </summary>
         private void openArguments(IList<string> files) {
-            if (files.Count > 1) {
+            if (files.Count == 0)
+                return;
+            if (Directory.Exists(files[0]))
+                searchFolder(files[0]);
+            else if (files.Count > 1) {
                 foreach (string file in files)
                     playlistcontrol1.add(file);
                 playlistcontrol1.updateList();
                 playlistShow();
             }
-            else if (files.Count == 1 && Directory.Exists(files[0]))
-                searchFolder(files[0]);
-            else if (files.Count == 1 && File.Exists(files[0]))
+            else if (File.Exists(files[0]))
                 fileHandler(files[0]);
         }
     }

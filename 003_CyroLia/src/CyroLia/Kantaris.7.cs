@@ -257,30 +257,10 @@ namespace CyroLia
                 e.Effect = DragDropEffects.Copy;
         }
 
-        /// <summary>
-        /// A dropped folder is searched; dropped files are opened as the open dialog's are.
-        /// </summary>
         private void Kantaris_DragDrop(object sender, DragEventArgs e) {
             string[] paths = (string[])e.Data.GetData(DataFormats.FileDrop, false);
-            if (paths == null || paths.Length == 0)
-                return;
-            if (Directory.Exists(paths[0]))
-            {
-                searchFolder(paths[0]);
-            }
-            else if (paths.Length > 1)
-            {
-                for (int i = 0; i < paths.Length; i++)
-                {
-                    playlistcontrol1.add(paths[i]);
-                }
-                playlistcontrol1.updateList();
-                playlistShow();
-            }
-            else if (File.Exists(paths[0]))
-            {
-                fileHandler(paths[0]);
-            }
+            if (paths != null)
+                openArguments(paths);
         }
 
         private void timerMusicInfo_Tick(object sender, EventArgs e) {

@@ -106,6 +106,17 @@ namespace CyroLia
         }
 
         /// <summary>
+        /// The overlay is a topmost window: while a menu of the main form is open it stays above
+        /// the form only, so the menu shows over it, and it is topmost again when the last menu
+        /// closes.
+        /// </summary>
+        internal void setContextMenu(bool menuOpen)
+        {
+            if (sub != null && !subDisplayer.permHide && !subDisplayer.tempHide)
+                subDisplayer.show(Kantaris.windowHandle, !menuOpen);
+        }
+
+        /// <summary>
         /// Forgets the subtitle (another file plays, or none).
         /// </summary>
         internal void removeSub()

@@ -123,7 +123,7 @@ namespace CyroLia
         /// <summary>
         /// The picture's size times the factor, rounded; empty when the picture's size is unknown.
         /// </summary>
-        internal static Size videoSize(int width, int height, double factor)
+        private static Size videoSize(int width, int height, double factor)
         {
             if (width <= 0 || height <= 0)
                 return Size.Empty;

@@ -306,9 +306,5 @@ namespace CyroLia
             musicInfoPanel.Hide();
             videoInfoPanel.Hide();
         }
-
-        internal void setContextMenu(bool menuOpen)
-        {
-        }
     }
 }
