@@ -7,12 +7,8 @@ static int screensaver;
 static int cursor_count;
 
 intptr_t FindWindow(const void *class_name, const void *window_name) { return 0; }
-intptr_t FindWindowA(const void *class_name, const void *window_name) { return 0; }
-intptr_t FindWindowW(const void *class_name, const void *window_name) { return 0; }
 
 intptr_t SendMessage(intptr_t hwnd, unsigned msg, intptr_t wparam, intptr_t lparam) { return 0; }
-intptr_t SendMessageA(intptr_t hwnd, unsigned msg, intptr_t wparam, intptr_t lparam) { return 0; }
-intptr_t SendMessageW(intptr_t hwnd, unsigned msg, intptr_t wparam, intptr_t lparam) { return 0; }
 
 /* 16 = SPI_GETSCREENSAVEACTIVE (writes the BOOL at param), 17 = SPI_SETSCREENSAVEACTIVE (value in
    uparam); other actions are refused. */
@@ -28,7 +24,5 @@ int SystemParametersInfo(int action, int uparam, void *param, int flags)
     }
     return 0;
 }
-int SystemParametersInfoA(int action, int uparam, void *param, int flags) { return SystemParametersInfo(action, uparam, param, flags); }
-int SystemParametersInfoW(int action, int uparam, void *param, int flags) { return SystemParametersInfo(action, uparam, param, flags); }
 
 int ShowCursor(int show) { return show ? ++cursor_count : --cursor_count; }

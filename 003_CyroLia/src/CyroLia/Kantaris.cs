@@ -267,11 +267,11 @@ namespace CyroLia {
       // This is hooked before addPlugins runs so that plugin assemblies loaded later can already
       // resolve their references.
       AppDomain.CurrentDomain.AssemblyResolve += new ResolveEventHandler(CurrentDomain_AssemblyResolve); 
-      // Reading Handle forces the native window to be created before the controls are built. Its
-      // value is kept in a static so other classes can reach this window.
       // Mono keeps the size a window had when its handle came with a border, so the border goes
       // first; maximize and fullscreen could not grow the window otherwise.
       this.FormBorderStyle = FormBorderStyle.None;
+      // Reading Handle forces the native window to be created before the controls are built. Its
+      // value is kept in a static so other classes can reach this window.
       windowHandle = base.Handle.ToInt32();
       this.StartPosition = FormStartPosition.Manual;
 
