@@ -8,18 +8,18 @@ using System.Windows.Forms;
 
 namespace Microsoft.DirectX.Direct3D
 {
-    public enum DeviceType { Hardware, Reference, Software }
+    public enum DeviceType { Hardware }
     [Flags]
     public enum CreateFlags { SoftwareVertexProcessing = 1, HardwareVertexProcessing = 2 }
-    public enum SwapEffect { Discard, Flip, Copy }
-    public enum DepthFormat { Unknown, D16 }
+    public enum SwapEffect { Discard }
+    public enum DepthFormat { D16 }
     public enum Blend { Zero, One, SourceAlpha, InvSourceAlpha }
-    public enum TextureFilter { None, Point, Linear }
+    public enum TextureFilter { Point, Linear }
     public enum TextureAddress { Wrap, Clamp }
     public enum PrimitiveType { TriangleList }
     [Flags]
     public enum ClearFlags { Target = 1 }
-    public enum Pool { Default, Managed }
+    public enum Pool { Managed }
     [Flags]
     public enum Usage { None = 0 }
     [Flags]
@@ -41,7 +41,7 @@ namespace Microsoft.DirectX.Direct3D
 
     public class TransformSet
     {
-        public Matrix Projection = Matrix.Identity, View = Matrix.Identity, World = Matrix.Identity;
+        public Matrix Projection = Matrix.Identity, View = Matrix.Identity;
     }
 
     public class RenderStateSet

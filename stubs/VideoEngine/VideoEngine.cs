@@ -17,7 +17,7 @@ using SharpCompress.Archives;
 
 namespace Declarations
 {
-    public interface IMediaPlayerFactory : IDisposable
+    public interface IMediaPlayerFactory
     {
         T CreateMedia<T>(string input) where T : IMedia;
         T CreatePlayer<T>() where T : IPlayer;
@@ -26,7 +26,7 @@ namespace Declarations
 
 namespace Declarations.Media
 {
-    public interface IMedia : IDisposable
+    public interface IMedia
     {
     }
 }
@@ -80,10 +80,6 @@ namespace Implementation
         {
             return (T)(object)new VideoPlayer();
         }
-
-        public void Dispose()
-        {
-        }
     }
 
     partial class BasicMedia : IMedia
@@ -124,10 +120,6 @@ namespace Implementation
         }
 
         internal readonly string Input;
-
-        public void Dispose()
-        {
-        }
     }
 
     partial class VideoPlayer : IVideoPlayer, IMediaPlayerEvents

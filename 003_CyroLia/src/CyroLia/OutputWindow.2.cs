@@ -33,10 +33,8 @@ namespace CyroLia
         private void initSubs()
         {
             subsPanel.Dock = DockStyle.Bottom;
-            subsPanel.Visible = false;
             Controls.Add(subsPanel);
             subSyncPanel.Dock = DockStyle.Bottom;
-            subSyncPanel.Visible = false;
             Controls.Add(subSyncPanel);
             subSyncPanel.SyncEvent += new SyncPanel.SyncEventDelegate(subSyncPanel_SyncEvent);
             subSyncPanel.CloseEvent += new SyncPanel.CloseEventDelegate(subSyncPanel_CloseEvent);
@@ -222,6 +220,7 @@ namespace CyroLia
         {
             subTimer.Dispose();
             subDisplayer.close();
+            videoPlayer.Dispose();
         }
 
         /// <summary>
