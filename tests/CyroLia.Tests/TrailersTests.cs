@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
@@ -114,6 +116,65 @@ namespace CyroLia.Tests {
                 listener.Stop();
                 WebRequest.DefaultWebProxy = proxy;
                 SynchronizationContext.SetSynchronizationContext(context);
+            }
+        }
+
+        [Fact]
+        public void TrailerPlayedFromItsTabInTheMainFormIsBufferedToTheTempFolderAndPlaysOnceFromThere() {
+            string data = Path.Combine(Path.GetTempPath(), "trailers-" + Path.GetRandomFileName()), media = "t" + Guid.NewGuid().ToString("N") + ".wav";
+            foreach (string t in new[] { "a", "b" }) {
+                string dir = Directory.CreateDirectory(Path.Combine(data, "trailers", t)).FullName;
+                File.WriteAllText(Path.Combine(dir, "details.txt"), "title: Movie " + t);
+                new Bitmap(18, 25).Save(Path.Combine(dir, "poster.png"), ImageFormat.Png);
+                MediaFiles.Wav(Path.Combine(dir, media), 20);
+            }
+            // Installed as the plug-in manager leaves it: the plug-in's assembly as Trailers.kantaris.
+            string installed = Path.Combine(Directory.CreateDirectory(Path.Combine(Application.UserAppDataPath, "plugins")).FullName, "Trailers.kantaris");
+            File.Copy(typeof(AppleTrailers).Assembly.Location, installed, true);
+            var server = new WebStandIn.WebServer(data);
+            IWebProxy proxy = WebRequest.DefaultWebProxy;
+            WebRequest.DefaultWebProxy = new WebProxy("127.0.0.1", server.Start(0));
+            try {
+                MainFormFixture.Run(f => {
+                    var plugin = f.Get<List<PluginControl.PluginMain>>("pluginControls").Find(p => p.getTitle() == "MOVIE TRAILERS");
+                    var ow = f.Get<OutputWindow>("outputWindow");
+                    var pc = f.Get<playlistcontrol>("playlistcontrol1");
+                    int loads = 0;
+                    ow.PlayEvent += (s, e) => loads++;
+                    typeof(Kantaris).GetMethod("tabSelect", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(f.Form, new object[] { 2 });
+                    object covers = field(plugin, "directxCovers1"), c3d = field(covers, "c3d");
+                    pump(() => !((BackgroundWorker)field(covers, "backgroundWorker1")).IsBusy);
+                    var verts = (Array)field(covers, "verticesarray");
+                    Assert.Equal(2, verts.Length / 6);
+
+                    // A click on cover 1 opens its details; the play button raises the plug-in's TrailerEvent.
+                    MethodInfo pointingAt = c3d.GetType().GetMethod("pointingAt", BindingFlags.NonPublic | BindingFlags.Instance);
+                    Point p1 = Point.Empty;
+                    for (int y = 0; y < ((Control)covers).Height && p1.IsEmpty; y += 4)
+                        for (int x = 0; x < ((Control)covers).Width && p1.IsEmpty; x += 4)
+                            if ((int)pointingAt.Invoke(c3d, new object[] { x, y, verts }) == 1) p1 = new Point(x, y);
+                    f.Click((Control)covers, p1);
+                    string url = "http://www.apple.com/trailers/b/media/" + media;
+                    pump(() => url.Equals(field(covers, "trailerURL")));
+                    plugin.GetType().GetMethod("directxCovers1_TrailerEvent", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(plugin, new object[] { covers, EventArgs.Empty });
+
+                    // In the playlist, its row marked playing.
+                    Assert.Equal(url, pc.getCurrent().filename);
+                    Assert.Equal(0, pc.kantarisList1.playingIndex);
+                    string copy = Path.Combine(Path.GetTempPath(), "kantaris", media);
+                    pump(() => ow.mediaState == OutputWindow.MediaState.MUSICPLAYING && !f.Get<BackgroundWorker>("bufferWorker").IsBusy);
+                    f.Pump();
+                    Assert.Equal(copy, Path.GetFullPath(ow.playItem.filename));
+                    Assert.Equal(File.ReadAllBytes(Path.Combine(data, "trailers", "b", media)), File.ReadAllBytes(copy));
+                    // Loaded once: not first from a copy that is not there yet.
+                    Assert.Equal(1, loads);
+                    File.Delete(copy);
+                });
+            } finally {
+                WebRequest.DefaultWebProxy = proxy;
+                server.Stop();
+                File.Delete(installed);
+                Directory.Delete(data, true);
             }
         }
 

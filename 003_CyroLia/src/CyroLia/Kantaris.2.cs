@@ -138,11 +138,13 @@ namespace CyroLia
 		private void pcontrol_PlayEvent(object sender, PlayItem pItem)
 		{
 			// The count before the add is the index the new item takes, assuming add appends at
-			// the end; that lets playback start on exactly this item.
+			// the end; that lets playback start on exactly this item. Into an empty list the add
+			// plays it already: a second play would load a buffered item's copy before it is there.
 			int index = this.playlistcontrol1.count;
 			this.playlistcontrol1.add(pItem);
 			this.playlistcontrol1.updateList();
-			this.playlistcontrol1.playIndex(index);
+			if (index > 0)
+				this.playlistcontrol1.playIndex(index);
 			this.tabsControl.setPlayback();
 			// Playback switches to the output tab so the item is visible.
 			this.tabSelect(0);

@@ -172,6 +172,7 @@ namespace CyroLia
             tracksList.Add(pi);
             if (tracksList.Count == 1)
             {
+                pi.playing = true;
                 if (PlayEvent != null)
                     PlayEvent(this, pi);
             }
