@@ -715,6 +715,7 @@ namespace CyroLia
 			ff.Show();
 			ff.TopMost = true;
 			string[] files = ff.openFile();
+			ff.Close();
 			if (files != null)
 			{
 				// Several files go into the playlist and the playlist is shown. A single file is

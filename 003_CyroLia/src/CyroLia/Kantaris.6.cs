@@ -142,6 +142,7 @@ namespace CyroLia
             MessageBox.Show(this, Application.ProductName + " " + Application.ProductVersion +
                 "\nA skinned media player with plug-ins.", "About " + Application.ProductName,
                 MessageBoxButtons.OK, MessageBoxIcon.Information);
+            Focus();
         }
 
         /// <summary>

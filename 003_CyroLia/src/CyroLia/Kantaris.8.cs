@@ -41,6 +41,8 @@ namespace CyroLia
             DialogResult result = dialog.ShowDialog(this);
             string url = urlBox.Text.Trim();
             dialog.Dispose();
+            // Under Mono the keys stay with the closed dialog; the form takes them back.
+            Focus();
             if (result == DialogResult.Cancel || url.Length == 0)
                 return;
             // As fileHandler: into an empty list the add plays it.

@@ -104,6 +104,17 @@ namespace CyroLia.GUI {
         }
 
         /// <summary>
+        /// Under Mono the keys stay with the closed form: the main window takes them back, so its
+        /// hot keys act again.
+        /// </summary>
+        protected override void OnFormClosed (FormClosedEventArgs e) {
+            base.OnFormClosed (e);
+            Form main = Application.OpenForms.Count > 0 ? Application.OpenForms[0] : this;
+            if (main != this)
+                main.BeginInvoke (new MethodInvoker (delegate { main.Focus (); }));
+        }
+
+        /// <summary>
         /// Clean up any resources being used. disposing true if managed resources should be disposed; otherwise, false.
         /// </summary>
         protected override void Dispose (bool disposing) {
