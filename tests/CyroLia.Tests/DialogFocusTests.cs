@@ -19,7 +19,8 @@ namespace CyroLia.Tests {
                 foreach (string open in new[] { "openFile", "openStream", "aboutShow" }) {
                     f.Form.Focus();
                     typeof(Kantaris).GetMethod(open, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(f.Form, null);
-                    f.Pump();
+                    // The focus comes back through BeginInvoke, so the loop is pumped until it lands.
+                    for (int i = 0; i < 40 && !f.Form.ContainsFocus; i++) f.Pump();
                     Assert.True(f.Form.ContainsFocus, open);
                 }
                 timer.Stop();
