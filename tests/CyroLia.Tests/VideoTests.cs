@@ -146,6 +146,9 @@ namespace CyroLia.Tests
                     Assert.Equal(2, f.Get<playlistcontrol>("playlistcontrol1").count);
                     Assert.Equal(OutputWindow.MediaState.MUSICPLAYING, ow.mediaState);
                     Assert.Equal(200, ow.getTotalTime());
+                    // the next track is found from its .cda file's folder
+                    f.Call("skipForward");
+                    Assert.Equal(100, ow.getTotalTime());
                     ow.stop();
                 });
             }

@@ -889,9 +889,8 @@ namespace CyroLia
                 }
                 else if (nextFile.ToLower().EndsWith(".cda"))
                 {
-                    // The first two characters, a drive letter and a colon, give the drive root
-                    // for the CD lookup.
-                    int num = outputWindow.getAudioCDDrive(nextFile.Substring(0, 2) + "\\");
+                    // The track's folder is the drive root for the CD lookup ("D:\" on Windows).
+                    int num = outputWindow.getAudioCDDrive(Path.GetDirectoryName(nextFile) + "\\");
                     if (num >= 0)
                     {
                         audioCD(num);

@@ -109,8 +109,8 @@ namespace CyroLia.GUI {
         /// </summary>
         protected override void OnFormClosed (FormClosedEventArgs e) {
             base.OnFormClosed (e);
-            Form main = Application.OpenForms.Count > 0 ? Application.OpenForms[0] : this;
-            if (main != this)
+            Control main = Control.FromHandle (new System.IntPtr (Kantaris.windowHandle));
+            if (main != null)
                 main.BeginInvoke (new MethodInvoker (delegate { main.Focus (); }));
         }
 
