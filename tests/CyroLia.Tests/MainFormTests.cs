@@ -49,10 +49,24 @@ namespace CyroLia.Tests {
                 }
                 tabs.playState = TabsControl.PlayState.IDLE;
 
+                f.Form.Location = new Point(123, 45);
                 Rectangle normal = f.Form.Bounds;
                 f.Click(tabs, rightButton(tabs, tabs.fullRect));
                 Assert.Equal(Screen.FromControl(f.Form).Bounds, f.Form.Bounds);
                 Assert.False(f.Get<formEdge>("leftEdge").Visible);
+                f.Click(tabs, rightButton(tabs, tabs.fullRect));
+                Assert.Equal(normal, f.Form.Bounds);
+
+                // Maximize fills the working area, also from fullscreen (whose bounds may be the
+                // same); restore, or fullscreen and back, bring back the bounds it had before.
+                f.Click(tabs, rightButton(tabs, tabs.maxRect));
+                Assert.Equal(SystemInformation.WorkingArea, f.Form.Bounds);
+                f.Click(tabs, rightButton(tabs, tabs.maxRect));
+                Assert.Equal(normal, f.Form.Bounds);
+                f.Click(tabs, rightButton(tabs, tabs.fullRect));
+                f.Click(tabs, rightButton(tabs, tabs.maxRect));
+                Assert.Equal(SystemInformation.WorkingArea, f.Form.Bounds);
+                f.Click(tabs, rightButton(tabs, tabs.fullRect));
                 f.Click(tabs, rightButton(tabs, tabs.fullRect));
                 Assert.Equal(normal, f.Form.Bounds);
 
@@ -61,7 +75,6 @@ namespace CyroLia.Tests {
                 Assert.Equal(2, f.Get<playlistcontrol>("playlistcontrol1").count);
                 Assert.False(f.Get<CustomSplitContainer>("splitContainer").Panel2Collapsed);
 
-                f.Form.Location = new Point(123, 45);
                 f.Click(tabs, rightButton(tabs, tabs.closeRect));
                 Properties.Settings.Default.Reload();
                 Assert.Equal(new Rectangle(123, 45, 720, 536), Properties.Settings.Default.WRect);

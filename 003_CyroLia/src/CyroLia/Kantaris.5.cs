@@ -560,8 +560,9 @@ namespace CyroLia
         /// </summary>
         private void tabsControl_MaximizedEvent(object sender, EventArgs e)
         {
-            // Mono reports a maximized window as Normal; its bounds tell.
-            if (WindowState == FormWindowState.Maximized || Bounds == MaximizedBounds)
+            // Mono reports a maximized window as Normal; its bounds tell (a fullscreen window may
+            // fill the working area too).
+            if (WindowState == FormWindowState.Maximized || (!fullScreen && Bounds == SystemInformation.WorkingArea))
             {
                 WindowState = FormWindowState.Normal;
                 tabsControl.maxState = TabsControl.ButtonState.STANDARD;
@@ -569,6 +570,10 @@ namespace CyroLia
                 {
                     fullscreen();
                 }
+                // Mono does not restore a window that it reads as Normal: the bounds kept on maximize
+                // are set back.
+                if (Bounds == MaximizedBounds)
+                    Bounds = new Rectangle(oldLocation, new Size(oldWidth, oldHeight));
                 // If the restored window still spans the whole working-area width, it falls back
                 // to a fixed default size and position.
                 if (Width == SystemInformation.WorkingArea.Width)
@@ -586,10 +591,18 @@ namespace CyroLia
                 // The maximized bounds are set to the working area, so a maximized borderless form
                 // leaves the taskbar visible.
                 MaximizedBounds = SystemInformation.WorkingArea;
-                WindowState = FormWindowState.Maximized;
-                // Without a window manager Mono cannot maximize, so the bounds are set.
-                if (WindowState != FormWindowState.Maximized)
+                // Mono cannot tell a maximized window (it reads Normal), so it could not restore one
+                // that the window manager maximized: there the bounds alone maximize, and the normal
+                // bounds are kept as for fullscreen.
+                if (Type.GetType("Mono.Runtime") == null)
+                    WindowState = FormWindowState.Maximized;
+                else
+                {
+                    oldLocation = Location;
+                    oldWidth = Width;
+                    oldHeight = Height;
                     Bounds = MaximizedBounds;
+                }
             }
         }
 
@@ -611,6 +624,9 @@ namespace CyroLia
             if (fullScreen)
             {
                 this.WindowState = FormWindowState.Normal;
+                // Mono does not restore a window that it reads as Normal (see tabsControl_MaximizedEvent).
+                if (Bounds == MaximizedBounds)
+                    Bounds = new Rectangle(oldLocation, new Size(oldWidth, oldHeight));
                 tabsControl.maxState = TabsControl.ButtonState.STANDARD;
                 tabsControl.fullState = TabsControl.ButtonState.ACTIVE;
                 this.leftEdge.Visible = false;
