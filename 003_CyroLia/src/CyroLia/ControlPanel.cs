@@ -210,6 +210,8 @@ namespace CyroLia
         public ControlPanel()
         {
             this.SetStyle(ControlStyles.UserPaint | ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer, true);
+            // Right-anchored items move with the width, so a resize repaints the whole panel.
+            this.Resize += delegate { Invalidate(); };
         }
 
         internal void setBackground(Bitmap image, Rectangle rect)
