@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.IO;
 using System.IO.Compression;
 using System.Net;
@@ -60,6 +61,25 @@ namespace CyroLia.Tests {
                 server.Stop();
                 Directory.Delete(root, true);
             }
+        }
+
+        [Fact]
+        public void AfterAnInstallTheShownPageIsTheTabTheStripSelects() {
+            MainFormFixture.Run(f => {
+                var tabs = f.Get<TabsControl>("tabsControl");
+                var manager = f.Get<painPlugin>("pluginsDownLoad");
+                f.Click(tabs, new Point(tabs.tab2Rect.X - tabs.backRect.X + 5, tabs.tab2Rect.Y - tabs.backRect.Y + 5));
+                Assert.True(manager.Visible);
+                var search = (System.ComponentModel.BackgroundWorker)typeof(painPlugin).GetField("backgroundWorkerSearch", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(manager);
+                for (int i = 0; i < 200 && search.IsBusy; i++)
+                    f.Pump();
+                // As an install, uninstall or update ends.
+                typeof(painPlugin).GetMethod("raisePluginsUpdateEvent", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(manager, null);
+                f.Pump();
+                Assert.Equal(TabsControl.ButtonState.PRESSED, tabs.tabStates[0]);
+                Assert.True(f.Get<OutputWindow>("outputWindow").Visible);
+                Assert.False(manager.Visible);
+            });
         }
 
         static Manager Open(string folder, AutoResetEvent updated) {

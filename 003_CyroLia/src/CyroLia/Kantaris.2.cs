@@ -21,6 +21,8 @@ namespace CyroLia
 			this.splitContainer.Panel1.Controls.Add(this.outputWindow);
 			this.splitContainer.Panel1.Controls.Add(this.pluginsDownLoad);
 			this.tabsControl.clearTabs();
+			// The strip now marks Playback, so the page shown follows it.
+			this.tabSelect(0);
 			// pluginFileNames comes back parallel to pluginControls; the settings handlers find a
 			// plugin's file by its index in that list, so both lists must keep the same order and
 			// length.
