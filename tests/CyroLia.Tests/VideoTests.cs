@@ -18,6 +18,8 @@ namespace CyroLia.Tests
         {
             string dir = MediaFiles.Folder();
             string clip = MediaFiles.Avi(Path.Combine(dir, "clip.avi"), 30, 10);
+            string srt = Path.Combine(dir, "clip.srt");
+            File.WriteAllText(srt, "1\r\n00:00:00,000 --> 00:00:30,000\r\none\r\n");
             try
             {
                 MainFormFixture.Run(f =>
@@ -27,17 +29,24 @@ namespace CyroLia.Tests
                     f.Pump();
                     Assert.Equal(OutputWindow.MediaState.VIDEOPLAYING, ow.mediaState);
 
-                    // the clip is 8x8: half is 0.7 of it, double 1.4, centred in the window
+                    ow.setSubtitle(srt);
+                    var overlay = (Form)typeof(SubDisplayer).GetField("alphaForm", flags).GetValue(typeof(OutputWindow).GetField("subDisplayer", flags).GetValue(ow));
+
+                    // the clip is 8x8: half is 0.7 of it, double 1.4, centred in the window; the
+                    // subtitle band lies over the picture's bottom
                     f.Get<ToolStripMenuItem>("halfSizeToolStripMenuItem").PerformClick();
                     Assert.Equal(new Size(6, 6), ow.backPanel.Size);
                     Assert.Equal((ow.ClientSize.Width - 6) / 2, ow.backPanel.Left);
+                    Assert.Equal(ow.PointToScreen(new Point(ow.backPanel.Left, ow.backPanel.Bottom - 1)), overlay.Location);
                     f.Get<ToolStripMenuItem>("menudoubleSizeToolStripMenuItem").PerformClick();
                     Assert.Equal(new Size(11, 11), ow.backPanel.Size);
                     f.Get<ToolStripMenuItem>("origSizeToolStripMenuItem").PerformClick();
                     Assert.Equal(new Size(8, 8), ow.backPanel.Size);
+                    Assert.Equal(ow.PointToScreen(new Point(ow.backPanel.Left, ow.backPanel.Bottom - 1)), overlay.Location);
                     f.Get<ToolStripMenuItem>("scaleToFitToolStripMenuItem").PerformClick();
                     Assert.Equal(DockStyle.Fill, ow.backPanel.Dock);
                     Assert.Equal(ow.ClientSize.Width, ow.backPanel.Width);
+                    Assert.Equal(ow.PointToScreen(new Point(0, ow.backPanel.Height - ow.backPanel.Width / 12 - ow.backPanel.Height / 20)), overlay.Location);
 
                     item(f, "aspectRatioToolStripMenuItem", "2.21:1").PerformClick();
                     Assert.Equal("221:100", ow.videoPlayer.AspectRatio);

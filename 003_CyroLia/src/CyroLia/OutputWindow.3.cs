@@ -118,6 +118,8 @@ namespace CyroLia
                 backPanel.Bounds = new Rectangle(area.X + (area.Width - size.Width) / 2, area.Y + (area.Height - size.Height) / 2, size.Width, size.Height);
             }
             sizing = false;
+            // placed again from the final bounds: while they are set the panel's screen place is the old one
+            backPanel_SizeChanged(backPanel, EventArgs.Empty);
         }
 
         /// <summary>
