@@ -2,8 +2,9 @@
 // decodes, plays and draws nothing. A channel keeps its state, a clock for the time played and a
 // volume; a file's length, sample rate and channels are read through the MediaInfo stand-in
 // (Debian's libmediainfo). Positions are in bytes of 16-bit samples at the file's rate. A file
-// with a video track is refused, as the engine plays audio only. A URL stream is downloaded to a
-// temporary file and stalls until its first part has arrived.
+// with a video track is refused, as the engine plays audio only; so is a URL stream whose start
+// is not audio. A URL stream is downloaded to a temporary file and stalls until its first part
+// has arrived.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -61,7 +62,8 @@ namespace Un4seen.Bass
         }
 
         /// <summary>
-        /// Connects to an http or ftp URL and downloads it in the background; 0 when that fails.
+        /// Connects to an http or ftp URL, reads its start and downloads the rest in the
+        /// background; 0 when that fails or the start is not audio the engine can play.
         /// </summary>
         public static int BASS_StreamCreateURL(string url, int offset, BASSFlag flags)
         {
@@ -71,7 +73,8 @@ namespace Un4seen.Bass
             Channel c = new Channel();
             try
             {
-                c.download(WebRequest.Create(uri).GetResponse());
+                if (!c.download(WebRequest.Create(uri).GetResponse()))
+                    return 0;
             }
             catch (Exception)
             {
@@ -213,19 +216,38 @@ namespace Un4seen.Bass
             return audio;
         }
 
-        internal void download(WebResponse response)
+        /// <summary>
+        /// Reads the start of the response; false, and the response closed, when MediaInfo does
+        /// not take it for audio. Otherwise the download goes on in the background.
+        /// </summary>
+        internal bool download(WebResponse response)
         {
+            Stream from = response.GetResponseStream();
+            byte[] start = new byte[firstPart];
+            int begun = 0, m;
+            while (begun < firstPart && (m = from.Read(start, begun, firstPart - begun)) > 0)
+                begun += m;
+            MediaInfo mi = new MediaInfo();
+            mi.Open(() => new MemoryStream(start, 0, begun), response.ContentLength > 0 ? response.ContentLength : begun);
+            bool audio = mi.Count_Get(StreamKind.Audio) > 0 && mi.Count_Get(StreamKind.Video) == 0;
+            mi.Close();
+            if (!audio)
+            {
+                response.Close();
+                return false;
+            }
             tempFile = Path.GetTempFileName();
             stalled = true;
             Thread t = new Thread(delegate()
             {
-                long got = 0;
+                long got = begun;
                 bool ready = false;
                 try
                 {
-                    using (Stream from = response.GetResponseStream())
+                    using (from)
                     using (FileStream to = new FileStream(tempFile, FileMode.Create, FileAccess.Write, FileShare.ReadWrite))
                     {
+                        to.Write(start, 0, begun);
                         byte[] buffer = new byte[8192];
                         int n;
                         while (!freed && (n = from.Read(buffer, 0, buffer.Length)) > 0)
@@ -251,6 +273,7 @@ namespace Un4seen.Bass
             });
             t.IsBackground = true;
             t.Start();
+            return true;
         }
 
         void arrived()

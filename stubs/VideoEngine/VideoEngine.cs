@@ -3,11 +3,13 @@
 // keeps its state, a clock for the time played and a volume; the media's length is read through
 // the MediaInfo stand-in (Debian's libmediainfo). The end of the media is reported when the clock
 // passes the length, an error when the media has no video or audio track. A stored RAR or a zip
-// is read from inside, its first file through SharpCompress, as the engine's archive access does.
+// is read from inside, its first file through SharpCompress, as the engine's archive access does;
+// an http URL through the default proxy.
 using System;
 using System.Diagnostics;
 using System.Globalization;
 using System.Linq;
+using System.Net;
 using System.Threading;
 using Declarations;
 using Declarations.Events;
@@ -92,7 +94,12 @@ namespace Implementation
         {
             Input = input;
             MediaInfo mi = new MediaInfo();
-            if (mi.Open(input) == 0)
+            if (input.StartsWith("http://") || input.StartsWith("https://"))
+            {
+                if (!openUrl(mi, input))
+                    return;
+            }
+            else if (mi.Open(input) == 0)
                 return;
             // An archive plays from inside, as the engine's archive access reads a stored RAR or
             // a zip: its first file is the media.
@@ -116,6 +123,23 @@ namespace Implementation
                 mi.Close();
                 if (entry != null)
                     mi.Open(() => entry.OpenEntryStream(), entry.Size);
+            }
+        }
+
+        // A URL is read as the engine streams it, through the default proxy: a new request for
+        // each jump back. False when it cannot be had.
+        static bool openUrl(MediaInfo mi, string url)
+        {
+            try
+            {
+                long length;
+                using (WebResponse first = WebRequest.Create(url).GetResponse())
+                    length = first.ContentLength;
+                return mi.Open(() => WebRequest.Create(url).GetResponse().GetResponseStream(), length) != 0;
+            }
+            catch (Exception)
+            {
+                return false;
             }
         }
 

@@ -25,6 +25,7 @@ namespace CyroLia.Tests {
             string data = MediaFiles.Folder(), name = "long" + Guid.NewGuid().ToString("N") + ".wav";
             Directory.CreateDirectory(Path.Combine(data, "media", "media.example"));
             string served = MediaFiles.Wav(Path.Combine(data, "media", "media.example", name), 40);
+            MediaFiles.Avi(Path.Combine(data, "media", "media.example", "clip.avi"), 30, 10);
             var server = new WebStandIn.WebServer(data);
             IWebProxy old = WebRequest.DefaultWebProxy;
             WebRequest.DefaultWebProxy = new WebProxy("127.0.0.1", server.Start(0));
@@ -48,6 +49,14 @@ namespace CyroLia.Tests {
                     until(f, () => f.Get<ControlPanel>("controlPanel").titleText.StartsWith("buffering:"));
                     Assert.Equal("buffering:" + (new FileInfo(served).Length / 10485.76 / 10), f.Get<ControlPanel>("controlPanel").titleText);
                     File.Delete(copy);
+
+                    // A video URL played at once goes to the video engine, which reads it.
+                    pc.add(new PlayItem() { filename = "http://media.example/clip.avi", stream = true });
+                    pc.playIndex(2);
+                    until(f, () => ow.mediaState == OutputWindow.MediaState.VIDEOPLAYING && ow.elapsedTime() > 500);
+                    Assert.Equal(OutputWindow.MediaState.VIDEOPLAYING, ow.mediaState);
+                    Assert.Equal("http://media.example/clip.avi", ow.playItem.filename);
+                    Assert.Equal(3000, ow.getTotalTime());
                 });
             } finally {
                 WebRequest.DefaultWebProxy = old;
