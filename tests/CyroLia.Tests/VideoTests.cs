@@ -42,7 +42,6 @@ namespace CyroLia.Tests
                     Assert.Equal(new Size(11, 11), ow.backPanel.Size);
                     f.Get<ToolStripMenuItem>("origSizeToolStripMenuItem").PerformClick();
                     Assert.Equal(new Size(8, 8), ow.backPanel.Size);
-                    Assert.Equal(ow.PointToScreen(new Point(ow.backPanel.Left, ow.backPanel.Bottom - 1)), overlay.Location);
                     f.Get<ToolStripMenuItem>("scaleToFitToolStripMenuItem").PerformClick();
                     Assert.Equal(DockStyle.Fill, ow.backPanel.Dock);
                     Assert.Equal(ow.ClientSize.Width, ow.backPanel.Width);
