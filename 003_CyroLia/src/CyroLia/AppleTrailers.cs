@@ -29,6 +29,11 @@ namespace CyroLia
             {
                 components.Dispose();
             }
+            if (disposing)
+            {
+                // Disposing stops the frame timer, so it no longer renders or keeps the control alive.
+                fps.Dispose();
+            }
             base.Dispose(disposing);
         }
 

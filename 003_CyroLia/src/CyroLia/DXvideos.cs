@@ -177,7 +177,9 @@ namespace CyroLia
                 {
                     // The "add" flag is true when the path is already in the library, so a file
                     // that is already listed is skipped rather than added twice.
-                    string movieName = parseMovieName(p[j].Substring(p[j].LastIndexOf("\\") + 1, p[j].LastIndexOf(".") - p[j].LastIndexOf("\\") - 1));
+                    // A name without an extension, such as a folder's, is taken whole.
+                    int nameEnd = p[j].LastIndexOf(".") > p[j].LastIndexOf("\\") ? p[j].LastIndexOf(".") : p[j].Length;
+                    string movieName = parseMovieName(p[j].Substring(p[j].LastIndexOf("\\") + 1, nameEnd - p[j].LastIndexOf("\\") - 1));
 
                         String season="";
                         String episode="";
@@ -227,6 +229,9 @@ namespace CyroLia
                         }
                 }
             }
+            // Saved now, so a dropped file stays in the library even when its lookup fails or finds
+            // nothing.
+            xd.Save(libraryPath);
             // Redraws the shelf now, so new items show with the placeholder cover before any
             // lookup finishes.
             updateVideos();
@@ -438,7 +443,8 @@ namespace CyroLia
         /// </summary>
         private void selectTimer_Tick(object sender, System.EventArgs e)
         {
-            if(!clicked){
+            // Skipped while drawWorker rebuilds the lists and geometry it reads.
+            if(!clicked && !drawWorker.IsBusy){
             int index = c3d.pointingAt(previousX, previousY, verticesarray);
             if (index != previousIndex && index != -1)
             {
@@ -481,7 +487,7 @@ namespace CyroLia
                 clicked = !clicked;
                 if (clicked)
                 {
-                    int clickIndex = c3d.pointingAt(e.X, e.Y, verticesarray);
+                    int clickIndex = drawWorker.IsBusy ? -1 : c3d.pointingAt(e.X, e.Y, verticesarray);
                     if (clickIndex != -1)
                     {
                         if (!infoWorker.IsBusy)
@@ -491,8 +497,8 @@ namespace CyroLia
                     }
                     else
                     {
-                        // A click on empty space leaves the state unopened, so the next click
-                        // opens again instead of closing.
+                        // A click on empty space, or during a redraw, leaves the state unopened, so
+                        // the next click opens again instead of closing.
                         clicked = false;
                     }
                 }
@@ -551,6 +557,12 @@ namespace CyroLia
             {
                 FinishedEvent(this, new EventArgs());
             }
+            // A redraw asked for while this one ran starts now.
+            if (redraw)
+            {
+                redraw = false;
+                drawWorker.RunWorkerAsync();
+            }
         }
 
         private void device_DeviceLost()
@@ -583,8 +595,9 @@ namespace CyroLia
         {
             try
             {
-            // Skips drawing only when the control is hidden and loading has not finished.
-            if (Visible || loadFinish)
+            // Skips drawing when the control is hidden and loading has not finished, and while
+            // drawWorker rebuilds the lists and geometry drawn here.
+            if ((Visible || loadFinish) && !drawWorker.IsBusy)
             {
                 c3d.SetUpCamera();
                 if (!clicked)
@@ -926,9 +939,14 @@ namespace CyroLia
 
                 Bitmap bitmap = new Bitmap(image);
 
+                selecter.Dispose();
                 selecter = c3d.LoadTexture(bitmap);
 
                 g.Dispose();
+                font.Dispose();
+                font2.Dispose();
+                image.Dispose();
+                bitmap.Dispose();
             }
         }
 
@@ -1074,7 +1092,7 @@ namespace CyroLia
 
         /// <summary>
         /// When a redraw is already running, this only sets redraw instead of starting a second
-        /// worker.
+        /// worker; the completion handler then starts it again.
         /// </summary>
         internal void updateVideos()
         {
@@ -1616,8 +1634,8 @@ namespace CyroLia
                         String poster = (String)result["cover"];
                         plot = (String)result["plot"];
 
-                        String tagLine = (String)result["rating"];
-                        String date = (String)result["tagline"];
+                        String tagLine = (String)result["tagline"];
+                        String date = year;
 
                         PictureBox pbox = new PictureBox();
                         try
@@ -1823,7 +1841,7 @@ namespace CyroLia
                 String year = "Year: " + tempv.date;
                 String director = "";
                 writeInfo(title, showEpisode, date, plot, director, rating, year);
-                if (tempv.smallImage != null)
+                if (tempv.smallImage != null && (File.Exists(path + "F" + tempv.smallImage) || File.Exists(path + tempv.smallImage)))
                 {
                     if (File.Exists(path + "F" + tempv.smallImage))
                     {
@@ -1854,7 +1872,8 @@ namespace CyroLia
         {
             string search = (string)e.Argument;
             if(search.Contains("\\")){
-                search = search.Substring(search.LastIndexOf("\\")+1,search.LastIndexOf('.')-search.LastIndexOf("\\"));
+                int nameEnd = search.LastIndexOf('.') > search.LastIndexOf("\\") ? search.LastIndexOf('.') : search.Length - 1;
+                search = search.Substring(search.LastIndexOf("\\")+1,nameEnd-search.LastIndexOf("\\"));
                 search = parseMovieName(search);
             }
             search = HttpUtility.UrlEncode(search);
@@ -1892,12 +1911,19 @@ namespace CyroLia
 
 
                         string image = path2.Substring(path2.LastIndexOf('\\') + 1);
-                        image = image.Substring(0, image.LastIndexOf('.'));
+                        image = image.Substring(0, image.Contains(".") ? image.LastIndexOf('.') : image.Length);
                         image += ".jpg";
                         string savePath = path + image;
                         ((Bitmap)thing[3]).Save(savePath);
                         x.SelectSingleNode("image").InnerText = image;
                         x.SelectSingleNode("rating").InnerText = "";
+                        // While drawWorker rebuilds newvids, the redraw asked for here loads the
+                        // cover once that run has finished.
+                        if (drawWorker.IsBusy)
+                        {
+                            updateVideos();
+                            break;
+                        }
                         int i = 0;
                         // Redraws the cover at once only while the item is still in newvids. Its
                         // position in that list equals its flat index, because new items come
