@@ -122,6 +122,60 @@ namespace CyroLia.Tests
         }
 
         [Fact]
+        public void EqualizerSliderThumbsSitAtTheirValueAndDragFromWhereThePressStarts()
+        {
+            MainFormFixture.Run(f =>
+            {
+                OutputWindow ow = f.Get<OutputWindow>("outputWindow");
+                f.Call("tabsControl_MenuEqualizerEvent", f.Form, EventArgs.Empty);
+                f.Pump();
+                EQSlider slider = ow.equalizer.sliders[1];
+                PictureBox thumb = (PictureBox)typeof(EQSlider).GetField("pbSlider", flags).GetValue(slider);
+
+                // gain 0 is the middle of -15..15, on the height the equalizer gave the slider
+                Assert.NotEqual(120, slider.Height);
+                Assert.Equal(slider.Height - (slider.Height - thumb.Height) / 2 - thumb.Height, thumb.Top);
+
+                // the first drag: the thumb follows the pointer 10 px up
+                int top = thumb.Top;
+                drag(thumb, -10);
+                Assert.Equal(top - 10, thumb.Top);
+                Assert.True(slider.Value > 0);
+
+                // after keys moved the thumb, a drag 4 px down moves it 4 px
+                slider.KeyWasPressed(new KeyEventArgs(Keys.PageDown));
+                slider.KeyWasPressed(new KeyEventArgs(Keys.PageDown));
+                top = thumb.Top;
+                drag(thumb, 4);
+                Assert.Equal(top + 4, thumb.Top);
+            });
+        }
+
+        [Fact]
+        public void NewSliderShowsItsDefaultValue()
+        {
+            EQSlider slider = new EQSlider();
+            PictureBox thumb = (PictureBox)typeof(EQSlider).GetField("pbSlider", flags).GetValue(slider);
+            Assert.Equal(50, slider.Value);
+            Assert.Equal(slider.Height - (slider.Height - thumb.Height) / 2 - thumb.Height, thumb.Top);
+            slider.Dispose();
+        }
+
+        // A press on the thumb's middle and a move of the pointer by dy, the thumb's handlers
+        // reading the pointer's screen place as it moves.
+        static void drag(PictureBox thumb, int dy)
+        {
+            Point p = thumb.PointToScreen(new Point(thumb.Width / 2, thumb.Height / 2));
+            Cursor.Position = p;
+            var e = new MouseEventArgs(MouseButtons.Left, 1, thumb.Width / 2, thumb.Height / 2, 0);
+            typeof(Control).GetMethod("OnMouseDown", flags).Invoke(thumb, new object[] { e });
+            Cursor.Position = new Point(p.X, p.Y + dy);
+            Assert.Equal(p.Y + dy, Cursor.Position.Y);
+            typeof(Control).GetMethod("OnMouseMove", flags).Invoke(thumb, new object[] { new MouseEventArgs(MouseButtons.Left, 0, thumb.Width / 2, thumb.Height / 2 + dy, 0) });
+            typeof(Control).GetMethod("OnMouseUp", flags).Invoke(thumb, new object[] { e });
+        }
+
+        [Fact]
         public void DiscDrivesPlayTheDvdsChaptersAndTheCdsTracks()
         {
             string dir = MediaFiles.Folder();

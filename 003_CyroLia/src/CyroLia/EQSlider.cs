@@ -222,6 +222,8 @@ namespace CyroLia
         {
             InitializeComponent();
             UpdateTracker();
+            // Places the thumb for the default Value, which the designer does not set.
+            Value = trackerValue;
         }
         #endregion
 
@@ -302,6 +304,8 @@ namespace CyroLia
                 this.Width = BarWidth;
             pbSlider.Location = new Point((this.Width - pbSlider.Width) / 2 - 1, pbSlider.Location.Y);
             pbBar.Location = new Point((this.Width - pbBar.Width) / 2, 0);
+            // The thumb is placed again for the new bar and thumb sizes.
+            setSlideMarker();
         }
 
         private void pbSlider_MouseMove(object sender, MouseEventArgs e)
@@ -490,6 +494,8 @@ namespace CyroLia
         private void pbSlider_MouseDown(object sender, MouseEventArgs e)
         {
             trans = true;
+            // The drag is measured from where it starts.
+            oldY = Cursor.Position.Y;
             // Focus is taken so key input reaches this control.
             this.Focus();
         }
