@@ -381,10 +381,14 @@ namespace CyroLia
             }
             paintBrush = new LinearGradientBrush(thumbRect, thumbDark, thumbLight, LinearGradientMode.Horizontal);
             g.SmoothingMode = SmoothingMode.AntiAlias;
-            g.FillPath(paintBrush, RoundRect(thumbRect.X, thumbRect.Y,
-                                                            pbSlider.Bounds.Width, pbSlider.Bounds.Height, 2, 1));
-            g.DrawPath(new Pen(Color.Black, 1), RoundRect(thumbRect.X, thumbRect.Y,
-                                                         pbSlider.Bounds.Width, pbSlider.Bounds.Height, 2, 1));
+            using (GraphicsPath path = RoundRect(thumbRect.X, thumbRect.Y,
+                                                            pbSlider.Bounds.Width, pbSlider.Bounds.Height, 2, 1))
+            using (Pen pen = new Pen(Color.Black, 1))
+            {
+                g.FillPath(paintBrush, path);
+                g.DrawPath(pen, path);
+            }
+            paintBrush.Dispose();
         }
 
         public Graphics applyVerBevel(Graphics g, Rectangle rect, Color sColor, Color bColor)
@@ -397,12 +401,14 @@ namespace CyroLia
                    , sColor, bColor, System.Drawing.Drawing2D.LinearGradientMode.Horizontal);
             brush.GammaCorrection = true;
             g.FillRectangle(brush, new Rectangle(rect.X, rect.Y, (int)(rect.Width / 2), rect.Height));
+            brush.Dispose();
 
             brush = new System.Drawing.Drawing2D.LinearGradientBrush(
                    new Rectangle((int)(rect.X + rect.Width / 2 - 2), rect.Y, (int)(rect.Width / 2), rect.Height)
                    , bColor, sColor, System.Drawing.Drawing2D.LinearGradientMode.Horizontal);
             brush.GammaCorrection = true;
             g.FillRectangle(brush, new Rectangle((int)(rect.X + rect.Width / 2 - 2), rect.Y, (int)(rec.Width / 2), rect.Height));
+            brush.Dispose();
 
             // Returns the same Graphics it was given.
             return g;

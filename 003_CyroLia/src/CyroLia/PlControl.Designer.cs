@@ -278,8 +278,16 @@ namespace CyroLia {
 				this.repeatState = ButtonState.STANDARD;
 				this.Invalidate();
 			}
+			else if (this.repeatState == ButtonState.ACTIVEHOVER) {
+				this.repeatState = ButtonState.ACTIVE;
+				this.Invalidate();
+			}
 			if (this.shuffleState == ButtonState.HOVER) {
 				this.shuffleState = ButtonState.STANDARD;
+				this.Invalidate();
+			}
+			else if (this.shuffleState == ButtonState.ACTIVEHOVER) {
+				this.shuffleState = ButtonState.ACTIVE;
 				this.Invalidate();
 			}
 		}

@@ -415,6 +415,9 @@ namespace CyroLia
                 e.Graphics.DrawString(titleBarText, fontInner, shadow, titleBoarderRect2, stringFormatInner);
                 e.Graphics.DrawString(titleBarText, fontInner, myTextureBrush, titleBoarderRect, stringFormatInner);
             }
+            fontInner.Dispose();
+            stringFormatInner.Dispose();
+            sf.Dispose();
         }
 
         /// <summary>
@@ -1190,6 +1193,10 @@ namespace CyroLia
         internal void setBrushes(Bitmap bitmap)
         {
             textFill = bitmap;
+            // The brushes and font of an earlier skin are released before they are replaced.
+            myTextureBrush.Dispose();
+            shadow.Dispose();
+            fo.Dispose();
             myTextureBrush = new TextureBrush(textFill);
             shadow = new System.Drawing.SolidBrush(Color.Black);
             fo = new Font("Arial", 9f, FontStyle.Regular, GraphicsUnit.Pixel);

@@ -187,7 +187,7 @@ namespace CyroLia
             // Saturation offsets its knob by value*bar width. At 1.0 the knob starts at the bar's
             // right end.
             e.Graphics.DrawImage(this.saturationHandleImage, saturationBarRect.X - this.backRect.X + ((int)(saturationBarRect.Width * this.saturationProcentage)), saturationHandleRect.Y - this.backRect.Y, this.saturationHandleRect.Width, this.saturationHandleRect.Height);
-            e.Graphics.DrawImage(this.contrastHandleImage, contrastHandleRect.X - this.backRect.X, contrastHandleRect.Y - this.backRect.Y, (int)(contrastBarRect.Width * this.contrastProcentage), this.contrastHandleRect.Height);
+            e.Graphics.DrawImage(this.contrastHandleImage, contrastBarRect.X - this.backRect.X, contrastHandleRect.Y - this.backRect.Y, (int)(contrastBarRect.Width * this.contrastProcentage), this.contrastHandleRect.Height);
 
             StringFormat sf = new StringFormat();
             // Labels are clipped with an ellipsis when the control is too narrow for them.
@@ -210,6 +210,7 @@ namespace CyroLia
 
             textRect = new Rectangle(this.brightnessTextRect.X - this.backRect.X, this.brightnessTextRect.Y - this.backRect.Y - 1, this.Width - this.brightnessTextRect.X + this.backRect.X, this.brightnessTextRect.Height + 3);
             e.Graphics.DrawString(this.brightnessString, this.textFont, this.textBrush, textRect, sf);
+            sf.Dispose();
         }
 
         /// <summary>

@@ -32,7 +32,8 @@ namespace System.Windows.Forms
             // Index is -1 when the edit area is drawn with nothing selected.
             if(e.Index<0)
             {
-                e.Graphics.DrawString(this.Text,e.Font,new SolidBrush(e.ForeColor),e.Bounds.Left+imgs.ImageSize.Width,e.Bounds.Top);
+                using(SolidBrush brush=new SolidBrush(e.ForeColor))
+                    e.Graphics.DrawString(this.Text,e.Font,brush,e.Bounds.Left+imgs.ImageSize.Width,e.Bounds.Top);
             }
             else if(this.Items[e.Index].GetType()==typeof(ImageComboItem))
             {
@@ -49,18 +50,21 @@ namespace System.Windows.Forms
                         clr = e.ForeColor;
                     }
                     Font f = new Font("Arial", 9f);
+                    SolidBrush brush = new SolidBrush(clr);
 
                     if (item.ImageIndex != -1)
                     {
                         // The image is always drawn at 18×12, but the text is offset by the
                         // ImageList's image width.
                         e.Graphics.DrawImage(imgs.Images[item.ImageIndex], e.Bounds.Left, e.Bounds.Top+1,18,12);
-                        e.Graphics.DrawString(item.Text,f,new SolidBrush(clr), e.Bounds.Left+imgs.ImageSize.Width, e.Bounds.Top);
+                        e.Graphics.DrawString(item.Text,f,brush, e.Bounds.Left+imgs.ImageSize.Width, e.Bounds.Top);
                     }
                     else
                     {
-                        e.Graphics.DrawString(item.Text,f,new SolidBrush(clr), e.Bounds.Left+imgs.ImageSize.Width,e.Bounds.Top);
+                        e.Graphics.DrawString(item.Text,f,brush, e.Bounds.Left+imgs.ImageSize.Width,e.Bounds.Top);
                     }
+                    brush.Dispose();
+                    f.Dispose();
                     
                 }catch(Exception)
                 {
@@ -69,7 +73,8 @@ namespace System.Windows.Forms
             }
             else
             {
-                e.Graphics.DrawString(this.Items[e.Index].ToString(),e.Font,new SolidBrush(e.ForeColor), e.Bounds.Left+imgs.ImageSize.Width,e.Bounds.Top);
+                using(SolidBrush brush=new SolidBrush(e.ForeColor))
+                    e.Graphics.DrawString(this.Items[e.Index].ToString(),e.Font,brush, e.Bounds.Left+imgs.ImageSize.Width,e.Bounds.Top);
             }
 
             base.OnDrawItem (e);
