@@ -177,9 +177,9 @@ namespace CyroLia
         private void ListScroller_MouseWheel(object sender, System.Windows.Forms.MouseEventArgs e)
         {
             // One wheel notch is 120 delta and scrolls one row. Wheel up is positive and lowers
-            // the start row.
+            // the start row. Nothing scrolls before drawScroller has shown the scroller.
             int indexCh = ((int)e.Delta / 120);
-            if (indexCh == 0)
+            if (indexCh == 0 || !drScroller)
                 return;
             updrawInfo(indexCh);
         }
@@ -196,7 +196,7 @@ namespace CyroLia
             if (scrollerHandleStarY + scrollerHandleHeight > this.Height - 5)
                 scrollerHandleStarY = this.Height - 5 - scrollerHandleHeight;
             // Clamping comes after the position is set, so at either end the row is limited to
-            // 0..total-visible and the handle snaps exactly to the track end.
+            // 0..total-visible (0 when all rows fit) and the handle snaps exactly to the track end.
             if (displayStarItemIndex < 0)
             {
                 displayStarItemIndex = 0;
@@ -204,7 +204,7 @@ namespace CyroLia
             }
             else if (displayStarItemIndex + disPlayitemNum > itemTotalNum)
             {
-                displayStarItemIndex = itemTotalNum - disPlayitemNum;
+                displayStarItemIndex = Math.Max(0, itemTotalNum - disPlayitemNum);
                 scrollerHandleStarY = this.Height - 5 - scrollerHandleHeight;
             }
             this.Invalidate();

@@ -144,10 +144,11 @@ namespace CyroLia
                         {
                             // Rows with an image start the artist 24 pixels in, leaving room for
                             // the icon drawn at x = 3. Downloads, rating and title follow at fixed
-                            // offsets of 100 pixels each.
-                            rect = new Rectangle(24, (i - this.currentStarIndex) * this.rowHeight, this.Width - 3, 14);
+                            // offsets of 100 pixels each; artist and downloads are trimmed at the next
+                            // column.
+                            rect = new Rectangle(24, (i - this.currentStarIndex) * this.rowHeight, 100, 14);
                             rect1 = new Rectangle(this.Width - 39, (i - this.currentStarIndex) * this.rowHeight, 36, 14);
-                            rect2 = new Rectangle(124, (i - this.currentStarIndex) * this.rowHeight, this.Width - 3, 14);
+                            rect2 = new Rectangle(124, (i - this.currentStarIndex) * this.rowHeight, 100, 14);
                             rect3 = new Rectangle(224, (i - this.currentStarIndex) * this.rowHeight, this.Width - 3, 14);
                             rect4 = new Rectangle(324, (i - this.currentStarIndex) * this.rowHeight, this.Width - 3, 14);
                         }
@@ -203,6 +204,7 @@ namespace CyroLia
 
                         }
 
+                        timeBrush.Dispose();
                     }
                     // The drag marker is a 2 pixel bar. When moving upward it sits above the
                     // target row; otherwise it sits below it. This marks where the dragged item
@@ -214,6 +216,11 @@ namespace CyroLia
                         else
                             grp.FillRectangle(playBrush, 0, (this.moveEndIndex - this.currentStarIndex + 1) * this.rowHeight, this.Width, 2);
                     }
+                    playBrush.Dispose();
+                    format.Dispose();
+                    format2.Dispose();
+                    im.Dispose();
+                    myfont.Dispose();
                 }
             }
             catch (Exception exception)
@@ -256,9 +263,9 @@ namespace CyroLia
             // method has run, no row can be hit.
             for (int i = this.currentStarIndex; (i < this.itemArray.Count) && (i < (this.currentStarIndex + this.displayNum)); i++)
             {
-                // The top edge is excluded and the bottom edge included. With rowHeight 17, y = 17
-                // belongs to the first visible row and y = 0 to none.
-                if ((eY > ((i - this.currentStarIndex) * this.rowHeight)) && (eY <= ((i - this.currentStarIndex + 1) * this.rowHeight)))
+                // The top edge is included and the bottom edge excluded. With rowHeight 17, y = 0
+                // belongs to the first visible row and y = 17 to the second.
+                if ((eY >= ((i - this.currentStarIndex) * this.rowHeight)) && (eY < ((i - this.currentStarIndex + 1) * this.rowHeight)))
                 {
                     return i;
                 }
@@ -362,8 +369,8 @@ namespace CyroLia
             if (scrllerStarIndex >= 0)
                 this.currentStarIndex = scrllerStarIndex;
 
-            // The array holds the requested start index, captured before clamping. Callers get
-            // item count, visible rows and that start index in that order.
+            // Callers get item count, visible rows and the start index in that order; the start
+            // index is set again below once it is clamped.
             int[] data = new int[] { this.itemArray.Count, this.displayNum, this.currentStarIndex };
             // The start index is clamped so the last page stays full. With 20 items and 8 rows,
             // the highest start is 12. Short lists end at 0.
@@ -371,6 +378,7 @@ namespace CyroLia
                 this.currentStarIndex = this.itemArray.Count - this.displayNum;
             if (this.currentStarIndex < 0)
                 this.currentStarIndex = 0;
+            data[2] = this.currentStarIndex;
             // When items outnumber visible rows, the width is reduced by listConWidth to leave
             // room for the scroll bar.
             if (data[0] > data[1])

@@ -258,11 +258,11 @@ namespace CyroLia
 
         public void move(int from, int to)
         {
-
+            // The playing index is taken before the move, as the cases below compare with it.
+            int index = getCurrentIndex();
             PlayUtilities.PlayItem tmp = tracksList[from];
             tracksList.RemoveAt(from);
             tracksList.Insert(to, tmp);
-            int index = getCurrentIndex();
             if (from > index && to <= index)
                 setCurrentIndex(index + 1);
             else if (from < index && to > index)
@@ -549,9 +549,9 @@ namespace CyroLia
             List<string> nameList = new List<string>();
             List<string> artistList = new List<string>();
             List<string> urlsList = new List<string>();
-            // p holds the list text, not a file path. Parsing starts at the first "<entry>", so
-            // anything before it is ignored.
-            string refPlaylist = p.Substring(p.IndexOf("<entry>"));
+            // p holds the list text, not a file path. Parsing starts at the first "<entry>" in any
+            // case, so anything before it is ignored.
+            string refPlaylist = p.Substring(p.IndexOf("<entry>", StringComparison.OrdinalIgnoreCase));
             string[] lines = refPlaylist.Split(new string[] { "\n" }, StringSplitOptions.RemoveEmptyEntries);
             for (int i = 0; i < lines.Length; i++)
             {
@@ -702,20 +702,21 @@ namespace CyroLia
         internal void updateTags()
         {
             // Only one tag pass runs at a time. A request during a pass sets a flag, and the
-            // completed handler starts one more pass over the current list.
+            // completed handler starts one more pass over the current list. Each pass gets a copy
+            // of the list, so the UI can add, remove or move tracks while it runs.
             if (tagsWorker.IsBusy)
             {
                 waitForWorker = true;
                 return;
             }
-            tagsWorker.RunWorkerAsync(tracksList);
+            tagsWorker.RunWorkerAsync(new List<PlayUtilities.PlayItem>(tracksList));
         }
 
         private void tagsWorker_DoWork(object sender, DoWorkEventArgs e)
         {
             try
             {
-                // The worker gets the same list object as tracksList, not a copy, so its writes to
+                // The worker gets a copy of tracksList holding the same items, so its writes to
                 // items are visible to the UI thread.
                 List<PlayUtilities.PlayItem> list = (List<PlayUtilities.PlayItem>)e.Argument;
 
@@ -777,9 +778,8 @@ namespace CyroLia
         {
             if (e.UserState != null)
             {
-                // The reported list replaces tracksList and the view is rebuilt on the UI thread
-                // after each tagged file.
-                tracksList = (List<PlayUtilities.PlayItem>)e.UserState;
+                // The view is rebuilt on the UI thread after each tagged file. tracksList is kept:
+                // the reported list is the pass's copy.
                 updateList();
             }
         }
@@ -799,6 +799,8 @@ namespace CyroLia
                     {
                         list.Add(tracksList[i]);
                         tracksList.RemoveAt(i);
+                        // A track taken from before the drop index moves that index up by one.
+                        if (i < index) index--;
                     }
                 }
                 //add to specified index;
@@ -831,7 +833,7 @@ namespace CyroLia
         {
             if (waitForWorker)
             {
-                tagsWorker.RunWorkerAsync(tracksList);
+                tagsWorker.RunWorkerAsync(new List<PlayUtilities.PlayItem>(tracksList));
                 waitForWorker = false;
             }
         }
