@@ -43,8 +43,9 @@ namespace CyroLia.Tests {
             throw new Exception("quad not on screen");
         }
 
-        // Answers proxy requests (absolute URLs) with a feed of n trailers and their posters.
-        static void serve(TcpListener listener, int n) {
+        // Answers proxy requests (absolute URLs) with a feed of n trailers and their posters; the
+        // poster of trailer `missing` is not found.
+        static void serve(TcpListener listener, int n, int missing = -1) {
             while (true) {
                 TcpClient client;
                 try { client = listener.AcceptTcpClient(); } catch (Exception) { return; }
@@ -59,9 +60,13 @@ namespace CyroLia.Tests {
                         for (int i = 0; i < n; i++)
                             sb.AppendFormat("<movieinfo><info><title>Movie {0}</title><runtime>1:40</runtime><rating>PG</rating><studio>S</studio><postdate>2009-01-01</postdate>"
                                 + "<releasedate>2009-02-13</releasedate><copyright>(c)&nbsp;S</copyright><director>D{0}</director><description>Plot {0}</description></info>"
-                                + "<genre><name>Drama</name></genre><poster><location>http://www.apple.com/trailers/s/trailertest{0}/images/poster.png</location></poster>"
-                                + "<preview><large>http://movies.apple.com/movies/s/m{0}/m{0}_480.mov</large></preview></movieinfo>", i);
+                                + "<genre><name>Drama</name></genre><poster><location>http://www.apple.com/trailers/s/{1}{0}/images/poster.png</location></poster>"
+                                + "<preview><large>http://movies.apple.com/movies/s/m{0}/m{0}_480.mov</large></preview></movieinfo>", i, i == missing ? "missing" : "trailertest");
                         body = Encoding.UTF8.GetBytes(sb.Append("</records>").ToString());
+                    } else if (url.Contains("/missing")) {
+                        byte[] none = Encoding.ASCII.GetBytes("HTTP/1.1 404 Not Found\r\nContent-Length: 0\r\nConnection: close\r\n\r\n");
+                        s.Write(none, 0, none.Length);
+                        continue;
                     } else {
                         MemoryStream ms = new MemoryStream();
                         new Bitmap(18, 25).Save(ms, ImageFormat.Png);
@@ -111,6 +116,80 @@ namespace CyroLia.Tests {
                 click(covers, find(covers, c3d, (CustomVertex.PositionNormalTextured[])field(covers, "playarray")));
                 Assert.Equal("http://movies.apple.com/movies/s/m2/m2_480.mov", played.filename);
                 Assert.True(played.stream && played.buffer);
+            } finally {
+                form.Dispose();
+                listener.Stop();
+                WebRequest.DefaultWebProxy = proxy;
+                SynchronizationContext.SetSynchronizationContext(context);
+            }
+        }
+
+        [Fact]
+        public void ACoverWhosePosterIsNotFoundLeavesTheOtherCoversShownAndClickable() {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            new Thread(() => serve(listener, 3, 0)) { IsBackground = true }.Start();
+            IWebProxy proxy = WebRequest.DefaultWebProxy;
+            WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port);
+            SynchronizationContext context = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+            Form form = new Form { Size = new Size(800, 600) };
+            try {
+                AppleTrailers plugin = new AppleTrailers { Dock = DockStyle.Fill };
+                form.Controls.Add(plugin);
+                form.Show();
+                plugin.init();
+                DXcovers covers = (DXcovers)field(plugin, "directxCovers1");
+                bool loaded = false;
+                covers.FinishedEvent += (sender, e) => loaded = true;
+                pump(() => loaded);
+                // The first poster is not found: its slot stays empty, the other two covers are there.
+                var verts = (CustomVertex.PositionNormalTextured[])field(covers, "verticesarray");
+                Assert.NotNull(verts);
+                Assert.Equal(3, verts.Length / 6);
+                Texture[] textures = (Texture[])field(covers, "scenerytextures");
+                Assert.Null(textures[0]);
+                Assert.NotNull(textures[1]);
+                Assert.NotNull(textures[2]);
+
+                click(covers, find(covers, (Common3D)field(covers, "c3d"), new CustomVertex.PositionNormalTextured[] { verts[12], verts[13], verts[14], verts[15] }));
+                pump(() => field(covers, "infoCover") != null);
+                Assert.Equal("http://movies.apple.com/movies/s/m2/m2_480.mov", covers.getStreamURL());
+            } finally {
+                form.Dispose();
+                listener.Stop();
+                WebRequest.DefaultWebProxy = proxy;
+                SynchronizationContext.SetSynchronizationContext(context);
+            }
+        }
+
+        [Fact]
+        public void DisposingThePageStopsItsTimers() {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            new Thread(() => serve(listener, 1)) { IsBackground = true }.Start();
+            IWebProxy proxy = WebRequest.DefaultWebProxy;
+            WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port);
+            SynchronizationContext context = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+            Form form = new Form { Size = new Size(800, 600) };
+            try {
+                AppleTrailers plugin = new AppleTrailers { Dock = DockStyle.Fill };
+                form.Controls.Add(plugin);
+                form.Show();
+                plugin.init();
+                DXcovers covers = (DXcovers)field(plugin, "directxCovers1");
+                bool loaded = false;
+                covers.FinishedEvent += (sender, e) => loaded = true;
+                pump(() => loaded);
+                System.Windows.Forms.Timer fps = (System.Windows.Forms.Timer)field(plugin, "fps"), select = (System.Windows.Forms.Timer)field(covers, "selectTimer");
+                Assert.True(fps.Enabled && select.Enabled);
+
+                // The host disposes the page (its form closing): no timer ticks on.
+                form.Dispose();
+                Assert.True(plugin.IsDisposed);
+                Assert.False(fps.Enabled);
+                Assert.False(select.Enabled);
             } finally {
                 form.Dispose();
                 listener.Stop();

@@ -34,6 +34,8 @@ namespace CyroLia
                     {
                     components.Dispose();
                     }
+                // The render timer is not in components; disposing it stops its ticks.
+                fps.Dispose();
             }
             base.Dispose( disposing );
         }

@@ -502,6 +502,10 @@ namespace CyroLia
             IntPtr mem = imgdata.Scan0;
             //Copy bits to our array
             Marshal.Copy(mem, TempBytes, 0, Bytes);
+            //Unlock and dispose of the gradient and its brush
+            bitmap.UnlockBits(imgdata);
+            bitmap.Dispose();
+            br.Dispose();
             //Return array
             return TempBytes;
         }

@@ -179,9 +179,15 @@ namespace CyroLia
                    g.DrawString(director, f1, b, directorBounds, sf);
                }
                g.DrawImage(bitmap, bitmap.Width, bitmap.Height);
+               Bitmap full = bitmap;
                bitmap = (Bitmap)ScaleByPercent(bitmap, 50);
                infoText = c3d.LoadTexture(bitmap);
                g.Dispose();
+               full.Dispose();
+               bitmap.Dispose();
+               f.Dispose();
+               f1.Dispose();
+               f2.Dispose();
             }
         }
         }
@@ -242,6 +248,8 @@ namespace CyroLia
          */
         public void writeText(string title)
         {   
+       // The hover timer and the loader both write the label; pic is shared between them.
+       lock (pic)
        using (StringFormat sf = new StringFormat())
         {
            sf.Trimming = StringTrimming.EllipsisCharacter;
@@ -261,8 +269,11 @@ namespace CyroLia
                g.DrawImage(image, image.Width, image.Height);
                Bitmap b1 = new Bitmap(image);
                selecter = c3d.LoadTexture(b1);
+               b1.Dispose();
+               f.Dispose();
                g.Dispose();
             }
+           image.Dispose();
         }
         }
 
@@ -271,9 +282,21 @@ namespace CyroLia
          */
         public void close()
         {
-            // c3d is closed after the loader worker, because the worker also calls into c3d.
+            // The loader worker is asked to stop before c3d is closed, because the worker also
+            // calls into c3d; it stops before its next cover.
+            backgroundWorker1.CancelAsync();
             backgroundWorker1.Dispose();
             c3d.close();
+        }
+
+        /// <summary>
+        /// Stops the hover timer when the host disposes the control
+        /// </summary>
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+                selectTimer.Dispose();
+            base.Dispose(disposing);
         }
 
         /**
@@ -321,7 +344,7 @@ namespace CyroLia
                 {
                     // The first click selects the cover under the pointer. The second click closes
                     // the info panel, and it fires TrailerEvent only if that click falls inside
-                    // the play button.
+                    // the play button and the cover's stream has been read.
                     clicked = !clicked;
                     if (clicked)
                     {
@@ -349,7 +372,7 @@ namespace CyroLia
                         {
                             if (playarray[3].X > point.X && playarray[3].Y > point.Y)
                             {
-                                if (TrailerEvent != null)
+                                if (TrailerEvent != null && trailerURL != null)
                                 {
                                     TrailerEvent(this, new EventArgs());
                                 }
@@ -615,9 +638,9 @@ namespace CyroLia
         /// <param name="cover">Cover image</param>
         private void drawCover(int index, Bitmap cover)
         {
-            // Vertices are built only when cover 0 arrives, because scenerytextures is created
-            // inside VertexDeclaration and must exist before the first texture is stored.
-            if(index == 0)VertexDeclaration();
+            // Vertices are built when the first cover that loads arrives, because scenerytextures
+            // is created inside VertexDeclaration and must exist before the first texture is stored.
+            if(scenerytextures == null)VertexDeclaration();
             scenerytextures[index] = c3d.LoadTexture(cover);
         }
 
@@ -653,12 +676,17 @@ namespace CyroLia
         private void backgroundWorker2_DoWork(object sender, DoWorkEventArgs e)
         {
             int index = (int)e.Argument;
+            // The previous movie's text, cover and stream are dropped first, so a cover whose
+            // entries cannot be read shows an empty panel and plays nothing.
+            infoText = null;
+            infoCover = null;
+            trailerURL = null;
             // The detail lines take fixed child positions in the info element: 0 is the title, 2
             // the rating, 5 the release date, 6 the studio, 7 the director and 8 the description.
             XmlNodeList infoNode = infoList.Item(index).ChildNodes;
-            XmlNodeList genreNode = infoList.Item(index).ChildNodes;
-            // If there is no genre element for this index, genreNode keeps the info children, so
-            // the genre line then lists every info value.
+            XmlNodeList genreNode = null;
+            // If there is no genre element for this index, genreNode stays null, so the genre
+            // line then holds only its label.
             try{genreNode = genreList.Item(index).ChildNodes;}catch(Exception){}
             XmlNodeList previewNode = previewList.Item(index).ChildNodes;
             string title = infoNode.Item(0).InnerText;
@@ -671,7 +699,7 @@ namespace CyroLia
             // handles TrailerEvent.
             trailerURL = previewNode.Item(0).InnerText;
             string genre = "Genre: ";
-            for (int i = 0; i < genreNode.Count; i++)
+            for (int i = 0; genreNode != null && i < genreNode.Count; i++)
             {
                 genre = genre+genreNode.Item(i).InnerText+" ";
             }
@@ -679,6 +707,7 @@ namespace CyroLia
             writeInfo(title, prod, release, text, genre, rating, director);
             Bitmap cover = new Bitmap(texturePath[index]);
             infoCover = c3d.LoadTexture(cover);
+            cover.Dispose();
         }
 
         /// <summary>
@@ -713,7 +742,7 @@ namespace CyroLia
             // The path is cut back to the last directory separator, so posters are cached in the
             // parent folder of UserAppDataPath rather than in the per-version folder.
             string path = Application.UserAppDataPath.Substring(0, Application.UserAppDataPath.LastIndexOf(Path.DirectorySeparatorChar) + 1);
-            for (int i = 0; i < nodes.Count; i++)
+            for (int i = 0; i < nodes.Count && !backgroundWorker1.CancellationPending; i++)
             {
                 // A failing poster is skipped, leaving its movieName and texturePath entries null
                 // and its texture slot empty. The remaining covers still load.
