@@ -26,7 +26,8 @@ namespace CyroLia
         // The entry's path inside the archive.
         public string FileName;
         // 0x30 for a stored entry, 0x33 (normal) for a compressed one. SharpCompress does not
-        // show the method: an entry whose packed size is its size is taken as stored.
+        // show the method: an entry whose packed size is its size is taken as stored, and one
+        // whose set lacks a volume as compressed, so that extracting it reports the gap.
         public int Method;
         // How much of the entry Extract has written, 0 to 100.
         public double PercentComplete;
@@ -66,7 +67,7 @@ namespace CyroLia
             if (entries == null || !entries.MoveNext())
                 return false;
             RarArchiveEntry entry = entries.Current;
-            currentFile = new RARFileInfo() { FileName = entry.Key, Method = entry.CompressedSize == entry.Size ? 0x30 : 0x33 };
+            currentFile = new RARFileInfo() { FileName = entry.Key, Method = entry.IsComplete && entry.CompressedSize == entry.Size ? 0x30 : 0x33 };
             return true;
         }
 

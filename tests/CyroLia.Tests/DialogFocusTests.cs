@@ -28,5 +28,35 @@ namespace CyroLia.Tests {
                 Assert.False(Kantaris.ff.Visible);
             });
         }
+
+        static System.Collections.Generic.IEnumerable<Control> all(Control c) {
+            return new[] { c }.Concat(c.Controls.Cast<Control>().SelectMany(all));
+        }
+
+        [Fact]
+        public void FolderPickerClosedAfterAFolderWasClickedChoosesNothing() {
+            var ff = new GUI.FileForm();
+            ff.Show();
+            // Once the picker is up, a folder is clicked in its tree, and then the picker's window
+            // is closed.
+            int step = 0;
+            var timer = new Timer { Interval = 200 };
+            timer.Tick += (s, e) => {
+                Form dialog = Application.OpenForms.Cast<Form>().LastOrDefault(x => x.Modal);
+                if (dialog == null) return;
+                TreeView tree = all(dialog).OfType<TreeView>().Single();
+                if (step == 0) tree.Nodes[0].Expand();
+                else if (step == 1) tree.SelectedNode = tree.Nodes[0].Nodes[0];
+                else dialog.Close();
+                step++;
+            };
+            timer.Start();
+            try {
+                Assert.Null(ff.openFolder());
+            } finally {
+                timer.Stop();
+                ff.Close();
+            }
+        }
     }
 }

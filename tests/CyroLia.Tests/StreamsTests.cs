@@ -149,5 +149,105 @@ namespace CyroLia.Tests {
             }
             Assert.True(pc.nextTrack());
         }
+
+        [Fact]
+        public void DamagedArchiveEndsExtractionWithAnErrorAndTheDialogCanTryAgain() {
+            string dir = MediaFiles.Folder(), packed = Path.Combine(dir, "cut.rar");
+            byte[] rar = MediaFiles.Rar("b.wav", WebStandIn.SampleMedia.Wav(8000, 1), true);
+            File.WriteAllBytes(packed, rar.Take(rar.Length - 2000).ToArray());
+            var rc = new RarControl();
+            int errors = 0, completed = 0;
+            rc.ErrorEvent += (s, e) => errors++;
+            rc.ExtractionCompleteEvent += (s, e) => completed++;
+            rc.OpenRarFile(packed);
+            RarDialog dialog = Application.OpenForms.OfType<RarDialog>().Last();
+            try {
+                dialog.extract.PerformClick();
+                Assert.Equal(1, errors);
+                Assert.Equal(0, completed);
+                Assert.True(dialog.extract.Enabled && dialog.groupBox2.Enabled);
+            } finally {
+                dialog.Close();
+            }
+        }
+
+        // Volume k (1-based) of a RAR 4 set of stored volumes written with ".partN.rar" names: the
+        // archive header marks a volume (and the first one), the file header marks the parts
+        // continued from and into the neighbours, and the end block says another volume follows.
+        // A part's CRC is of its own data, the last one's of the whole file.
+        static byte[] rarVolume(string name, byte[] data, int k, int n) {
+            int from = data.Length * (k - 1) / n, to = data.Length * k / n;
+            byte[] part = data.Skip(from).Take(to - from).ToArray();
+            var o = new System.Collections.Generic.List<byte> { 0x52, 0x61, 0x72, 0x21, 0x1a, 0x07, 0x00 };
+            rarBlock(o, 0x73, 0x0011 | (k == 1 ? 0x0100 : 0), new byte[6]);
+            var h = new System.Collections.Generic.List<byte>();
+            h.AddRange(BitConverter.GetBytes(part.Length));
+            h.AddRange(BitConverter.GetBytes(data.Length));
+            h.Add(0);
+            h.AddRange(BitConverter.GetBytes((uint)rarCrc(k < n ? part : data)));
+            h.AddRange(BitConverter.GetBytes(0x50210000));
+            h.Add(20);
+            h.Add(0x30);
+            h.AddRange(BitConverter.GetBytes((short)name.Length));
+            h.AddRange(BitConverter.GetBytes(0x20));
+            h.AddRange(System.Text.Encoding.ASCII.GetBytes(name));
+            rarBlock(o, 0x74, 0x8000 | (k > 1 ? 0x01 : 0) | (k < n ? 0x02 : 0), h.ToArray());
+            o.AddRange(part);
+            rarBlock(o, 0x7b, 0x4000 | (k < n ? 0x01 : 0), new byte[0]);
+            return o.ToArray();
+        }
+
+        static long rarCrc(byte[] b) { var c = new ICSharpCode.SharpZipLib.Checksum.Crc32(); c.Update(b); return c.Value; }
+
+        static void rarBlock(System.Collections.Generic.List<byte> o, byte type, int flags, byte[] rest) {
+            var b = new System.Collections.Generic.List<byte> { type };
+            b.AddRange(BitConverter.GetBytes((ushort)flags));
+            b.AddRange(BitConverter.GetBytes((short)(7 + rest.Length)));
+            b.AddRange(rest);
+            o.AddRange(BitConverter.GetBytes((short)rarCrc(b.ToArray())));
+            o.AddRange(b);
+        }
+
+        [Fact]
+        public void StoredVolumeSetIsHandedOnByItsFirstVolume() {
+            string dir = MediaFiles.Folder();
+            byte[] wav = WebStandIn.SampleMedia.Wav(8000, 1);
+            string[] parts = Enumerable.Range(1, 3).Select(k => Path.Combine(dir, "clip.part" + k + ".rar")).ToArray();
+            for (int k = 1; k <= 3; k++)
+                File.WriteAllBytes(parts[k - 1], rarVolume("a.wav", wav, k, 3));
+            // The set reads back whole.
+            using (var archive = SharpCompress.Archives.Rar.RarArchive.Open(parts[0])) {
+                var entry = archive.Entries.Single();
+                var read = new MemoryStream();
+                using (Stream s = entry.OpenEntryStream()) s.CopyTo(read);
+                Assert.Equal(wav, read.ToArray());
+            }
+            var rc = new RarControl();
+            string handed = null;
+            rc.NoExtractionEvent += (s, e) => handed = rc.compressedFile;
+            rc.OpenRarFile(parts[0]);
+            Assert.Equal(parts[0], handed);
+        }
+
+        [Fact]
+        public void VolumeSetMissingAVolumeEndsExtractionWithAnError() {
+            string dir = MediaFiles.Folder();
+            byte[] wav = WebStandIn.SampleMedia.Wav(8000, 1);
+            foreach (int k in new[] { 1, 3 })
+                File.WriteAllBytes(Path.Combine(dir, "clip.part" + k + ".rar"), rarVolume("a.wav", wav, k, 3));
+            var rc = new RarControl();
+            int errors = 0, completed = 0;
+            rc.ErrorEvent += (s, e) => errors++;
+            rc.ExtractionCompleteEvent += (s, e) => completed++;
+            rc.OpenRarFile(Path.Combine(dir, "clip.part1.rar"));
+            RarDialog dialog = Application.OpenForms.OfType<RarDialog>().Last();
+            try {
+                dialog.extract.PerformClick();
+                Assert.Equal(1, errors);
+                Assert.Equal(0, completed);
+            } finally {
+                dialog.Close();
+            }
+        }
     }
 }

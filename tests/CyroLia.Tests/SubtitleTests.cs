@@ -41,6 +41,21 @@ namespace CyroLia.Tests {
         }
 
         [Fact]
+        public void BbcIPlayerTimesKeepTheirFractionOfASecond() {
+            var sub = new Subtitle();
+            sub.Paragraphs.Add(new Paragraph(new TimeCode(TimeSpan.FromMilliseconds(50)), new TimeCode(TimeSpan.FromMilliseconds(1500)), "Hi"));
+            string xml = sub.ToText(new BbcIPlayer());
+            Assert.Contains("begin=\"00:00:00.050\"", xml);
+            Assert.Contains("end=\"00:00:01.500\"", xml);
+            // Two or one fraction digits are tenths and hundredths of a second.
+            xml = xml.Replace("00:00:00.050", "00:00:00.05").Replace("00:00:01.500", "00:00:01.5");
+            var read = new Subtitle();
+            Assert.Equal("BBC iPlayer", read.LoadSubtitle(write(".xml", System.Text.Encoding.UTF8.GetBytes(xml))).Name);
+            Assert.Equal(50, read.Paragraphs[0].StartTime.TotalMilliseconds);
+            Assert.Equal(1500, read.Paragraphs[0].EndTime.TotalMilliseconds);
+        }
+
+        [Fact]
         public void TypedOffsetIsReadWithSignAndFraction() {
             var box = new TimeUpDown();
             box.Text = "-2,5";

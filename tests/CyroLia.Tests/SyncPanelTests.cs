@@ -34,5 +34,30 @@ namespace CyroLia.Tests {
             timer.Stop();
             Assert.Equal(new[] { 1000.0, 5000.0 }, sub.Paragraphs.Select(p => p.StartTime.TotalMilliseconds));
         }
+
+        [Fact]
+        public void SavingWhileTheTimeFieldHoldsNoTimeOpensNoDialogAndKeepsThePanel() {
+            var sub = new Subtitle();
+            sub.Paragraphs.Add(new Paragraph(at(1000), at(2000), "a"));
+            var panel = new SyncPanel();
+            const BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Instance;
+            typeof(SyncPanel).GetField("saveImage", flags).SetValue(panel, new Bitmap(40, 20));
+            typeof(SyncPanel).GetMethod("loadSubs", flags).Invoke(panel, new object[] { sub });
+            panel.Controls.OfType<TimeUpDown>().Single().Text = "soon";
+            bool dialog = false;
+            var timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) => {
+                foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
+                    if (f.Modal) { dialog = true; f.Close(); }
+            };
+            timer.Start();
+            try {
+                typeof(Control).GetMethod("OnMouseDown", flags).Invoke(panel, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 0, 125, 0) });
+            } finally {
+                timer.Stop();
+            }
+            Assert.False(dialog);
+            Assert.Equal(1000.0, sub.Paragraphs[0].StartTime.TotalMilliseconds);
+        }
     }
 }

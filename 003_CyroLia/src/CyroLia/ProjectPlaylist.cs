@@ -102,9 +102,10 @@ namespace CyroLia
 
         private void searchButton_Click(object sender, EventArgs e)
         {
-            kantarisList1.Items.Clear();
             if (!this.bw.IsBusy)
             {
+                // Emptied only when a search starts: the running one still reports into the list.
+                kantarisList1.Items.Clear();
                 kantarisList1.Enabled = false;
                 this.searchTimer.Start();
                 label1.Text = "Searching";
@@ -123,6 +124,9 @@ namespace CyroLia
         void bw_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             asxList = (ArrayList)e.Result;
+            // Items that a direct search reported before it failed come ahead of the relay's, so
+            // they are dropped and item i belongs to asxList[i] again.
+            kantarisList1.Items.RemoveRange(0, kantarisList1.Items.Count - asxList.Count);
 
             // The trailing link item has no ASX entry, so the list holds one more item than
             // asxList. Index 0 is selected and announced so the first playlist loads straight
@@ -155,7 +159,7 @@ namespace CyroLia
         /// </summary>
         void bw_DoWork(object sender, DoWorkEventArgs e)
         {
-            String url = "http://www.playlist.com/searchbeta?searchfor=" + e.Argument + "&t=playlists";
+            String url = "http://www.playlist.com/searchbeta?searchfor=" + Uri.EscapeDataString((String)e.Argument) + "&t=playlists";
             String url2 = "http://www.playlist.com/playlist/";
 
             ArrayList temp = playlistSearch(url, url2);
@@ -222,6 +226,10 @@ namespace CyroLia
             {
                 return new ArrayList();
             }
+            finally
+            {
+                client.Dispose();
+            }
         }
 
         static string proxyFormat(String arg)
@@ -238,7 +246,7 @@ namespace CyroLia
             // The last item is the link added after the results, so it opens the site rather than
             // switching playlists.
             if (kantarisList1.playingIndex == kantarisList1.Items.Count - 1)
-                Process.Start("http://www.playlist.com/searchbeta?searchfor=" + textBox1.Text + "&t=playlists");
+                Process.Start("http://www.playlist.com/searchbeta?searchfor=" + Uri.EscapeDataString(textBox1.Text) + "&t=playlists");
             else
             {
                 if (PlaylistSwitchEvent != null)
@@ -299,6 +307,7 @@ namespace CyroLia
             tempRect2 = new Rectangle(albumRect.X - backRect.X, albumRect.Y - backRect.Y - 1, this.Width - albumRect.X + backRect.X, albumRect.Height + 3);
             e.Graphics.DrawString(albumText, albumFont, shadowBrush, tempRect, trimF);
             e.Graphics.DrawString(albumText, albumFont, albumBrush, tempRect2, trimF);
+            trimF.Dispose();
         }
 
         /// <summary>

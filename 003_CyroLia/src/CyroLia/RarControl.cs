@@ -56,11 +56,14 @@ namespace CyroLia
             }
             unrar = new Unrar();
             unrar.ExtractionProgress += new ExtractionProgressHandler(unrar_ExtractionProgress);
-            unrar.Open(fileName, Unrar.OpenMode.Extract);
+            unrar.Open(this.fileName, Unrar.OpenMode.Extract);
             unrar.ReadHeader();
+            // Only the header was needed: extract opens the archive again, and a stored one is
+            // handed on by its name.
+            unrar.Close();
             if (unrar.CurrentFile.Method == 0x30) {
-                // For .part names the first search match is used, otherwise the last.
-                compressedFile = fileName.ToLower().Contains(".part") ? f[0].FullName : f[f.Length - 1].FullName;
+                // The first volume is handed on; the search does not list the volumes in order.
+                compressedFile = this.fileName;
                 if (NoExtractionEvent != null) NoExtractionEvent(this, new EventArgs());
             }
             else {
@@ -122,12 +125,17 @@ namespace CyroLia
                     System.Diagnostics.Process.Start(info);
                 }
 
-                // Raised only when the whole loop finishes; an exception ends extraction without
-                // any event.
+                // Raised only when the whole loop finishes; an exception ends extraction with
+                // ErrorEvent instead.
                 if (ExtractionCompleteEvent != null) ExtractionCompleteEvent(this, new EventArgs());
 
             }
             catch (Exception) {
+                // The archive is closed and the dialog enabled again, so another folder can be tried.
+                unrar.Close();
+                dialog.groupBox2.Enabled = true;
+                dialog.extract.Enabled = true;
+                if (ErrorEvent != null) ErrorEvent(this, new EventArgs());
             }
 
         }

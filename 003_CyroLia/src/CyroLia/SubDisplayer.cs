@@ -205,9 +205,8 @@ namespace CyroLia
                 int middle = (bm.Width - width) / 2;
                 matrix.Translate(middle, 0);
                 bb.Transform(matrix);
-                g.DrawPath(
-                    new Pen(Settings.Default.SubtitleShadowColor, border) { LineJoin = LineJoin.Round },
-                    bb);
+                Pen sp = new Pen(Settings.Default.SubtitleShadowColor, border) { LineJoin = LineJoin.Round };
+                g.DrawPath(sp, bb);
 
                 SolidBrush ss = new SolidBrush(Settings.Default.SubtitleShadowColor);
 
@@ -229,6 +228,11 @@ namespace CyroLia
                 bb.Dispose();
                 p.Dispose();
                 b.Dispose();
+                sp.Dispose();
+                ss.Dispose();
+                matrix.Dispose();
+                matrix2.Dispose();
+                stringFormat.Dispose();
                 g.Dispose();
 
             }

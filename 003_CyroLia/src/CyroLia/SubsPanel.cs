@@ -91,8 +91,8 @@ namespace CyroLia
 		}
 		
 		public void Image_FrameChanged(object sender, System.EventArgs e){
-			// Advances the frame before repainting, otherwise the same frame is drawn again.
-			ImageAnimator.UpdateFrames();
+			// Called on the animator's thread: the frame is advanced in OnPaint, on the thread that
+			// draws it.
 			this.Invalidate();
 		}
 		
@@ -115,6 +115,7 @@ namespace CyroLia
 				e.Graphics.DrawString(this.statusText,this.textFont,this.textBrush,(float)(int)(((double)this.Width-(double)textSize.Width)/2) ,(float)((Height-animatedImage.Height+40)/2));
 			}
 			if(this.showAnimation){
+				ImageAnimator.UpdateFrames(animatedImage);
 				e.Graphics.DrawImage(animatedImage,(this.Width-animatedImage.Width)/2,(this.Height-animatedImage.Height)/2);
 			}
 			if(this.showOSLogo){
@@ -139,6 +140,7 @@ namespace CyroLia
 			Rectangle rect=new Rectangle(this.titleTextRect.X-this.backRect.X-20,this.titleTextRect.Y-this.backRect.Y-1,this.Width-this.titleTextRect.X+this.backRect.X,this.titleTextRect.Height+3);
 			// Long titles are cut with an ellipsis inside the rectangle reaching the right edge.
 			e.Graphics.DrawString(titleString,textFont,textBrush,rect, stringFormat);
+			stringFormat.Dispose();
 		}
 		
 		private void SubsPanel_MouseDown(object sender, MouseEventArgs e)

@@ -154,6 +154,7 @@ namespace CyroLia
             e.Graphics.DrawString("Original subtitle position", smallFont, greenBrush, titleTextRect.X - backRect.X - 20, titleTextRect.Y - backRect.Y + 80);
             e.Graphics.DrawString("Synced subtitle position", smallFont, redBrush, titleTextRect.X - backRect.X - 20, titleTextRect.Y - backRect.Y + 90);
             e.Graphics.DrawString(titleString, textFont, textBrush, titleRectangle, drawFormat);
+            drawFormat.Dispose();
         }
         private void SyncPanel_MouseDown(object sender, MouseEventArgs e)
         {
@@ -186,7 +187,8 @@ namespace CyroLia
                     }
                 }
             }
-            if ((saveRect.X - backRect.X - 20 < e.X) && (saveRect.X - backRect.X - 20 + saveRect.Width > e.X) && (saveRect.Y - backRect.Y < e.Y) && (saveRect.Y - backRect.Y + saveRect.Height > e.Y))
+            // As with sync, a time field that holds no usable value saves nothing.
+            if ((saveRect.X - backRect.X - 20 < e.X) && (saveRect.X - backRect.X - 20 + saveRect.Width > e.X) && (saveRect.Y - backRect.Y < e.Y) && (saveRect.Y - backRect.Y + saveRect.Height > e.Y) && timeUpDown1.GetTotalMilliseconds().HasValue)
             {
                 saveState = ButtonState.PRESSED;
                 var su2 = new Dorvorio.SubtitleEdit.Logic.Subtitle(su);

@@ -125,6 +125,7 @@ namespace CyroLia
             // The video list is reloaded once the options dialog closes.
             p.FormClosing += new FormClosingEventHandler(mv_FormClosing);
             p.ShowDialog();   
+            p.Dispose();
         }
 
         void mv_FormClosing(object sender, FormClosingEventArgs e)
@@ -336,8 +337,10 @@ namespace CyroLia
                                     playTimeS = playTimeS.Substring(0, playTimeS.IndexOf('.'));
                                 }
                                 // PlayTime is in milliseconds. Any fraction is cut off before
-                                // parsing, e.g. "5400000.5" becomes 5400000.
-                                int playTime = (int)Convert.ToDouble(playTimeS);                                
+                                // parsing, e.g. "5400000.5" becomes 5400000. A value that does not
+                                // parse counts as 0, so only this file is skipped.
+                                double playTimeD;
+                                int playTime = double.TryParse(playTimeS, out playTimeD) ? (int)playTimeD : 0;                                
                                 if (playTime > 0)
                                 {
                                     // Integer division gives whole minutes, e.g. 5400000 / 1000 /

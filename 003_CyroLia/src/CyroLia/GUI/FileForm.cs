@@ -57,10 +57,11 @@ namespace CyroLia.GUI {
         }
 
         internal string openFolder () {
-            // The dialog result is ignored, so a cancelled folder pick returns whatever
-            // SelectedPath already holds, which may be empty or the folder chosen last time.
-            folderBrowserDialog1.ShowDialog (this);
-            return folderBrowserDialog1.SelectedPath;
+            // Returns null when the dialog is cancelled, whatever SelectedPath holds.
+            if (System.Windows.Forms.DialogResult.OK == folderBrowserDialog1.ShowDialog (this))
+                return folderBrowserDialog1.SelectedPath;
+
+            return null;
         }
 
         /// <summary>

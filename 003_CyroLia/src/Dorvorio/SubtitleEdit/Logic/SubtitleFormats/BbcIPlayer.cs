@@ -71,7 +71,7 @@ namespace Dorvorio.SubtitleEdit.Logic.SubtitleFormats
         private string ConvertToTimeString(TimeCode time)
         {
             // For example, 1 h 2 min 3 s 450 ms becomes "01:02:03.450".
-            return string.Format("{0:00}:{1:00}:{2:00}.{3:00}", time.Hours, time.Minutes, time.Seconds, time.Milliseconds);
+            return string.Format("{0:00}:{1:00}:{2:00}.{3:000}", time.Hours, time.Minutes, time.Seconds, time.Milliseconds);
         }
 
         public override string ToText(Subtitle subtitle, string title)
@@ -189,10 +189,11 @@ namespace Dorvorio.SubtitleEdit.Logic.SubtitleFormats
 
         private TimeCode GetTimeCode(string s)
         {
-            // At least four fields are needed, with the fourth taken as milliseconds, e.g.
-            // "00:01:02.500" gives 1 min 2 s 500 ms. Fewer fields throw IndexOutOfRangeException.
+            // At least four fields are needed, with the fourth taken as the fraction of a second,
+            // e.g. "00:01:02.5" and "00:01:02.500" give 1 min 2 s 500 ms. Fewer fields throw
+            // IndexOutOfRangeException.
             string[] parts = s.Split(':', '.', ',');
-            TimeSpan ts = new TimeSpan(0, int.Parse(parts[0]), int.Parse(parts[1]), int.Parse(parts[2]), int.Parse(parts[3]));
+            TimeSpan ts = new TimeSpan(0, int.Parse(parts[0]), int.Parse(parts[1]), int.Parse(parts[2]), int.Parse((parts[3] + "00").Substring(0, 3)));
             return new TimeCode(ts);
         }
 
