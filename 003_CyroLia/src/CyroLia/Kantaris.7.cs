@@ -125,7 +125,7 @@ namespace CyroLia
             ff = new FileForm();
             ff.Show();
             ff.TopMost = true;
-            // A cancelled dialog returns the path it held before, which a new form has empty.
+            // A cancelled dialog returns null.
             string path = ff.openFolder();
             ff.Close();
             if (fullScreen)
