@@ -725,7 +725,12 @@ namespace CyroLia
           }
         }
       }
-      catch { }
+      catch (Exception ee)
+      {
+        this.pluginInfoList[currentSelectIndex].progressStart = false;
+        this.Cursor = Cursors.Default;
+        MessageBox.Show(ee.Message, "Error ");
+      }
     }
     /// <summary>
     /// Update exit plugin information
@@ -836,8 +841,8 @@ namespace CyroLia
       {
         for (int j = 0; j < this.existPlugList.Count; j++)
         {
-          double vsNew = System.Convert.ToDouble(this.pluginInfoList[i].version);
-          double vsOld = System.Convert.ToDouble(this.existPlugList[j].version);
+          Version vsNew = new Version(this.pluginInfoList[i].version);
+          Version vsOld = new Version(this.existPlugList[j].version);
           if (this.pluginInfoList[i].pluginName == this.existPlugList[j].pluginName)
           {
             this.pluginInfoList[i].kantarisFileName = this.existPlugList[j].kantarisFileName;
@@ -1124,7 +1129,7 @@ namespace CyroLia
         this.pluginInfoList[listIndex].progressStart = false;
         this.pluginInfoList[listIndex].progressPercentage = 0;
         MessageBox.Show(eeee.Message, "Error ");
-        returnPro = true;
+        this.Cursor = Cursors.Default;
       }
     }
 
@@ -1265,6 +1270,7 @@ namespace CyroLia
           }
           this.pluginInfoList[indexNum].installState = "uninstall";
           this.pluginInfoList[indexNum].kantarisFileName = kanFile;
+          s.Close();
           File.Delete(zipFilePath);
           return "";
         }
