@@ -12,6 +12,8 @@ namespace CyroLia
 	{
 		private void addPlugins()
 		{
+			foreach (PluginControl.PluginMain old in this.pluginControls)
+				old.Dispose();
 			this.pluginControls.Clear();
 			this.pluginFileNames.Clear();
 			// Clearing Panel1 also drops the output window and download panel, so they are added
@@ -90,6 +92,12 @@ namespace CyroLia
 				{
 					pluginFile = this.pluginFileNames[i];
 				}
+			}
+			// A plugin's event may have shown the form without blocking. A form that is shown
+			// cannot be shown as a dialog, so that one is closed and a new one is made.
+			if (this.opt != null && this.opt.Visible)
+			{
+				this.opt.Close();
 			}
 			if (this.opt == null || this.opt.IsDisposed)
 			{

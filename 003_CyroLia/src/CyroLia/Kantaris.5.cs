@@ -214,33 +214,33 @@ namespace CyroLia
 
 			foreach (FileInfo curPlugin in files)
 			{
-				// The assembly is loaded from a byte array rather than from its path, so the file
-				// stays unlocked. That is what lets File.Delete below remove a plugin that failed.
-				Assembly pluginFile = Assembly.Load(File.ReadAllBytes(curPlugin.FullName));
-				Type[] pluginTypes = pluginFile.GetTypes();
-				foreach (Type curType in pluginTypes)
+				try
 				{
-					// Only types that derive directly from PluginMain are picked up. A class that
-					// inherits from another plugin class is skipped.
-					if (curType.BaseType == typeof(PluginControl.PluginMain))
+					// The assembly is loaded from a byte array rather than from its path, so the file
+					// stays unlocked. That is what lets File.Delete below remove a plugin that failed.
+					Assembly pluginFile = Assembly.Load(File.ReadAllBytes(curPlugin.FullName));
+					Type[] pluginTypes = pluginFile.GetTypes();
+					foreach (Type curType in pluginTypes)
 					{
-						try
+						// Only types that derive directly from PluginMain are picked up. A class that
+						// inherits from another plugin class is skipped.
+						if (curType.BaseType == typeof(PluginControl.PluginMain))
 						{
 							// The name is added only after the instance is created, so a
 							// constructor that fails leaves neither list changed.
 							plugins.Add((PluginControl.PluginMain)Activator.CreateInstance(curType));
 							names.Add(curPlugin.FullName);
 						}
-						catch (Exception ex)
-						{
-							// Activator wraps constructor failures, which is why InnerException is
-							// shown instead of the outer message.
-							System.Windows.Forms.DialogResult dr = MessageBox.Show("Kantaris can't load " + curPlugin.FullName + ", \nError message:" + ex.InnerException + " \nDo you want to uninstall this plugin?", "Problem with plugin", MessageBoxButtons.YesNo, MessageBoxIcon.Hand);
-							if (dr == DialogResult.Yes)
-							{
-								File.Delete(curPlugin.FullName);
-							}
-						}
+					}
+				}
+				catch (Exception ex)
+				{
+					// Activator wraps constructor failures, which is why InnerException is
+					// shown instead of the outer message; a file that does not load has none.
+					System.Windows.Forms.DialogResult dr = MessageBox.Show("Kantaris can't load " + curPlugin.FullName + ", \nError message:" + (ex.InnerException ?? ex) + " \nDo you want to uninstall this plugin?", "Problem with plugin", MessageBoxButtons.YesNo, MessageBoxIcon.Hand);
+					if (dr == DialogResult.Yes)
+					{
+						File.Delete(curPlugin.FullName);
 					}
 				}
 			}
