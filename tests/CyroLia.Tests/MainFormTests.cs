@@ -1,6 +1,9 @@
 using System.Collections.ObjectModel;
+using System.ComponentModel;
 using System.Drawing;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Microsoft.VisualBasic.ApplicationServices;
 using Xunit;
@@ -111,6 +114,91 @@ namespace CyroLia.Tests {
                 f.Click(panel, play);
                 Assert.Equal("play pause ", pressed);
             });
+        }
+
+        [Fact]
+        public void APluginsSettingsOpenAsADialogWhileItsEventHasShownThemWithoutBlocking() {
+            MainFormFixture.Run(f => {
+                var plugin = new PluginControl.PluginMain();
+                f.Call("pcontrol_EventToSettings", plugin, "ping", 1);
+                var opt = f.Get<Options>("opt");
+                Assert.True(opt.Visible);
+                Options dialog = null;
+                var timer = new Timer { Interval = 50 };
+                timer.Tick += (s, e) => {
+                    dialog = Application.OpenForms.OfType<Options>().FirstOrDefault(o => o.Visible && o.Modal);
+                    if (dialog != null) {
+                        timer.Stop();
+                        dialog.Close();
+                    }
+                };
+                timer.Start();
+                try {
+                    f.Call("pcontrol_SettingsEvent", plugin);
+                } finally {
+                    timer.Dispose();
+                }
+                Assert.NotNull(dialog);
+                Assert.False(dialog.Visible);
+            });
+        }
+
+        [Fact]
+        public void EachEntryOfTheVideoStripsVideoPropertiesRunsItsActionOnce() {
+            MainFormFixture.Run(f => {
+                foreach (string name in new[] { "videoAdjustToolStripMenuItem", "scaleToFitToolStripMenuItem", "origSizeToolStripMenuItem", "halfSizeToolStripMenuItem", "doubleSizeToolStripMenuItem" }) {
+                    var item = f.Get<ToolStripMenuItem>(name);
+                    var events = (EventHandlerList)typeof(Component).GetProperty("Events", flags).GetValue(item);
+                    FieldInfo key = typeof(ToolStripItem).GetField("ClickEvent", BindingFlags.NonPublic | BindingFlags.Static) ?? typeof(ToolStripItem).GetField("EventClick", BindingFlags.NonPublic | BindingFlags.Static);
+                    Assert.Single(events[key.GetValue(null)].GetInvocationList());
+                }
+            });
+        }
+
+        [Fact]
+        public void APluginFileThatDoesNotLoadIsOfferedForRemovalAndThePluginsStillLoad() {
+            string file = Path.Combine(Directory.CreateDirectory(Path.Combine(Application.UserAppDataPath, "plugins")).FullName, "broken.kantaris");
+            try {
+                MainFormFixture.Run(f => {
+                    File.WriteAllText(file, "not an assembly");
+                    string asked = null;
+                    var timer = new Timer { Interval = 50 };
+                    timer.Tick += (s, e) => {
+                        foreach (Form open in Application.OpenForms)
+                            if (open.Text == "Problem with plugin") {
+                                asked = open.Text;
+                                timer.Stop();
+                                open.DialogResult = DialogResult.Yes;
+                                return;
+                            }
+                    };
+                    timer.Start();
+                    try {
+                        f.Call("addPlugins");
+                    } finally {
+                        timer.Dispose();
+                    }
+                    Assert.NotNull(asked);
+                    Assert.False(File.Exists(file));
+                    Assert.Equal(new[] { "PLAYBACK", "PLUGIN MANAGER" }, f.Get<TabsControl>("tabsControl").tabTitles);
+                });
+            } finally {
+                File.Delete(file);
+            }
+        }
+
+        [Fact]
+        public void AFolderThatCannotBeWrittenIsNotTakenForAWritableOne() {
+            MethodInfo canWrite = typeof(Helper).GetMethod("CanWriteToFolder", BindingFlags.NonPublic | BindingFlags.Static);
+            string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "helper-" + Path.GetRandomFileName())).FullName + Path.DirectorySeparatorChar;
+            try {
+                Assert.True((bool)canWrite.Invoke(null, new object[] { dir }));
+                Assert.Empty(Directory.GetFiles(dir));
+                // Nothing may make a file in /proc, not even root.
+                Assert.False((bool)canWrite.Invoke(null, new object[] { "/proc/" }));
+            } finally {
+                Directory.Delete(dir, true);
+            }
         }
     }
 }

@@ -82,14 +82,15 @@ namespace CyroLia
 
     private static Boolean CanWriteToFolder(String folder)
     {
-      // The permission check returns false only on a SecurityException; other exceptions from
-      // Demand are not caught here.
+      // Under full trust the permission check always passes, so a file is also made there (and
+      // removed as it closes); any failure means the folder is not writable.
       System.Security.Permissions.FileIOPermission oPermission = new System.Security.Permissions.FileIOPermission(System.Security.Permissions.FileIOPermissionAccess.Write, folder);
       try
       {
         oPermission.Demand();
+        File.Create(folder + Path.GetRandomFileName(), 1, FileOptions.DeleteOnClose).Close();
       }
-      catch (System.Security.SecurityException)
+      catch (Exception)
       {
         return false;
       }

@@ -532,8 +532,10 @@ namespace CyroLia
                             crop(controlPanel.volback, 20, controlPanel.volback.Height, 0, 0);
                         controlPanel.volbback =
                             crop(controlPanel.volback, 20, controlPanel.volback.Height, controlPanel.volback.Width-20, 0);
+                        Image volfull = controlPanel.volback;
                         controlPanel.volback =
                             crop(controlPanel.volback, controlPanel.volback.Width-40, controlPanel.volback.Height, 20, 0);
+                        volfull.Dispose();
 
                         controlPanel.volBackRect = getRectangle(gg);
                         break;
@@ -561,6 +563,7 @@ namespace CyroLia
                         controlPanel.seekBack =
                             crop(seekbg, seekbg.Width - 40,
                             seekbg.Height, 20, 0);
+                        seekbg.Dispose();
 
                         controlPanel.seekBackRect = getRectangle(gg);
                         break;
@@ -573,6 +576,7 @@ namespace CyroLia
                             crop(seekbgprog, 5, seekbgprog.Height, 0, 0);
                         controlPanel.seekprogress =
                             crop(seekbgprog, seekbgprog.Width - 5, seekbgprog.Height, 5, 0);
+                        seekbgprog.Dispose();
 
                         controlPanel.seekprogressRect = getRectangle(gg);
                         break;
@@ -584,6 +588,7 @@ namespace CyroLia
                             crop(volbgprog, 5, volbgprog.Height, 0, 0);
                         controlPanel.volprogress =
                             crop(volbgprog, volbgprog.Width - 5, volbgprog.Height, 5, 0);
+                        volbgprog.Dispose();
 
                         controlPanel.volumeProgressRect = getRectangle(gg);
                         break;

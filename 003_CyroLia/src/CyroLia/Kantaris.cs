@@ -316,6 +316,13 @@ namespace CyroLia {
 
       this.Icon = CyroLia.Properties.Resources.orig;
 
+      // Upgrade copies settings over from the previous version, before any of them is read.
+      // Clearing the flag makes this happen only once.
+      if (Properties.Settings.Default.UpgradeSettings) {
+        Properties.Settings.Default.Upgrade();
+        Properties.Settings.Default.UpgradeSettings = false;
+      }
+
       // The saved bounds are applied before the saved window state, so un-maximizing returns to
       // these bounds.
       Rectangle r = Properties.Settings.Default.WRect;
@@ -347,12 +354,6 @@ namespace CyroLia {
       // whether startup has finished.
       loadComplete = true;
 
-      // Upgrade copies settings over from the previous version. Clearing the flag makes this
-      // happen only once.
-      if (Properties.Settings.Default.UpgradeSettings) {
-        Properties.Settings.Default.Upgrade();
-        Properties.Settings.Default.UpgradeSettings = false;
-      }
       // Tab events are wired last, after the plugin tabs exist.
       tabsControl.TabEvent+=new TabsControl.TabEventDelegate(tabsControl_TabEvent);
       tabsControl.Invalidate();
@@ -628,7 +629,7 @@ namespace CyroLia {
     /// "plugins" folder.
     /// </summary>
     private Assembly CurrentDomain_AssemblyResolve(Object sender, ResolveEventArgs args) {
-      string dllName = args.Name.Substring(0, args.Name.IndexOf(",")) + ".dll";
+      string dllName = new AssemblyName(args.Name).Name + ".dll";
       string appSearch = Application.StartupPath + "\\dlls\\" + dllName;
       string userSearch = Application.UserAppDataPath + "\\plugins\\" + dllName;
 

@@ -173,7 +173,7 @@ namespace CyroLia
             audioContextMenuStrip.Items.AddRange(new ToolStripItem[] {
             audioplaybackToolStripMenuItem, visualizationToolStripMenuItem, equalizerToolStripMenuItem, audioSettingsStripMenuItem,
             audiofullscreenToolStripMenuItem});
-            contextMenuStrip.RenderMode = ToolStripRenderMode.Professional;
+            audioContextMenuStrip.RenderMode = ToolStripRenderMode.Professional;
 
             // The video strip holds the non-prefixed audio, subtitle, video and chapter items. The
             // menu-prefixed twins of those go to the separate strips below.
@@ -506,15 +506,10 @@ namespace CyroLia
             scaleToFitToolStripMenuItem, origSizeToolStripMenuItem, halfSizeToolStripMenuItem, doubleSizeToolStripMenuItem});
             sizeToolStripMenuItem.Text = "Size";
             videoAdjustToolStripMenuItem.Text = "Video Adjustments";
-            videoAdjustToolStripMenuItem.Click += new System.EventHandler(videoAdjustToolStripMenuItem_Click);
             scaleToFitToolStripMenuItem.Text = "Scale to fit";
-            scaleToFitToolStripMenuItem.Click += new System.EventHandler(scaleToFitToolStripMenuItem_Click);
             origSizeToolStripMenuItem.Text = "Original size";
-            origSizeToolStripMenuItem.Click += new System.EventHandler(origSizeToolStripMenuItem_Click);
             halfSizeToolStripMenuItem.Text = "Half size";
-            halfSizeToolStripMenuItem.Click += new System.EventHandler(halfSizeToolStripMenuItem_Click);
             doubleSizeToolStripMenuItem.Text = "Double size";
-            doubleSizeToolStripMenuItem.Click += new System.EventHandler(doubleSizeToolStripMenuItem_Click);
 
             menuaspectRatioToolStripMenuItem.Text = "Aspect ratio";
             menucropModesToolStripMenuItem.Text = "Crop modes";
