@@ -34,7 +34,7 @@ namespace CyroLia.Tests {
         /// an earlier test's, and each new control puts one back: background workers' events are
         /// posted to this test's form instead.
         /// </summary>
-        class FormContext : SynchronizationContext {
+        internal class FormContext : SynchronizationContext {
             readonly Control form;
             public FormContext(Control form) { this.form = form; }
             public override void Post(SendOrPostCallback d, object state) { form.BeginInvoke(d, state); }

@@ -120,26 +120,29 @@ namespace CyroLia.Tests {
         public void APluginsSettingsOpenAsADialogWhileItsEventHasShownThemWithoutBlocking() {
             MainFormFixture.Run(f => {
                 var plugin = new PluginControl.PluginMain();
-                f.Call("pcontrol_EventToSettings", plugin, "ping", 1);
-                var opt = f.Get<Options>("opt");
-                Assert.True(opt.Visible);
-                Options dialog = null;
-                var timer = new Timer { Interval = 50 };
-                timer.Tick += (s, e) => {
-                    dialog = Application.OpenForms.OfType<Options>().FirstOrDefault(o => o.Visible && o.Modal);
-                    if (dialog != null) {
-                        timer.Stop();
-                        dialog.Close();
+                // The plug-in's settings, then the main Settings button, each while the event's form is open.
+                foreach (System.Action open in new System.Action[] { () => f.Call("pcontrol_SettingsEvent", plugin), () => f.Call("settingsShow") }) {
+                    f.Call("pcontrol_EventToSettings", plugin, "ping", 1);
+                    var opt = f.Get<Options>("opt");
+                    Assert.True(opt.Visible);
+                    Options dialog = null;
+                    var timer = new Timer { Interval = 50 };
+                    timer.Tick += (s, e) => {
+                        dialog = Application.OpenForms.OfType<Options>().FirstOrDefault(o => o.Visible && o.Modal);
+                        if (dialog != null) {
+                            timer.Stop();
+                            dialog.Close();
+                        }
+                    };
+                    timer.Start();
+                    try {
+                        open();
+                    } finally {
+                        timer.Dispose();
                     }
-                };
-                timer.Start();
-                try {
-                    f.Call("pcontrol_SettingsEvent", plugin);
-                } finally {
-                    timer.Dispose();
+                    Assert.NotNull(dialog);
+                    Assert.False(dialog.Visible);
                 }
-                Assert.NotNull(dialog);
-                Assert.False(dialog.Visible);
             });
         }
 

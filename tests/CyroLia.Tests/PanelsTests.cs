@@ -51,7 +51,10 @@ namespace CyroLia.Tests {
             IWebProxy proxy = WebRequest.DefaultWebProxy;
             WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port);
             SynchronizationContext context = SynchronizationContext.Current;
-            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+            // The worker's events come to this thread through a control made on it.
+            var poster = new Control();
+            poster.CreateControl();
+            SynchronizationContext.SetSynchronizationContext(new MainFormFixture.FormContext(poster));
             try {
                 var pl = new ProjectPlaylist();
                 pl.textBox1.Text = "rock";
@@ -69,6 +72,7 @@ namespace CyroLia.Tests {
                 listener.Stop();
                 WebRequest.DefaultWebProxy = proxy;
                 SynchronizationContext.SetSynchronizationContext(context);
+                poster.Dispose();
             }
         }
 

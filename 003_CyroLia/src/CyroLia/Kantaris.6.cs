@@ -117,6 +117,10 @@ namespace CyroLia
         /// dialog that was closed and disposed is made anew with the form's handlers.
         /// </summary>
         private void settingsShow() {
+            // A form that a plug-in's event has shown without blocking cannot be shown as a
+            // dialog, so that one is closed and a new one is made.
+            if (opt != null && opt.Visible)
+                opt.Close();
             if (opt == null || opt.IsDisposed) {
                 opt = new Options();
                 opt.FormClosed += new FormClosedEventHandler(opt_FormClosed);
