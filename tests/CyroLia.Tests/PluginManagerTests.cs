@@ -28,7 +28,7 @@ namespace CyroLia.Tests {
             string folder = Path.Combine(root, "user", "plugins") + Path.DirectorySeparatorChar;
             Directory.CreateDirectory(offered);
             Directory.CreateDirectory(folder);
-            byte[] v10 = Zip(root, offered, "1.0"), v11;
+            byte[] v10 = Zip(root, offered, "1.0.9"), v11;
             var server = new WebStandIn.WebServer(Path.Combine(root, "data"));
             IWebProxy old = WebRequest.DefaultWebProxy;
             WebRequest.DefaultWebProxy = new WebProxy("127.0.0.1", server.Start(0));
@@ -40,7 +40,7 @@ namespace CyroLia.Tests {
                 Assert.True(updated.WaitOne(20000));
                 Assert.Equal(v10, File.ReadAllBytes(folder + "TestPlug.kantaris"));
                 Assert.True(File.Exists(folder + "TestDep.dll"));
-                Assert.Equal(new[] { "TestPlug", "1.0", "TestPlug.kantaris" }, Record(folder));
+                Assert.Equal(new[] { "TestPlug", "1.0.9", "TestPlug.kantaris" }, Record(folder));
 
                 m.Press(100); // Uninstall
                 Assert.True(updated.WaitOne(0));
@@ -49,44 +49,11 @@ namespace CyroLia.Tests {
 
                 m.Press(100); // Install again, then the server gets a newer version
                 Assert.True(updated.WaitOne(20000));
-                v11 = Zip(root, offered, "1.1");
+                v11 = Zip(root, offered, "1.0.10");
                 m = Open(folder, updated);
-                m.Press(185); // Update: the button is there only in the "update" state
+                m.Press(185); // Update: the button is there only in the "update" state; 1.0.10 is newer than 1.0.9
                 Assert.True(updated.WaitOne(20000));
                 Assert.Equal(v11, File.ReadAllBytes(folder + "TestPlug.kantaris"));
-                Assert.Equal(new[] { "TestPlug", "1.1", "TestPlug.kantaris" }, Record(folder));
-            } finally {
-                WindowsFormsSynchronizationContext.AutoInstall = true;
-                WebRequest.DefaultWebProxy = old;
-                server.Stop();
-                Directory.Delete(root, true);
-            }
-        }
-
-        [Fact]
-        public void AVersionWithTwoDotsIsComparedAsAVersion() {
-            string root = Path.Combine(Path.GetTempPath(), "plugins-" + Path.GetRandomFileName());
-            string offered = Path.Combine(root, "data", "plugins");
-            string folder = Path.Combine(root, "user", "plugins") + Path.DirectorySeparatorChar;
-            Directory.CreateDirectory(offered);
-            Directory.CreateDirectory(folder);
-            Zip(root, offered, "1.0.9");
-            var server = new WebStandIn.WebServer(Path.Combine(root, "data"));
-            IWebProxy old = WebRequest.DefaultWebProxy;
-            WebRequest.DefaultWebProxy = new WebProxy("127.0.0.1", server.Start(0));
-            WindowsFormsSynchronizationContext.AutoInstall = false;
-            var updated = new AutoResetEvent(false);
-            try {
-                Manager m = Open(folder, updated);
-                m.Press(100); // Install
-                Assert.True(updated.WaitOne(20000));
-                Assert.Equal(new[] { "TestPlug", "1.0.9", "TestPlug.kantaris" }, Record(folder));
-
-                byte[] v = Zip(root, offered, "1.0.10");
-                m = Open(folder, updated);
-                m.Press(185); // Update: 1.0.10 is newer than 1.0.9
-                Assert.True(updated.WaitOne(20000));
-                Assert.Equal(v, File.ReadAllBytes(folder + "TestPlug.kantaris"));
                 Assert.Equal(new[] { "TestPlug", "1.0.10", "TestPlug.kantaris" }, Record(folder));
             } finally {
                 WindowsFormsSynchronizationContext.AutoInstall = true;

@@ -79,11 +79,12 @@ namespace CyroLia.Tests {
             }
         }
 
-        [Fact]
-        public void OneCoverPerTrailerAndPlayRequestsTheClickedTrailersStream() {
+        // Shows the trailers page in a form against a feed of n trailers (see serve), waits until
+        // its covers are loaded and hands the form, the page and its covers to test.
+        static void withPage(int n, int missing, Action<Form, AppleTrailers, DXcovers> test) {
             TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
-            new Thread(() => serve(listener, 3)) { IsBackground = true }.Start();
+            new Thread(() => serve(listener, n, missing)) { IsBackground = true }.Start();
             IWebProxy proxy = WebRequest.DefaultWebProxy;
             WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port);
             SynchronizationContext context = SynchronizationContext.Current;
@@ -91,8 +92,6 @@ namespace CyroLia.Tests {
             Form form = new Form { Size = new Size(800, 600) };
             try {
                 AppleTrailers plugin = new AppleTrailers { Dock = DockStyle.Fill };
-                PlayItem played = null;
-                plugin.PlayEvent += (sender, pi) => played = pi;
                 form.Controls.Add(plugin);
                 form.Show();
                 plugin.init();
@@ -100,6 +99,20 @@ namespace CyroLia.Tests {
                 bool loaded = false;
                 covers.FinishedEvent += (sender, e) => loaded = true;
                 pump(() => loaded);
+                test(form, plugin, covers);
+            } finally {
+                form.Dispose();
+                listener.Stop();
+                WebRequest.DefaultWebProxy = proxy;
+                SynchronizationContext.SetSynchronizationContext(context);
+            }
+        }
+
+        [Fact]
+        public void OneCoverPerTrailerAndPlayRequestsTheClickedTrailersStream() {
+            withPage(3, -1, (form, plugin, covers) => {
+                PlayItem played = null;
+                plugin.PlayEvent += (sender, pi) => played = pi;
                 Common3D c3d = (Common3D)field(covers, "c3d");
                 var verts = (CustomVertex.PositionNormalTextured[])field(covers, "verticesarray");
                 Assert.Equal(3, verts.Length / 6);
@@ -116,33 +129,12 @@ namespace CyroLia.Tests {
                 click(covers, find(covers, c3d, (CustomVertex.PositionNormalTextured[])field(covers, "playarray")));
                 Assert.Equal("http://movies.apple.com/movies/s/m2/m2_480.mov", played.filename);
                 Assert.True(played.stream && played.buffer);
-            } finally {
-                form.Dispose();
-                listener.Stop();
-                WebRequest.DefaultWebProxy = proxy;
-                SynchronizationContext.SetSynchronizationContext(context);
-            }
+            });
         }
 
         [Fact]
         public void ACoverWhosePosterIsNotFoundLeavesTheOtherCoversShownAndClickable() {
-            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            new Thread(() => serve(listener, 3, 0)) { IsBackground = true }.Start();
-            IWebProxy proxy = WebRequest.DefaultWebProxy;
-            WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port);
-            SynchronizationContext context = SynchronizationContext.Current;
-            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
-            Form form = new Form { Size = new Size(800, 600) };
-            try {
-                AppleTrailers plugin = new AppleTrailers { Dock = DockStyle.Fill };
-                form.Controls.Add(plugin);
-                form.Show();
-                plugin.init();
-                DXcovers covers = (DXcovers)field(plugin, "directxCovers1");
-                bool loaded = false;
-                covers.FinishedEvent += (sender, e) => loaded = true;
-                pump(() => loaded);
+            withPage(3, 0, (form, plugin, covers) => {
                 // The first poster is not found: its slot stays empty, the other two covers are there.
                 var verts = (CustomVertex.PositionNormalTextured[])field(covers, "verticesarray");
                 Assert.NotNull(verts);
@@ -155,33 +147,12 @@ namespace CyroLia.Tests {
                 click(covers, find(covers, (Common3D)field(covers, "c3d"), new CustomVertex.PositionNormalTextured[] { verts[12], verts[13], verts[14], verts[15] }));
                 pump(() => field(covers, "infoCover") != null);
                 Assert.Equal("http://movies.apple.com/movies/s/m2/m2_480.mov", covers.getStreamURL());
-            } finally {
-                form.Dispose();
-                listener.Stop();
-                WebRequest.DefaultWebProxy = proxy;
-                SynchronizationContext.SetSynchronizationContext(context);
-            }
+            });
         }
 
         [Fact]
         public void DisposingThePageStopsItsTimers() {
-            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            new Thread(() => serve(listener, 1)) { IsBackground = true }.Start();
-            IWebProxy proxy = WebRequest.DefaultWebProxy;
-            WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port);
-            SynchronizationContext context = SynchronizationContext.Current;
-            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
-            Form form = new Form { Size = new Size(800, 600) };
-            try {
-                AppleTrailers plugin = new AppleTrailers { Dock = DockStyle.Fill };
-                form.Controls.Add(plugin);
-                form.Show();
-                plugin.init();
-                DXcovers covers = (DXcovers)field(plugin, "directxCovers1");
-                bool loaded = false;
-                covers.FinishedEvent += (sender, e) => loaded = true;
-                pump(() => loaded);
+            withPage(1, -1, (form, plugin, covers) => {
                 System.Windows.Forms.Timer fps = (System.Windows.Forms.Timer)field(plugin, "fps"), select = (System.Windows.Forms.Timer)field(covers, "selectTimer");
                 Assert.True(fps.Enabled && select.Enabled);
 
@@ -190,12 +161,7 @@ namespace CyroLia.Tests {
                 Assert.True(plugin.IsDisposed);
                 Assert.False(fps.Enabled);
                 Assert.False(select.Enabled);
-            } finally {
-                form.Dispose();
-                listener.Stop();
-                WebRequest.DefaultWebProxy = proxy;
-                SynchronizationContext.SetSynchronizationContext(context);
-            }
+            });
         }
 
         [Fact]
