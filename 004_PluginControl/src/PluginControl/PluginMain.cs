@@ -49,80 +49,80 @@ namespace PluginControl {
         
         // play event - triggered when a track is played
         public delegate void PlayEventDelegate(object sender, PlayItem pItem);
-        PlayEventDelegate PlayEventEvent;
+        PlayEventDelegate playEvent;
         public event PlayEventDelegate PlayEvent {
             add {
                 // Combine with a null field returns the new handler alone, so the first
                 // subscription needs no special case.
-                PlayEventEvent = (PlayEventDelegate) Delegate.Combine (PlayEventEvent, value);
+                playEvent = (PlayEventDelegate) Delegate.Combine (playEvent, value);
             }
             remove {
                 // Removing a handler that was never added leaves the list unchanged. Removing the
                 // last one sets the field back to null, which is why every raise method checks for
                 // null.
-                PlayEventEvent = (PlayEventDelegate) Delegate.Remove (PlayEventEvent, value);
+                playEvent = (PlayEventDelegate) Delegate.Remove (playEvent, value);
             }   
         }
         
         // add list event - this is a list to add segments from skins - and helps make the skins more generic 
         public delegate void AddListEventDelegate(object sender, List<PlayItem> itemList);
-        AddListEventDelegate AddListEventEvent;
+        AddListEventDelegate addListEvent;
         public event AddListEventDelegate AddListEvent {
             add {
-                AddListEventEvent = (AddListEventDelegate) Delegate.Combine (AddListEventEvent, value);
+                addListEvent = (AddListEventDelegate) Delegate.Combine (addListEvent, value);
             }
             remove {
-                AddListEventEvent = (AddListEventDelegate) Delegate.Remove (AddListEventEvent, value);
+                addListEvent = (AddListEventDelegate) Delegate.Remove (addListEvent, value);
             }   
         }
         
         // add event - this is a single segment to add from skins - also helps generalise the skins code
-        public delegate void AddEventDelegate(object sender, PlayItem itemList);
-        AddEventDelegate AddEventEvent;
+        public delegate void AddEventDelegate(object sender, PlayItem item);
+        AddEventDelegate addEvent;
         public event AddEventDelegate AddEvent {
             add {
-                AddEventEvent = (AddEventDelegate) Delegate.Combine (AddEventEvent, value);
+                addEvent = (AddEventDelegate) Delegate.Combine (addEvent, value);
             }
             remove {
-                AddEventEvent = (AddEventDelegate) Delegate.Remove (AddEventEvent, value);
+                addEvent = (AddEventDelegate) Delegate.Remove (addEvent, value);
             }   
         }
         
         // settings event - is triggered when the settings button is pressed, via the correct skin segment
         // this event gets the PluginSettings control that is associated
         public delegate void SettingsEventDelegate(object sender);
-        SettingsEventDelegate SettingsEventEvent;
+        SettingsEventDelegate settingsEvent;
         public event SettingsEventDelegate SettingsEvent {
             add {
-                SettingsEventEvent = (SettingsEventDelegate) Delegate.Combine (SettingsEventEvent, value);
+                settingsEvent = (SettingsEventDelegate) Delegate.Combine (settingsEvent, value);
             }
             remove {
-                SettingsEventEvent = (SettingsEventDelegate) Delegate.Remove (SettingsEventEvent, value);
+                settingsEvent = (SettingsEventDelegate) Delegate.Remove (settingsEvent, value);
             }   
         }
         
         // event to settings - event sent directly to the settings control
         // used for playing sound etc.
         public delegate void EventToSettingsDelegate(object sender, string eventType, object value);
-        EventToSettingsDelegate EventToSettingsEvent;
+        EventToSettingsDelegate eventToSettings;
         public event EventToSettingsDelegate EventToSettings {
             add {
-                EventToSettingsEvent = (EventToSettingsDelegate) Delegate.Combine (EventToSettingsEvent, value);
+                eventToSettings = (EventToSettingsDelegate) Delegate.Combine (eventToSettings, value);
             }
             remove {
-                EventToSettingsEvent = (EventToSettingsDelegate) Delegate.Remove (EventToSettingsEvent, value);
+                eventToSettings = (EventToSettingsDelegate) Delegate.Remove (eventToSettings, value);
             }   
         }
         
         // plugins update event - sent whenever plugin files are changed in plugin folder
         public delegate void PluginsUpdateEventDelegate(object sender);
-        PluginsUpdateEventDelegate PluginsUpdateEventEvent;
+        PluginsUpdateEventDelegate pluginsUpdateEvent;
         public event PluginsUpdateEventDelegate PluginsUpdateEvent {
             add {
-                PluginsUpdateEventEvent = (PluginsUpdateEventDelegate) Delegate.Combine (PluginsUpdateEventEvent, value);
+                pluginsUpdateEvent = (PluginsUpdateEventDelegate) Delegate.Combine (pluginsUpdateEvent, value);
             }
             remove {
-                PluginsUpdateEventEvent = (PluginsUpdateEventDelegate) Delegate.Remove (PluginsUpdateEventEvent, value);
+                pluginsUpdateEvent = (PluginsUpdateEventDelegate) Delegate.Remove (pluginsUpdateEvent, value);
             }   
         }
         #endregion
@@ -132,26 +132,26 @@ namespace PluginControl {
             // A null field means no subscribers and the call does nothing. Otherwise handlers run
             // in subscription order, and an exception from one stops the rest and reaches the
             // caller.
-            if (PlayEventEvent != null) {
-                PlayEventEvent (this, pItem);
+            if (playEvent != null) {
+                playEvent (this, pItem);
             }
         }
         
         protected void raiseAddEvent(PlayItem item) {
-            if (AddEventEvent != null) {
-                AddEventEvent (this, item);
+            if (addEvent != null) {
+                addEvent (this, item);
             }
         }
         
         protected void raiseEventToSettings(string eventType, object value) {
-            if (EventToSettingsEvent != null) {
-                EventToSettingsEvent (this, eventType, value);
+            if (eventToSettings != null) {
+                eventToSettings (this, eventType, value);
             }
         }
         
         protected void raiseSettingsEvent() {
-            if (SettingsEventEvent != null) {
-                SettingsEventEvent (this);
+            if (settingsEvent != null) {
+                settingsEvent (this);
             }   
         }
 
@@ -168,15 +168,15 @@ namespace PluginControl {
         /// </summary>
         protected void raiseAddListEvent(List<PlayItem> itemList) {
             // do not change
-            if (AddListEventEvent != null) {
-                AddListEventEvent (this, itemList);
+            if (addListEvent != null) {
+                addListEvent (this, itemList);
             }
         }
         
         protected void raisePluginsUpdateEvent() {
             // do not change
-            if (PluginsUpdateEventEvent != null) {
-                PluginsUpdateEventEvent (this);
+            if (pluginsUpdateEvent != null) {
+                pluginsUpdateEvent (this);
             }
         }
 

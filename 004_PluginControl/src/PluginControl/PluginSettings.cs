@@ -12,30 +12,30 @@ namespace PluginControl {
         IContainer components;
         // save event
         public delegate void SaveEventDelegate(object sender, object value);
-        SaveEventDelegate SaveEventEvent;
+        SaveEventDelegate saveEvent;
         public event SaveEventDelegate SaveEvent {
             add {
                 // Combine with a null field returns the new handler alone, so the first
                 // subscription needs no special case.
-                SaveEventEvent = (SaveEventDelegate) Delegate.Combine (SaveEventEvent, value);
+                saveEvent = (SaveEventDelegate) Delegate.Combine (saveEvent, value);
             }
             remove {
                 // Removing the last handler sets the field back to null, which the raise methods
                 // test before invoking.
-                SaveEventEvent = (SaveEventDelegate) Delegate.Remove (SaveEventEvent, value);
+                saveEvent = (SaveEventDelegate) Delegate.Remove (saveEvent, value);
             }   
         }
         
         // event to main - event sent directly to the plugin main control
         // used for playing sound etc.
         public delegate void EventToMainDelegate(object sender, string eventType, object value);
-        EventToMainDelegate EventToMainEvent;
+        EventToMainDelegate eventToMain;
         public event EventToMainDelegate EventToMain {
             add {
-                EventToMainEvent = (EventToMainDelegate) Delegate.Combine (EventToMainEvent, value);
+                eventToMain = (EventToMainDelegate) Delegate.Combine (eventToMain, value);
             }
             remove {
-                EventToMainEvent = (EventToMainDelegate) Delegate.Remove (EventToMainEvent, value);
+                eventToMain = (EventToMainDelegate) Delegate.Remove (eventToMain, value);
             }   
         }
 
@@ -60,8 +60,8 @@ namespace PluginControl {
         }
         
         protected void raiseSaveEvent(string eventType, object value) {
-            if (SaveEventEvent != null) {
-                SaveEventEvent (this, value);
+            if (saveEvent != null) {
+                saveEvent (this, value);
             }
         }
         
@@ -71,8 +71,8 @@ namespace PluginControl {
         /// and an exception from one stops the rest.
         /// </summary>
         protected void raiseEventToMain(string eventType, object value) {
-            if (EventToMainEvent != null) {
-                EventToMainEvent (this, eventType, value);
+            if (eventToMain != null) {
+                eventToMain (this, eventType, value);
             }
         }
 
