@@ -246,11 +246,11 @@ namespace CyroLia.Tests {
                 Assert.Equal(-1, c3d.pointingAt(450, 350, covers));
                 // A window stretched to twice the width shows the same back buffer twice as wide.
                 c3d.width = 1600;
-                c3d.tranformView(1600, 600);
+                c3d.transformView(1600, 600);
                 Assert.Equal(0, c3d.pointingAt(700, 250, covers));
                 // Moving right along the covers brings cover 1 under the pointer left of the centre.
                 c3d.width = 800;
-                c3d.tranformView(800, 600);
+                c3d.transformView(800, 600);
                 c3d.arrowMovement = -1;
                 for (int f = 0; f < 200; f++)
                     c3d.cameraMove(0);

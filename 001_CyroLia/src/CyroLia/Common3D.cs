@@ -26,7 +26,7 @@ namespace CyroLia
 		private float zCameraPos = 3.5f;
 		private float movement = 0;
 		private float sceneWidth = 0;
-		private int MX = 0;
+		private int lastMouseX = 0;
 		internal int selectIndex = -1;
 		internal float zoom = 0;
 		internal float arrowMovement = 0;
@@ -123,9 +123,7 @@ namespace CyroLia
                     // parallel to that plane gives ray.Z of zero and a float infinity rather than
                     // an exception.
                     float scale = -near.Z / ray.Z;
-                    Microsoft.DirectX.Vector3 world = near + (ray * scale); ;
-
-                    return (world);
+                    return near + (ray * scale);
 
                 }
                 catch (Exception) { return new Microsoft.DirectX.Vector3(0.0f, 0.0f, 0.0f); }
@@ -139,7 +137,7 @@ namespace CyroLia
         internal Texture LoadTexture(System.Drawing.Bitmap bitmap)
         {
 
-            return  Texture.FromBitmap(device, bitmap, 0, Pool.Managed);
+            return  Texture.FromBitmap(device, bitmap, Usage.None, Pool.Managed);
 
         }
 
@@ -374,7 +372,7 @@ namespace CyroLia
 
 				// If the mouse has not moved since the last frame, any earlier movement is
 				// discarded.
-				if(mousex==MX)
+				if(mousex==lastMouseX)
 				{
 					movement=0;
 				}
@@ -440,7 +438,7 @@ namespace CyroLia
 						xCameraPos=xCameraView;
 				}
 
-				MX=mousex;
+				lastMouseX=mousex;
 			}
 		}
 		/// <summary>
@@ -633,7 +631,7 @@ namespace CyroLia
           -1, -1);  
   }  
 }  
-		public void InitializeDevice(IntPtr ip, int width, int height)
+		public void InitializeDevice(IntPtr windowHandle, int width, int height)
 		{
 			PresentParameters pres = new PresentParameters();
 			
@@ -646,11 +644,11 @@ namespace CyroLia
 			{
                 // If hardware vertex processing is not available, device creation falls back to
                 // software.
-                device = new Device(0, DeviceType.Hardware, ip, CreateFlags.HardwareVertexProcessing, pres);
+                device = new Device(0, DeviceType.Hardware, windowHandle, CreateFlags.HardwareVertexProcessing, pres);
 
 			}catch(Exception)
 			{
-                device = new Device(0, DeviceType.Hardware, ip, CreateFlags.SoftwareVertexProcessing, pres);
+                device = new Device(0, DeviceType.Hardware, windowHandle, CreateFlags.SoftwareVertexProcessing, pres);
 			}
 			device.RenderState.SourceBlend = Blend.SourceAlpha;
 			device.RenderState.DestinationBlend = Blend.InvSourceAlpha;
@@ -663,7 +661,7 @@ namespace CyroLia
 			device.RenderState.Lighting = false;
 			device.DeviceResizing +=new CancelEventHandler(device_DeviceResizing);
 
-            // The projection is rebuilt by tranformView with the same field of view and clip
+            // The projection is rebuilt by transformView with the same field of view and clip
             // planes; keep the two in step, or picking through calculateWorldPoint will disagree
             // with what is drawn after a resize.
             device.Transform.Projection = Matrix.PerspectiveFovLH((float)Math.PI / 4, (float)width / (float)height, 0.3f, 100.0f);
@@ -673,7 +671,7 @@ namespace CyroLia
 		private void device_DeviceResizing(object sender, CancelEventArgs e)
 		{
 			// Automatic device reset on resize is cancelled; the projection is adjusted through
-			// tranformView instead.
+			// transformView instead.
 			e.Cancel=true;
 		}
 
@@ -685,9 +683,9 @@ namespace CyroLia
 			device.Dispose();
 		}
 
-		internal void tranformView(int Width, int Height)
+		internal void transformView(int Width, int Height)
 		{
-			device.Transform.Projection=Matrix.PerspectiveFovLH((float)Math.PI/4,(float)((float)Width/(float)Height),0.3f,100.0f);
+			device.Transform.Projection=Matrix.PerspectiveFovLH((float)Math.PI/4,(float)Width/(float)Height,0.3f,100.0f);
 		}
 		internal void endPaint()
 		{

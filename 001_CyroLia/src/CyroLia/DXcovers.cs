@@ -32,7 +32,7 @@ namespace CyroLia
         bool clicked = false;           // covers are clicked or not
         bool infoShow = false;          // show info window
         int infoY = 65;
-        bool loadFinish = false;
+        bool loadStarted = false;
         Image pic;
         Texture selecter, background, infoPanel, infoText, infoCover, playTexture;
         Texture[] scenerytextures;
@@ -72,8 +72,7 @@ namespace CyroLia
             c3d.width = this.Width;
             c3d.InitializeDevice(this.Handle, this.Width, this.Height);
 
-            Bitmap b = selecterBitmap;
-            pic = b;
+            pic = selecterBitmap;
 
             selecterlist.Add(new CustomVertex.PositionNormalTextured(new Vector3(-0.15f, 1.1f, 0.01f), new Vector3(0.0f, 0.0f, 1.0f), 1.0f, 1.0f));
             selecterlist.Add(new CustomVertex.PositionNormalTextured(new Vector3(1.05f, 1.1f, 0.01f), new Vector3(0.0f, 0.0f, 1.0f), 0.0f, 1.0f));
@@ -108,13 +107,13 @@ namespace CyroLia
             playTexture = c3d.LoadTexture(playButton);
             infoPanel = c3d.LoadTexture(info);
 
-            this.Resize += new EventHandler(WinForm_Resize);
+            this.Resize += new EventHandler(DXcovers_Resize);
             backgroundWorker1.RunWorkerCompleted += new RunWorkerCompletedEventHandler(backgroundWorker1_RunWorkerCompleted);
             // Loading starts only after the device and shared textures exist, because the worker
             // calls c3d and writeText.
             backgroundWorker1.RunWorkerAsync();
 
-            this.MouseWheel += new MouseEventHandler(WinForm_MouseWheel);
+            this.MouseWheel += new MouseEventHandler(DXcovers_MouseWheel);
             this.MouseDown += new MouseEventHandler(DXcovers_MouseDown);
             this.MouseUp += new MouseEventHandler(DXcovers_MouseUp);
             this.MouseMove += new MouseEventHandler(DXcovers_MouseMove);
@@ -122,9 +121,9 @@ namespace CyroLia
             selectTimer.Interval = 500;
             selectTimer.Tick += new EventHandler(selectTimer_Tick);
             selectTimer.Start();
-            // loadFinish is set as soon as the worker has started, not when it finishes.
+            // loadStarted is set as soon as the worker has started.
             // FinishedEvent is what marks the end of loading.
-            loadFinish = true;
+            loadStarted = true;
         }
 
         /**
@@ -425,9 +424,9 @@ namespace CyroLia
         /**
          * WinForm event to redraw gfx
          */
-        void WinForm_Resize(object sender, EventArgs e)
+        void DXcovers_Resize(object sender, EventArgs e)
         {
-            c3d.tranformView(this.Width, this.Height);
+            c3d.transformView(this.Width, this.Height);
             c3d.width = this.Width;
             c3d.height = this.Height;
         }
@@ -436,7 +435,7 @@ namespace CyroLia
         /// Mouse wheel event to zoom in and out
         /// </summary>
 
-        void WinForm_MouseWheel(object sender, MouseEventArgs e)
+        void DXcovers_MouseWheel(object sender, MouseEventArgs e)
         {
             // Each wheel notch passes its raw Delta, usually 120 per notch, on to c3d as the zoom
             // target.
@@ -464,7 +463,7 @@ namespace CyroLia
             {
                 // Rendering is skipped only when the control is hidden and loading has not
                 // finished.
-                if (!this.Visible && !loadFinish)
+                if (!this.Visible && !loadStarted)
                     return;
                 c3d.SetUpCamera();
 
@@ -537,7 +536,7 @@ namespace CyroLia
         /**
          * create vertices to all covers
          */
-        private void VertexDeclaration()
+        private void createCoverVertices()
         {
             int i;
             // i counts down from 0, so covers extend to the left. With 7 covers the loop runs for
@@ -607,7 +606,7 @@ namespace CyroLia
             // 
             // backgroundWorker1
             // 
-            this.backgroundWorker1.DoWork += new System.ComponentModel.DoWorkEventHandler(this.backgroundWorker1_DoWork_1);
+            this.backgroundWorker1.DoWork += new System.ComponentModel.DoWorkEventHandler(this.backgroundWorker1_DoWork);
             // 
             // backgroundWorker2
             // 
@@ -639,8 +638,8 @@ namespace CyroLia
         private void drawCover(int index, Bitmap cover)
         {
             // Vertices are built when the first cover that loads arrives, because scenerytextures
-            // is created inside VertexDeclaration and must exist before the first texture is stored.
-            if(scenerytextures == null)VertexDeclaration();
+            // is created inside createCoverVertices and must exist before the first texture is stored.
+            if(scenerytextures == null)createCoverVertices();
             scenerytextures[index] = c3d.LoadTexture(cover);
         }
 
@@ -715,7 +714,7 @@ namespace CyroLia
         /// Downloads images from URL in the XML document and
         /// calls drawCover
         /// </summary>
-        private void backgroundWorker1_DoWork_1(object sender, DoWorkEventArgs e)
+        private void backgroundWorker1_DoWork(object sender, DoWorkEventArgs e)
         {
             try{
             WebClient client = new WebClient();
@@ -748,18 +747,18 @@ namespace CyroLia
                 // and its texture slot empty. The remaining covers still load.
                 try
                 {
-                    string soft = nodes.Item(i).FirstChild.InnerText;
+                    string posterUrl = nodes.Item(i).FirstChild.InnerText;
                     // The cache name is the third-from-last URL segment followed by the last
                     // segment. This keeps two posters with the same file name in different folders
                     // apart.
-                    string hard = soft.Substring(soft.LastIndexOf("/") + 1);
-                    string[] path2Soft = soft.Split(new char[] { '/' });
-                    string folder = path2Soft[path2Soft.Length - 3];
-                    hard = folder + hard;
+                    string cacheName = posterUrl.Substring(posterUrl.LastIndexOf("/") + 1);
+                    string[] urlParts = posterUrl.Split(new char[] { '/' });
+                    string folder = urlParts[urlParts.Length - 3];
+                    cacheName = folder + cacheName;
                     // Invalid characters are rejected after the folder name has been prepended, so
-                    // the path + hard and path + "F" + hard files below cannot leave the cache
+                    // the path + cacheName and path + "F" + cacheName files below cannot leave the cache
                     // folder.
-                    if (hard.Length == 0 || hard.IndexOfAny(Path.GetInvalidFileNameChars()) >= 0)
+                    if (cacheName.Length == 0 || cacheName.IndexOfAny(Path.GetInvalidFileNameChars()) >= 0)
                     {
                         // cached poster name must be a plain file name in the cache folder
                         continue;
@@ -768,17 +767,17 @@ namespace CyroLia
                     movieName[i] = title.Item(0).InnerText;
 
                     // check if image exists in application data
-                    if (File.Exists(path + hard))
+                    if (File.Exists(path + cacheName))
                     {
-                        a = new Bitmap(path + hard);
-                        texturePath[i] = path + "F" + hard;
+                        a = new Bitmap(path + cacheName);
+                        texturePath[i] = path + "F" + cacheName;
                     }
                     else
                     {
-                        pb.Load(soft);
-                        pb.Image.Save(path + "F" + hard);
-                        texturePath[i] = path + "F" + hard;
-                        pb.Image.Save(path + hard);
+                        pb.Load(posterUrl);
+                        pb.Image.Save(path + "F" + cacheName);
+                        texturePath[i] = path + "F" + cacheName;
+                        pb.Image.Save(path + cacheName);
                         a = pb.Image;
                     }
 

@@ -571,7 +571,7 @@ namespace CyroLia
 
         private void WinForm_Resize(object sender, EventArgs e)
         {
-            c3d.tranformView(Width, Height);
+            c3d.transformView(Width, Height);
             c3d.width = Width;
             c3d.height = Height;
         }
