@@ -25,7 +25,7 @@ namespace CyroLia.Tests {
                 }
                 timer.Stop();
                 // The file dialog's form is gone, so the playback keys are not held back.
-                Assert.False(Kantaris.ff.Visible);
+                Assert.False(Kantaris.fileForm.Visible);
             });
         }
 

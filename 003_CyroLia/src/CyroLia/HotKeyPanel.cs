@@ -22,7 +22,7 @@ namespace CyroLia
 
             // Rows are not paired with settings in number order: rows 5 and 6 are fast forward and
             // rewind, 21 is quit, and 22 to 26 are disc navigation. Keep these pairs in step with
-            // save() and setlanguage().
+            // save() and setLanguage().
             hotKeySet1.setLabel("Play / Pause");
             hotKeySet1.setKeys(CyroLia.Properties.Settings.Default.KeyPlayPause);
             hotKeySet2.setLabel("Stop");
@@ -85,7 +85,7 @@ namespace CyroLia
         /// line whose key matches no row is ignored, and rows with no line keep their current
         /// label. If two lines match the same row, the later one wins.
         /// </summary>
-        internal void setlanguage(string[] lines)
+        internal void setLanguage(string[] lines)
         {
             // An empty array changes nothing; a null array or a null element throws.
             for (int i = 0; i < lines.Length; i++)

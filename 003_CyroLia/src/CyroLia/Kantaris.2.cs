@@ -246,13 +246,12 @@ namespace CyroLia
 
 		private void handleKeys(KeyEventArgs e)
 		{
-			Point clientPoint = this.playlistcontrol1.PointToClient(MousePosition);
 			if (this.outputWindow.Visible)
 			{
-				// Playback shortcuts act only while the output tab is visible and ff is absent or
+				// Playback shortcuts act only while the output tab is visible and fileForm is absent or
 				// hidden. The settings values are compared with the whole KeyData, modifiers
 				// included, so Ctrl+P never matches a shortcut saved as P.
-				if (Kantaris.ff == null || !Kantaris.ff.Visible)
+				if (Kantaris.fileForm == null || !Kantaris.fileForm.Visible)
 				{
 					if (e.KeyData == Keys.MediaPlayPause || (int)e.KeyData == Properties.Settings.Default.KeyPlayPause)
 					{
@@ -451,7 +450,6 @@ namespace CyroLia
 			// Ctrl+A reads "A, Control".
 			if (this.playlistcontrol1.Visible)
 			{
-				e.KeyData.ToString();
 				if (e.KeyData.ToString().Equals("A, Control"))
 				{
 					this.playlistcontrol1.selectAll();

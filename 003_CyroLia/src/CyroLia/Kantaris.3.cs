@@ -117,7 +117,7 @@ namespace CyroLia
                         controlPanel.Height = r.Height;
                         break;
                     case "Splitter":
-                        splitContainer.image = (Bitmap)
+                        splitContainer.image =
                             ImageFast.FromFile(skinPath + gg.SelectSingleNode("imagepath").InnerText);
                         // The splitter width must be a plain integer. Convert.ToInt32 throws on
                         // non-numeric text.

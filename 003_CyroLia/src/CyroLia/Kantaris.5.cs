@@ -218,8 +218,8 @@ namespace CyroLia
 				{
 					// The assembly is loaded from a byte array rather than from its path, so the file
 					// stays unlocked. That is what lets File.Delete below remove a plugin that failed.
-					Assembly pluginFile = Assembly.Load(File.ReadAllBytes(curPlugin.FullName));
-					Type[] pluginTypes = pluginFile.GetTypes();
+					Assembly pluginAssembly = Assembly.Load(File.ReadAllBytes(curPlugin.FullName));
+					Type[] pluginTypes = pluginAssembly.GetTypes();
 					foreach (Type curType in pluginTypes)
 					{
 						// Only types that derive directly from PluginMain are picked up. A class that
@@ -306,12 +306,12 @@ namespace CyroLia
 		{
 			// The form is shown before openSubtitles is called, and it is closed whatever the
 			// result. A null path means nothing was chosen.
-			ff = new FileForm();
-			ff.Show();
-			string subPathName = ff.openSubtitles();
+			fileForm = new FileForm();
+			fileForm.Show();
+			string subPathName = fileForm.openSubtitles();
 			if (subPathName != null)
 				outputWindow.setSubtitle(subPathName);
-			ff.Close();
+			fileForm.Close();
 		}
 
 		private void syncAudioToolStripMenuItem_Click(object sender, EventArgs e)
@@ -354,7 +354,7 @@ namespace CyroLia
 			openFile();
 		}
 
-        private void right_MouseDown(object sender, MouseEventArgs e)
+        private void rightEdge_MouseDown(object sender, MouseEventArgs e)
         {
             if (e.Button == MouseButtons.Left)
                 timerRight.Start();
@@ -380,7 +380,7 @@ namespace CyroLia
             }
         }
 
-        private void right_MouseUp(object sender, MouseEventArgs e)
+        private void rightEdge_MouseUp(object sender, MouseEventArgs e)
         {
             timerRight.Stop();
         }
@@ -508,14 +508,14 @@ namespace CyroLia
         }
 
         /// <summary>
-        /// tempPos is the grab offset inside the form, so the point that was grabbed stays under
+        /// grabOffset is the grab offset inside the form, so the point that was grabbed stays under
         /// the cursor while the window moves.
         /// </summary>
         private void timerMove_Tick(object sender, EventArgs e)
         {
 
             Point cursorPosition = System.Windows.Forms.Control.MousePosition;
-            this.Location = new Point(cursorPosition.X - tempPos.X, cursorPosition.Y - tempPos.Y);
+            this.Location = new Point(cursorPosition.X - grabOffset.X, cursorPosition.Y - grabOffset.Y);
         }
         /// <summary>
         /// Fullscreen turns off both dragging and resizing from the title area. The cursor shape
@@ -538,7 +538,7 @@ namespace CyroLia
             {
                 // The grab offset is taken in client coordinates at the moment of the press and is
                 // used by timerMove_Tick.
-                tempPos = this.PointToClient(System.Windows.Forms.Control.MousePosition);
+                grabOffset = this.PointToClient(System.Windows.Forms.Control.MousePosition);
                 timerMove.Start();
             }
         }
@@ -683,8 +683,6 @@ namespace CyroLia
         /// </summary>
         private void tabsControl_CloseEvent(object sender, EventArgs e)
         {
-            Point tempLocation = Location;
-            Rectangle tempBounds = new Rectangle(tempLocation.X, Location.Y, Width, Height);
             Settings.Default.WState = WindowState;
             Settings.Default.WFull = fullScreen;
 			if (!fullScreen)
@@ -714,7 +712,7 @@ namespace CyroLia
                 
             }
             // Screen saving is switched back on before the application exits.
-            if (IsActive)
+            if (screenSaverWasActive)
             {
                 SystemParametersInfo(SPI_SETSCREENSAVEACTIVE, true, 0, 0);
             }
@@ -727,11 +725,11 @@ namespace CyroLia
         /// </summary>
         private void openFile()
         {
-            ff = new FileForm();
-			ff.Show();
-			ff.TopMost = true;
-			string[] files = ff.openFile();
-			ff.Close();
+            fileForm = new FileForm();
+			fileForm.Show();
+			fileForm.TopMost = true;
+			string[] files = fileForm.openFile();
+			fileForm.Close();
 			if (files != null)
 			{
 				// Several files go into the playlist and the playlist is shown. A single file is
@@ -750,7 +748,7 @@ namespace CyroLia
 					fileHandler(files[0]);
 					}
 			}
-			ff.Close();
+			fileForm.Close();
 			if (fullScreen)
 			{
 				TopMost = true;
@@ -830,7 +828,7 @@ namespace CyroLia
                 if (!bufferWorker.IsBusy)
                 {
                     bufferStop = false;
-                    loadOnes = false;
+                    bufferLoaded = false;
 					startTime = DateTime.Now;
                     currBuffer = pi.filename;
                     
@@ -906,10 +904,10 @@ namespace CyroLia
                 else if (nextFile.ToLower().EndsWith(".cda"))
                 {
                     // The track's folder is the drive root for the CD lookup ("D:\" on Windows).
-                    int num = outputWindow.getAudioCDDrive(Path.GetDirectoryName(nextFile) + "\\");
-                    if (num >= 0)
+                    int cdDrive = outputWindow.getAudioCDDrive(Path.GetDirectoryName(nextFile) + "\\");
+                    if (cdDrive >= 0)
                     {
-                        audioCD(num);
+                        audioCD(cdDrive);
                     }
                 }
                 else if (nextFile.Length == 3 && nextFile[2] == '"')
@@ -922,11 +920,11 @@ namespace CyroLia
                     }
                     else
                     {
-                        int num2 = outputWindow.getAudioCDDrive(nextFile.Substring(0, 2) + "\\");
-                        if (num2 >= 0)
+                        int cdDrive = outputWindow.getAudioCDDrive(nextFile.Substring(0, 2) + "\\");
+                        if (cdDrive >= 0)
                         {
                             playlistcontrol1.remove(playlistcontrol1.count - 1);
-                            audioCD(num2);
+                            audioCD(cdDrive);
                         }
                     }
                 }
@@ -1142,41 +1140,40 @@ namespace CyroLia
 
         private void languageClicked(object sender, EventArgs e)
         {
-            ToolStripItem tmpString = (ToolStripItem)sender;
+            ToolStripItem item = (ToolStripItem)sender;
             // The item can belong to either menu. Its position in that menu is used as the stream
             // index.
-            int index = languageToolStripMenuItem.DropDownItems.IndexOf(tmpString);
+            int index = languageToolStripMenuItem.DropDownItems.IndexOf(item);
             if (index < 0)
             {
-                index = menulanguageToolStripMenuItem.DropDownItems.IndexOf(tmpString);
+                index = menulanguageToolStripMenuItem.DropDownItems.IndexOf(item);
             }
             outputWindow.setAudioStream(index);
         }
 
         private void subLanguageClicked(object sender, EventArgs e)
         {
-            ToolStripItem tmpString = (ToolStripItem)sender;
-            int index = embeddedSubtitlesToolStripMenuItem.DropDownItems.IndexOf(tmpString);
+            ToolStripItem item = (ToolStripItem)sender;
+            int index = embeddedSubtitlesToolStripMenuItem.DropDownItems.IndexOf(item);
             if (index < 0)
             {
-                index = menuembeddedSubtitlesToolStripMenuItem.DropDownItems.IndexOf(tmpString);
+                index = menuembeddedSubtitlesToolStripMenuItem.DropDownItems.IndexOf(item);
             }
             outputWindow.setSubTrack(index);
         }
 
 		private void aspectRatioClicked(object sender, EventArgs e)
 		{
-			ToolStripItem tmpString = (ToolStripItem)sender;
-			int index = embeddedSubtitlesToolStripMenuItem.DropDownItems.IndexOf(tmpString);
+			ToolStripItem item = (ToolStripItem)sender;
 			// A decimal ratio loses its point and gains "00", so "1.85" becomes "18500". Text
 			// without a point is passed as it is.
-			if (tmpString.Text.Contains("."))
+			if (item.Text.Contains("."))
 			{
-				outputWindow.setAspectRatio(tmpString.Text.Replace(".", "")+"00");
+				outputWindow.setAspectRatio(item.Text.Replace(".", "")+"00");
 			}
 			else
 			{
-				outputWindow.setAspectRatio(tmpString.Text);
+				outputWindow.setAspectRatio(item.Text);
 			}
 		}
 	}

@@ -156,13 +156,13 @@ namespace CyroLia
         private void mouseCheck_Tick(object sender, EventArgs e) {
             if (Control.MousePosition != oldmousePosition) {
                 oldmousePosition = Control.MousePosition;
-                mcounter = 0;
+                mouseIdleTicks = 0;
                 if (!controlPanel.Visible) {
                     controlPanel.Visible = true;
                     tabsControl.animate();
                 }
             }
-            else if (++mcounter >= 30 && controlPanel.Visible &&
+            else if (++mouseIdleTicks >= 30 && controlPanel.Visible &&
                 !controlPanel.ClientRectangle.Contains(controlPanel.PointToClient(oldmousePosition))) {
                 controlPanel.Visible = false;
                 tabsControl.Visible = false;

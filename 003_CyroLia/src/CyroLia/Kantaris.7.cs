@@ -122,12 +122,12 @@ namespace CyroLia
         }
 
         private void openFolder() {
-            ff = new FileForm();
-            ff.Show();
-            ff.TopMost = true;
+            fileForm = new FileForm();
+            fileForm.Show();
+            fileForm.TopMost = true;
             // A cancelled dialog returns null.
-            string path = ff.openFolder();
-            ff.Close();
+            string path = fileForm.openFolder();
+            fileForm.Close();
             if (fullScreen)
             {
                 TopMost = true;

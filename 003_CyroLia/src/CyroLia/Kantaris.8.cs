@@ -76,7 +76,7 @@ namespace CyroLia
             if (bufferBytes < bufferStart && bufferWorker.IsBusy)
                 return;
             timerLoad.Stop();
-            loadOnes = true;
+            bufferLoaded = true;
             outputWindow.load(new PlayItem() { filename = bufferPath(currBuffer) });
         }
 
@@ -116,7 +116,7 @@ namespace CyroLia
 
         private void bufferWorker_ProgressChanged(object sender, ProgressChangedEventArgs e) {
             bufferBytes = (int)(long)e.UserState;
-            if (!loadOnes && !timerLoad.Enabled)
+            if (!bufferLoaded && !timerLoad.Enabled)
                 timerLoad.Start();
         }
 
@@ -129,7 +129,7 @@ namespace CyroLia
             {
                 timerLoad.Stop();
                 bufferStop = false;
-                loadOnes = false;
+                bufferLoaded = false;
                 bufferBytes = 0;
                 startTime = DateTime.Now;
                 currBuffer = waitingFile;

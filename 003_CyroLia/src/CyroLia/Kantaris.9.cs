@@ -49,26 +49,26 @@ namespace CyroLia
         }
 
         private void cropModesClicked(object sender, EventArgs e) {
-            ToolStripItem tmpString = (ToolStripItem)sender;
+            ToolStripItem item = (ToolStripItem)sender;
             // As in aspectRatioClicked, a decimal ratio loses its point and gains "00": "2.35:1"
             // becomes "235:100".
-            if (tmpString.Text.Contains("."))
+            if (item.Text.Contains("."))
             {
-                outputWindow.setCrop(tmpString.Text.Replace(".", "") + "00");
+                outputWindow.setCrop(item.Text.Replace(".", "") + "00");
             }
             else
             {
-                outputWindow.setCrop(tmpString.Text);
+                outputWindow.setCrop(item.Text);
             }
         }
 
         private void chaptersClicked(object sender, EventArgs e) {
-            ToolStripItem tmpString = (ToolStripItem)sender;
+            ToolStripItem item = (ToolStripItem)sender;
             // The item can belong to either menu; its position is the chapter.
-            int index = chaptersToolStripMenuItem.DropDownItems.IndexOf(tmpString);
+            int index = chaptersToolStripMenuItem.DropDownItems.IndexOf(item);
             if (index < 0)
             {
-                index = chaptersContextMenuStrip.Items.IndexOf(tmpString);
+                index = chaptersContextMenuStrip.Items.IndexOf(item);
             }
             outputWindow.setChapter(index);
         }
@@ -100,10 +100,10 @@ namespace CyroLia
         private void openCD() {
             foreach (string drive in outputWindow.getDiscDrives())
             {
-                int num = outputWindow.getAudioCDDrive(drive);
-                if (num >= 0)
+                int cdDrive = outputWindow.getAudioCDDrive(drive);
+                if (cdDrive >= 0)
                 {
-                    audioCD(num);
+                    audioCD(cdDrive);
                     return;
                 }
             }

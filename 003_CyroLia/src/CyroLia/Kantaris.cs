@@ -46,7 +46,7 @@ namespace CyroLia {
     private string startup = Application.StartupPath;
     private string appFolder;
     private int bufferBytes;
-    private bool loadOnes;
+    private bool bufferLoaded;
     private string hideSubtitles;
     private string[] lines;
     private formEdge leftEdge;
@@ -177,14 +177,14 @@ namespace CyroLia {
     private Point oldLocation;
     private int oldWidth;
     private int oldHeight;
-    private int mcounter;
+    private int mouseIdleTicks;
     private Point oldmousePosition;
     private bool showMouse = true;
     private bool keyDownSet;
     private string visConfig = "";
     private string[] keymap;
-    private bool IsActive;
-    private Point tempPos;
+    private bool screenSaverWasActive;
+    private Point grabOffset;
     // Import the FindWindow API to find our Window
     [DllImport("user32.dll")]
     public static extern IntPtr FindWindow(string strClassName, string strWindowName);
@@ -228,7 +228,7 @@ namespace CyroLia {
     private Timer timerLoad;
     private BackgroundWorker bufferWorker;
     private DateTime startTime;
-    public static FileForm ff;
+    public static FileForm fileForm;
     /// <summary>
     /// This is the form's handle, stored as a 32-bit integer.
     /// </summary>
@@ -277,16 +277,15 @@ namespace CyroLia {
 
       // The splash window is looked up by its class name. The same message is sent again once
       // loading has finished, so the splash gets one message at the start and one at the end.
-      IntPtr a = FindWindow("KantarisSplash", null);
-      SendMessage(a, WM_SPLASH, IntPtr.Zero, IntPtr.Zero);
+      IntPtr splashWindow = FindWindow("KantarisSplash", null);
+      SendMessage(splashWindow, WM_SPLASH, IntPtr.Zero, IntPtr.Zero);
 
-      // Reads whether the screensaver is enabled into IsActive. It is switched off only when it
-      // was on, and IsActive keeps the prior state.
-      SystemParametersInfo(SPI_GETSCREENSAVEACTIVE, 0, ref IsActive, 0);
-      if (IsActive)
+      // Reads whether the screensaver is enabled into screenSaverWasActive. It is switched off only when it
+      // was on, and screenSaverWasActive keeps the prior state.
+      SystemParametersInfo(SPI_GETSCREENSAVEACTIVE, 0, ref screenSaverWasActive, 0);
+      if (screenSaverWasActive)
         SystemParametersInfo(SPI_SETSCREENSAVEACTIVE, false, 0, 0);
 
-      IntPtr handle = Handle;
       InitializeComponent();
 
       outputWindow = new OutputWindow();
@@ -349,7 +348,7 @@ namespace CyroLia {
       loadVisualization();
 
       this.MouseWheel += new MouseEventHandler(Kantaris_MouseWheel);
-      SendMessage(a, WM_SPLASH, IntPtr.Zero, IntPtr.Zero);
+      SendMessage(splashWindow, WM_SPLASH, IntPtr.Zero, IntPtr.Zero);
       // Set only after plugins and visualizations are loaded, so code that checks it can tell
       // whether startup has finished.
       loadComplete = true;
@@ -577,8 +576,8 @@ namespace CyroLia {
       this.rightEdge.Name = "rightEdge";
       this.rightEdge.Size = new System.Drawing.Size(13, 536);
       this.rightEdge.TabIndex = 1;
-      rightEdge.MouseDown += new MouseEventHandler(right_MouseDown);
-      rightEdge.MouseUp += new MouseEventHandler(right_MouseUp);
+      rightEdge.MouseDown += new MouseEventHandler(rightEdge_MouseDown);
+      rightEdge.MouseUp += new MouseEventHandler(rightEdge_MouseUp);
       // 
       // leftEdge
       // 

@@ -77,7 +77,7 @@ namespace CyroLia
         {
             clearPages();
             hotKeyPanel = new HotKeyPanel();
-            hotKeyPanel.setlanguage(lines);
+            hotKeyPanel.setLanguage(lines);
             hotKeysPage.Controls.Add(hotKeyPanel);
             for (int i = 0; i < plugins.Count; i++)
             {

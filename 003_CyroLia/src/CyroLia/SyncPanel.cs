@@ -205,18 +205,18 @@ namespace CyroLia
                     }
                 }
                 var text = su2.ToText(new Dorvorio.SubtitleEdit.Logic.SubtitleFormats.SubRip());
-                Kantaris.ff = new CyroLia.GUI.FileForm();
-                Kantaris.ff.Show();
-                Kantaris.ff.TopMost = true;
+                Kantaris.fileForm = new CyroLia.GUI.FileForm();
+                Kantaris.fileForm.Show();
+                Kantaris.fileForm.TopMost = true;
                 // Only the copy is shifted, so the live subtitle keeps its times whether or not a
                 // file name comes back. Null leaves nothing written.
-                string fileName = Kantaris.ff.saveSubtitles();
+                string fileName = Kantaris.fileForm.saveSubtitles();
                 if (fileName != null)
                 {
                     // Encoding.UTF8 writes a byte order mark ahead of the text.
                     File.WriteAllText(fileName, text, System.Text.Encoding.UTF8);
                 }
-                Kantaris.ff.Close();
+                Kantaris.fileForm.Close();
             }
             this.Invalidate();
         }

@@ -51,10 +51,10 @@ namespace CyroLia
 
         private void loadEvent(object sender, EventArgs e)
         {
-            Kantaris.ff = new GUI.FileForm();
-            Kantaris.ff.Show();
-            Kantaris.ff.TopMost = true;
-            string fileName = Kantaris.ff.openPlaylist();
+            Kantaris.fileForm = new GUI.FileForm();
+            Kantaris.fileForm.Show();
+            Kantaris.fileForm.TopMost = true;
+            string fileName = Kantaris.fileForm.openPlaylist();
             if (fileName != null)
             {
                 tracksList.Clear();
@@ -67,20 +67,20 @@ namespace CyroLia
             }
             plControl1.loadState = PlControl.ButtonState.STANDARD;
             updateControls();
-            Kantaris.ff.Close();
+            Kantaris.fileForm.Close();
         }
 
         private void saveEvent(object sender, EventArgs e)
         {
-            Kantaris.ff = new GUI.FileForm();
-            Kantaris.ff.Show();
-            Kantaris.ff.TopMost = true;
-            string fileName = Kantaris.ff.savePlaylist();
+            Kantaris.fileForm = new GUI.FileForm();
+            Kantaris.fileForm.Show();
+            Kantaris.fileForm.TopMost = true;
+            string fileName = Kantaris.fileForm.savePlaylist();
             if (fileName != null)
                 save(fileName);
             plControl1.saveState = PlControl.ButtonState.STANDARD;
             updateControls();
-            Kantaris.ff.Close();
+            Kantaris.fileForm.Close();
         }
 
         /// <summary>
@@ -99,10 +99,10 @@ namespace CyroLia
 
         private void addEvent(object sender, EventArgs e)
         {
-            Kantaris.ff = new GUI.FileForm();
-            Kantaris.ff.Show();
-            Kantaris.ff.TopMost = true;
-            string[] fileNames = Kantaris.ff.openFile();
+            Kantaris.fileForm = new GUI.FileForm();
+            Kantaris.fileForm.Show();
+            Kantaris.fileForm.TopMost = true;
+            string[] fileNames = Kantaris.fileForm.openFile();
             if (fileNames != null)
             {
                 for(int i=0;i< fileNames.Length;i++)
@@ -112,7 +112,7 @@ namespace CyroLia
                 plControl1.addState = PlControl.ButtonState.STANDARD;
                 updateControls();
             }
-            Kantaris.ff.Close();
+            Kantaris.fileForm.Close();
         }
 
         private void removeEvent(object sender, EventArgs e)
