@@ -23,7 +23,7 @@ namespace CyroLia
         private int dist, smallChange = 1, largeChange = 5, trackerValue = 50, trackerSize = 20;
         private int oldY, newY;
         private Point newLocation;
-        private decimal PercentValue, startY;
+        private decimal PercentValue, fraction;
         private Point aLoc;
         private Color outerColor = Color.DodgerBlue, innerColor = Color.LightBlue;
         private Color progressOuterColor = Color.OliveDrab, progressInnerColor = Color.LightGreen;
@@ -35,7 +35,7 @@ namespace CyroLia
         private Color thumbDark = Color.FromArgb(175, Color.DarkGray);
         private Color thumbLight = Color.FromArgb(175, Color.LightGray);
         private System.Drawing.Drawing2D.LinearGradientBrush brush;
-        private System.EventHandler bn;
+        private System.EventHandler valueChanged;
         #endregion
 
         #region Properties
@@ -75,8 +75,8 @@ namespace CyroLia
                     PercentValue = (((decimal)trackerValue - minValue) / ((decimal)maxValue - minValue)) * 100;
                     setSlideMarker();
                     // Raised on every successful set, even when the value is unchanged.
-                    if (bn != null)
-                        bn(this, new EventArgs());
+                    if (valueChanged != null)
+                        valueChanged(this, new EventArgs());
                 }
                 else
                     throw new ArgumentOutOfRangeException("Value is outside appropriate range (min, max)");
@@ -174,8 +174,8 @@ namespace CyroLia
                         // The Value setter already raises ValueChanged, so handlers get it twice
                         // when clamping here.
                         Value = minValue;
-                        if (bn != null)
-                            bn(this, new EventArgs());
+                        if (valueChanged != null)
+                            valueChanged(this, new EventArgs());
                     }
                 }
                 else
@@ -199,8 +199,8 @@ namespace CyroLia
                     {
                         // Handlers get ValueChanged twice here, as in Minimum.
                         Value = maxValue;
-                        if (bn != null)
-                            bn(this, new EventArgs());
+                        if (valueChanged != null)
+                            valueChanged(this, new EventArgs());
                     }
                 }
                 else
@@ -214,7 +214,7 @@ namespace CyroLia
         #region "Events Section"
 
         [Description("Event fires when the Value property changes"), Category("Action")]
-        public event EventHandler ValueChanged { add { bn += value; } remove { bn -= value; } }
+        public event EventHandler ValueChanged { add { valueChanged += value; } remove { valueChanged -= value; } }
         #endregion
 
         #region Constructor
@@ -330,8 +330,8 @@ namespace CyroLia
                     // oldY stays put at either end, so later moves are measured from the last
                     // position inside the range.
                     updateOld = (trackerValue != Maximum && trackerValue != Minimum) ? true : false;
-                    if (bn != null)
-                        bn(this, new EventArgs());
+                    if (valueChanged != null)
+                        valueChanged(this, new EventArgs());
                 }
                 if (updateOld == true)
                     oldY = Cursor.Position.Y;
@@ -342,20 +342,20 @@ namespace CyroLia
 
         private void setSlideMarker()
         {
-            startY = PercentValue / 100;
+            fraction = PercentValue / 100;
             // This is the inverse of the drag mapping: Y = barH - (barH - thumbH) * p - thumbH.
             // With bar 120, thumb 10 and p 0.5: 120 - 55 - 10 = 55. p 1 gives 0 and p 0 gives 110.
-            aLoc = new Point(pbSlider.Location.X, (pbBar.Height) - (int)((decimal)(pbBar.Height - pbSlider.Height) * startY) - (pbSlider.Height));
+            aLoc = new Point(pbSlider.Location.X, (pbBar.Height) - (int)((decimal)(pbBar.Height - pbSlider.Height) * fraction) - (pbSlider.Height));
             pbSlider.Location = aLoc;
         }
 
         private void EQSlider_Paint(object sender, PaintEventArgs e)
         {
             var g = e.Graphics;
-            startY = PercentValue / 100;
+            fraction = PercentValue / 100;
             // Top of the progress fill, near the thumb's middle. With bar 120, thumb 10, p 0.5 and
             // dist 0: 120 - 5 - 60 = 55.
-            aLoc = new Point(pbSlider.Location.X, (pbBar.Height) + (dist - pbSlider.Height / 2) - (int)((decimal)(pbBar.Height) * startY));
+            aLoc = new Point(pbSlider.Location.X, (pbBar.Height) + (dist - pbSlider.Height / 2) - (int)((decimal)(pbBar.Height) * fraction));
 
             rec = pbBar.Bounds;
             // Painted as bar, then progress, then thumb, so later fills cover earlier ones. pbBar
@@ -397,17 +397,17 @@ namespace CyroLia
             // second half starts 2 px left of center so the halves overlap; width 10 gives halves
             // of 5 at X+0 and X+3.
             brush = new System.Drawing.Drawing2D.LinearGradientBrush(
-                   new Rectangle(rect.X, rect.Y, (int)(rect.Width / 2), rect.Height)
+                   new Rectangle(rect.X, rect.Y, rect.Width / 2, rect.Height)
                    , sColor, bColor, System.Drawing.Drawing2D.LinearGradientMode.Horizontal);
             brush.GammaCorrection = true;
-            g.FillRectangle(brush, new Rectangle(rect.X, rect.Y, (int)(rect.Width / 2), rect.Height));
+            g.FillRectangle(brush, new Rectangle(rect.X, rect.Y, rect.Width / 2, rect.Height));
             brush.Dispose();
 
             brush = new System.Drawing.Drawing2D.LinearGradientBrush(
-                   new Rectangle((int)(rect.X + rect.Width / 2 - 2), rect.Y, (int)(rect.Width / 2), rect.Height)
+                   new Rectangle(rect.X + rect.Width / 2 - 2, rect.Y, rect.Width / 2, rect.Height)
                    , bColor, sColor, System.Drawing.Drawing2D.LinearGradientMode.Horizontal);
             brush.GammaCorrection = true;
-            g.FillRectangle(brush, new Rectangle((int)(rect.X + rect.Width / 2 - 2), rect.Y, (int)(rec.Width / 2), rect.Height));
+            g.FillRectangle(brush, new Rectangle(rect.X + rect.Width / 2 - 2, rect.Y, rec.Width / 2, rect.Height));
             brush.Dispose();
 
             // Returns the same Graphics it was given.

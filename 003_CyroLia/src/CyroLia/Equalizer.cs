@@ -88,20 +88,20 @@ namespace CyroLia
         // The close button in the panel, placed from the right edge as the skin places it.
         private Rectangle closeBounds()
         {
-            int backRectScale = backRect.X + backRect.Width;
-            return new Rectangle(Width - backRectScale + closeRect.X, closeRect.Y - backRect.Y, closeRect.Width, closeRect.Height);
+            int backRight = backRect.X + backRect.Width;
+            return new Rectangle(Width - backRight + closeRect.X, closeRect.Y - backRect.Y, closeRect.Width, closeRect.Height);
         }
 
         protected override void OnPaint(PaintEventArgs e)
         {
             base.OnPaint(e);
-            int backRectScale = backRect.X + backRect.Width;
+            int backRight = backRect.X + backRect.Width;
             if (closeState == ButtonState.STANDARD)
                 e.Graphics.DrawImage(closeImage, closeBounds());
             else if (closeState == ButtonState.HOVER)
-                e.Graphics.DrawImage(closeHImage, Width - backRectScale + closeHRect.X, closeHRect.Y - backRect.Y, closeHRect.Width, closeHRect.Height);
+                e.Graphics.DrawImage(closeHImage, Width - backRight + closeHRect.X, closeHRect.Y - backRect.Y, closeHRect.Width, closeHRect.Height);
             else
-                e.Graphics.DrawImage(closePImage, Width - backRectScale + closePRect.X, closePRect.Y - backRect.Y, closePRect.Width, closePRect.Height);
+                e.Graphics.DrawImage(closePImage, Width - backRight + closePRect.X, closePRect.Y - backRect.Y, closePRect.Width, closePRect.Height);
 
             StringFormat stringFormat = new StringFormat();
             stringFormat.Trimming = StringTrimming.EllipsisCharacter;

@@ -271,7 +271,7 @@ namespace CyroLia
 
 		private void scaleToFitToolStripMenuItem_Click(object sender, EventArgs e)
 		{
-			outputWindow.videoStrectedToFit();
+			outputWindow.videoStretchedToFit();
 		}
 
 		private void toggleSubsToolStripMenuItem_Click(object sender, EventArgs e)

@@ -82,7 +82,7 @@ namespace CyroLia
             updateVideoSize();
         }
 
-        internal void videoStrectedToFit()
+        internal void videoStretchedToFit()
         {
             stretchedToFit = true;
             updateVideoSize();

@@ -155,29 +155,29 @@ namespace CyroLia
         /// Draws the text centred in bm: first the shadow (outline plus fill) at the configured
         /// shadow offset, then the bordered text moved back by that offset.
         /// </summary>
-        private void drawText(Bitmap bm, string textP, int border)
+        private void drawText(Bitmap bm, string text, int border)
         {
-            if (textP != null)
+            if (text != null)
             {
                 // Each style check replaces the previous one, so only the last tag found counts.
                 // Italic wins over underline, and underline wins over bold.
                 FontStyle fs = FontStyle.Regular;
-                string returnStr = checkBold(textP);
+                string returnStr = checkBold(text);
                 if (returnStr != null)
                 {
-                    textP = returnStr;
+                    text = returnStr;
                     fs = FontStyle.Bold;
                 }
-                returnStr = checkUnderline(textP);
+                returnStr = checkUnderline(text);
                 if (returnStr != null)
                 {
-                    textP = returnStr;
+                    text = returnStr;
                     fs = FontStyle.Underline;
                 }
-                returnStr = checkItalic(textP);
+                returnStr = checkItalic(text);
                 if (returnStr != null)
                 {
-                    textP = returnStr;
+                    text = returnStr;
                     fs = FontStyle.Italic;
                 }
                 
@@ -186,50 +186,50 @@ namespace CyroLia
                 g.Clear(Color.Transparent);
 
                 StringFormat stringFormat = new StringFormat();
-                GraphicsPath bb = new GraphicsPath();
+                GraphicsPath path = new GraphicsPath();
                 g.TextRenderingHint = TextRenderingHint.ClearTypeGridFit;
                 // Font size is doubled because the bitmap is later scaled down to the window
                 // width.
-                bb.AddString(textP, Settings.Default.SubtitleFont.FontFamily, (int)fs,
+                path.AddString(text, Settings.Default.SubtitleFont.FontFamily, (int)fs,
                              Settings.Default.SubtitleFont.Size * 2,
                              new Point(Settings.Default.SubtitleShadowX, Settings.Default.SubtitleShadowY), stringFormat);
 
                 // An empty path has no bounds, so its width stays 0.
                 int width = 0;
-                if (bb.PointCount > 0)
-                    width = (int)bb.GetBounds().Width;
+                if (path.PointCount > 0)
+                    width = (int)path.GetBounds().Width;
 
                 Matrix matrix = new Matrix();
                 // Centres the path horizontally; the half-width of the text is taken off the
                 // middle of the bitmap.
                 int middle = (bm.Width - width) / 2;
                 matrix.Translate(middle, 0);
-                bb.Transform(matrix);
-                Pen sp = new Pen(Settings.Default.SubtitleShadowColor, border) { LineJoin = LineJoin.Round };
-                g.DrawPath(sp, bb);
+                path.Transform(matrix);
+                Pen shadowPen = new Pen(Settings.Default.SubtitleShadowColor, border) { LineJoin = LineJoin.Round };
+                g.DrawPath(shadowPen, path);
 
-                SolidBrush ss = new SolidBrush(Settings.Default.SubtitleShadowColor);
+                SolidBrush shadowBrush = new SolidBrush(Settings.Default.SubtitleShadowColor);
 
-                g.FillPath(ss, bb);
+                g.FillPath(shadowBrush, path);
                 
                 // Moves the path back by the shadow offset, so the text lands at the unshifted
                 // position and the shadow stays offset below and right for positive settings.
                 Matrix matrix2 = new Matrix();
                 matrix2.Translate(-Settings.Default.SubtitleShadowX, -Settings.Default.SubtitleShadowY);
-                bb.Transform(matrix2);
+                path.Transform(matrix2);
 
-                Pen p = new Pen(Settings.Default.SubtitleBorderColor, border);
-                p.LineJoin = LineJoin.Round;
-                g.DrawPath(p, bb);
+                Pen borderPen = new Pen(Settings.Default.SubtitleBorderColor, border);
+                borderPen.LineJoin = LineJoin.Round;
+                g.DrawPath(borderPen, path);
 
-                SolidBrush b = new SolidBrush(Settings.Default.SubtitleTextColor);
+                SolidBrush textBrush = new SolidBrush(Settings.Default.SubtitleTextColor);
 
-                g.FillPath(b, bb);
-                bb.Dispose();
-                p.Dispose();
-                b.Dispose();
-                sp.Dispose();
-                ss.Dispose();
+                g.FillPath(textBrush, path);
+                path.Dispose();
+                borderPen.Dispose();
+                textBrush.Dispose();
+                shadowPen.Dispose();
+                shadowBrush.Dispose();
                 matrix.Dispose();
                 matrix2.Dispose();
                 stringFormat.Dispose();
@@ -377,9 +377,9 @@ namespace CyroLia
             alphaForm.Close();
         }
 
-        internal void show(int p, bool contextMenu)
+        internal void show(int ownerHandle, bool topMost)
         {
-            alphaForm.ShowInactiveTopmost(p,contextMenu);
+            alphaForm.ShowInactiveTopmost(ownerHandle,topMost);
         }
 
         #endregion

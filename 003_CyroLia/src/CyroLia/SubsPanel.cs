@@ -107,7 +107,7 @@ namespace CyroLia
 			// Right edge of backRect in skin coordinates. Example: backRect X=10, Width=200 gives
 			// 210; closeRect.X=190 on a 753-wide panel is drawn at 753-210+190=733, 20 px from the
 			// right as in the skin.
-			int backRectScale=this.backRect.X+this.backRect.Width;
+			int backRight=this.backRect.X+this.backRect.Width;
 			
 			if(this.showStat){
 				// Centred horizontally; vertically 20 px below the loader's top, e.g. Height 163
@@ -125,11 +125,11 @@ namespace CyroLia
 			
 			// Each state has its own skin rectangle, so size may differ per state.
 			if(this.closeState==ButtonState.STANDARD){
-				e.Graphics.DrawImage(this.closeImage,this.Width-backRectScale+this.closeRect.X,this.closeRect.Y-this.backRect.Y,this.closeRect.Width,this.closeRect.Height);
+				e.Graphics.DrawImage(this.closeImage,this.Width-backRight+this.closeRect.X,this.closeRect.Y-this.backRect.Y,this.closeRect.Width,this.closeRect.Height);
 			}else if(this.closeState==ButtonState.HOVER){
-				e.Graphics.DrawImage(this.closeHImage,this.Width-backRectScale+this.closeHRect.X,this.closeHRect.Y-this.backRect.Y,this.closeHRect.Width,this.closeHRect.Height);	
+				e.Graphics.DrawImage(this.closeHImage,this.Width-backRight+this.closeHRect.X,this.closeHRect.Y-this.backRect.Y,this.closeHRect.Width,this.closeHRect.Height);	
 			}else if(this.closeState==ButtonState.PRESSED){
-				e.Graphics.DrawImage(this.closePImage,this.Width-backRectScale+this.closePRect.X,this.closePRect.Y-this.backRect.Y,this.closePRect.Width,this.closePRect.Height);	
+				e.Graphics.DrawImage(this.closePImage,this.Width-backRight+this.closePRect.X,this.closePRect.Y-this.backRect.Y,this.closePRect.Width,this.closePRect.Height);	
 			}
 			
 			StringFormat stringFormat=new StringFormat();
@@ -146,11 +146,11 @@ namespace CyroLia
 		private void SubsPanel_MouseDown(object sender, MouseEventArgs e)
 		{
 			Point pt=e.Location;
-			int backRectScale=this.backRect.X+this.backRect.Width;
+			int backRight=this.backRect.X+this.backRect.Width;
 			
 			// Edges are exclusive; the panel hides only on a press strictly inside the close
 			// button.
-			if(!(this.Width-backRectScale+this.closeRect.X<pt.X&&this.Width-backRectScale+this.closeRect.X+this.closeRect.Width>pt.X && this.closeRect.Y-this.backRect.Y<pt.Y && this.closeRect.Y-this.backRect.Y+this.closeRect.Height>pt.Y)){
+			if(!(this.Width-backRight+this.closeRect.X<pt.X&&this.Width-backRight+this.closeRect.X+this.closeRect.Width>pt.X && this.closeRect.Y-this.backRect.Y<pt.Y && this.closeRect.Y-this.backRect.Y+this.closeRect.Height>pt.Y)){
 				return;
 			}
 			this.Hide();
@@ -166,14 +166,14 @@ namespace CyroLia
 				this.Invalidate();
 			}
 			
-			int backRectScale=this.backRect.X+this.backRect.Width;
+			int backRight=this.backRect.X+this.backRect.Width;
 			
-			if(this.Width-backRectScale+this.closeRect.X<pt.X && this.Width-backRectScale+this.closeRect.X+this.closeRect.Width>pt.X && this.closeRect.Y-this.backRect.Y<pt.Y && this.closeRect.Y-this.backRect.Y+this.closeRect.Height>pt.Y){
+			if(this.Width-backRight+this.closeRect.X<pt.X && this.Width-backRight+this.closeRect.X+this.closeRect.Width>pt.X && this.closeRect.Y-this.backRect.Y<pt.Y && this.closeRect.Y-this.backRect.Y+this.closeRect.Height>pt.Y){
 				// A pressed button keeps its look while the pointer stays over it.
 				if(this.closeState!=ButtonState.PRESSED){
 					this.closeState=ButtonState.HOVER;
 				}
-				this.Invalidate(new Rectangle(this.Width-backRectScale+this.closeRect.X,this.closeRect.Y-this.backRect.Y,this.closeRect.Width,this.closeRect.Height));
+				this.Invalidate(new Rectangle(this.Width-backRight+this.closeRect.X,this.closeRect.Y-this.backRect.Y,this.closeRect.Width,this.closeRect.Height));
 				return;
 			}
 		}

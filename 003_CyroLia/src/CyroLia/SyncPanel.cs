@@ -12,7 +12,7 @@ namespace CyroLia
     public class SyncPanel : UserControl
     {
         public event SyncEventDelegate SyncEvent;
-        public delegate void SyncEventDelegate(object sender, double sTime);
+        public delegate void SyncEventDelegate(object sender, double offset);
         public event CloseEventDelegate CloseEvent;
         public delegate void CloseEventDelegate(object sender, EventArgs e);
 
@@ -69,13 +69,13 @@ namespace CyroLia
             // ms elapsed on a line starting at 10000 ms gives +2500 ms. This needs a loaded
             // subtitle, a valid playingIndex, and an OutputWindow as Parent; otherwise the cast
             // throws.
-            double playPos = ((OutputWindow)this.Parent).elapsedTime() - su.Paragraphs[kantarisList1.playingIndex].StartTime.TotalMilliseconds;
-            timeUpDown1.SetTotalMilliseconds(playPos);
+            double offset = ((OutputWindow)this.Parent).elapsedTime() - su.Paragraphs[kantarisList1.playingIndex].StartTime.TotalMilliseconds;
+            timeUpDown1.SetTotalMilliseconds(offset);
 
             SyncEventDelegate handler = this.SyncEvent;
             if (null != handler)
             {
-                handler(this, playPos);
+                handler(this, offset);
             }
         }
         internal void markPositions(int origIndex, int syncIndex)

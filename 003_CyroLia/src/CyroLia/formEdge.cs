@@ -57,8 +57,8 @@ namespace CyroLia
 				e.Graphics.DrawImage(top,0,0);
 				// Middle overlaps bottom by 1 px: Height 300, top and bottom 20 give 261 px from
 				// y=20.
-				e.Graphics.DrawImage(middle,0,(int)top.Height,this.Width,this.Height-(int)bottom.Height-(int)top.Height+1);
-				e.Graphics.DrawImage(bottom,0,this.Height-(int)bottom.Height);
+				e.Graphics.DrawImage(middle,0,top.Height,this.Width,this.Height-bottom.Height-top.Height+1);
+				e.Graphics.DrawImage(bottom,0,this.Height-bottom.Height);
 		}
 		void formEdge_Resize(object sender, EventArgs e)
 		{

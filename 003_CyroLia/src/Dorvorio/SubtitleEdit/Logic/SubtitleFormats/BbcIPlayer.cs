@@ -100,24 +100,24 @@ namespace Dorvorio.SubtitleEdit.Logic.SubtitleFormats
             // In the template, head's first child is metadata and its first child is ttm:title.
             xml.DocumentElement.SelectSingleNode("//ttaf1:head", ns).FirstChild.FirstChild.InnerText = title;
             // Cues are appended to the empty div, the body's first child.
-            XmlNode bodyNode = xml.DocumentElement.SelectSingleNode("//ttaf1:body", ns).FirstChild;
+            XmlNode divNode = xml.DocumentElement.SelectSingleNode("//ttaf1:body", ns).FirstChild;
             int num = 0;
             foreach (Paragraph paragraph in subtitle.Paragraphs)
             {
                 XmlNode node = xml.CreateElement("p", @"http://www.w3.org/2006/10/ttaf1");
-                bool flag = true;
+                bool firstLine = true;
                 // Splitting on CR and LF with RemoveEmptyEntries drops blank lines, so "\r\n"
                 // yields no empty line. A br goes between lines, never before the first.
-                foreach (string str2 in Utilities.RemoveHtmlTags(paragraph.Text).Split(Environment.NewLine.ToCharArray(), StringSplitOptions.RemoveEmptyEntries))
+                foreach (string line in Utilities.RemoveHtmlTags(paragraph.Text).Split(Environment.NewLine.ToCharArray(), StringSplitOptions.RemoveEmptyEntries))
                 {
-                    if (!flag)
+                    if (!firstLine)
                     {
                         XmlNode newChild = xml.CreateElement("br", @"http://www.w3.org/2006/10/ttaf1");
                         node.AppendChild(newChild);
                     }
-                    XmlNode text = xml.CreateTextNode(str2);
+                    XmlNode text = xml.CreateTextNode(line);
                     node.AppendChild(text);
-                    flag = false;
+                    firstLine = false;
                 }
                 XmlAttribute begin = xml.CreateAttribute("begin");
                 begin.InnerText = this.ConvertToTimeString(paragraph.StartTime);
@@ -129,7 +129,7 @@ namespace Dorvorio.SubtitleEdit.Logic.SubtitleFormats
                 XmlAttribute end = xml.CreateAttribute("end");
                 end.InnerText = this.ConvertToTimeString(paragraph.EndTime);
                 node.Attributes.Append(end);
-                bodyNode.AppendChild(node);
+                divNode.AppendChild(node);
                 num++;
             }
             MemoryStream stream = new MemoryStream();
