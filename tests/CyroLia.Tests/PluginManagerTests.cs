@@ -13,7 +13,7 @@ using Xunit;
 namespace CyroLia.Tests {
     public class PluginManagerTests {
         // The manager as the user drives it: clicks on the first (selected) row's buttons.
-        class Manager : painPlugin {
+        class Manager : PluginPanel {
             public void Press(int fromRight) {
                 var e = new MouseEventArgs(MouseButtons.Left, 1, Width - fromRight, 202, 0);
                 OnMouseDown(e);
@@ -67,14 +67,14 @@ namespace CyroLia.Tests {
         public void AfterAnInstallTheShownPageIsTheTabTheStripSelects() {
             MainFormFixture.Run(f => {
                 var tabs = f.Get<TabsControl>("tabsControl");
-                var manager = f.Get<painPlugin>("pluginsDownLoad");
+                var manager = f.Get<PluginPanel>("pluginsDownLoad");
                 f.Click(tabs, new Point(tabs.tab2Rect.X - tabs.backRect.X + 5, tabs.tab2Rect.Y - tabs.backRect.Y + 5));
                 Assert.True(manager.Visible);
-                var search = (System.ComponentModel.BackgroundWorker)typeof(painPlugin).GetField("backgroundWorkerSearch", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(manager);
+                var search = (System.ComponentModel.BackgroundWorker)typeof(PluginPanel).GetField("backgroundWorkerSearch", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(manager);
                 for (int i = 0; i < 200 && search.IsBusy; i++)
                     f.Pump();
                 // As an install, uninstall or update ends.
-                typeof(painPlugin).GetMethod("raisePluginsUpdateEvent", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(manager, null);
+                typeof(PluginPanel).GetMethod("raisePluginsUpdateEvent", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(manager, null);
                 f.Pump();
                 Assert.Equal(TabsControl.ButtonState.PRESSED, tabs.tabStates[0]);
                 Assert.True(f.Get<OutputWindow>("outputWindow").Visible);
@@ -85,8 +85,8 @@ namespace CyroLia.Tests {
         static Manager Open(string folder, AutoResetEvent updated) {
             var m = new Manager { filePathStr = folder };
             m.PluginsUpdateEvent += s => updated.Set();
-            m.painPlugin_Initi();
-            FieldInfo listed = typeof(painPlugin).GetField("proStartFinish", BindingFlags.NonPublic | BindingFlags.Instance);
+            m.PluginPanel_Init();
+            FieldInfo listed = typeof(PluginPanel).GetField("proStartFinish", BindingFlags.NonPublic | BindingFlags.Instance);
             for (int i = 0; i < 200 && !(bool)listed.GetValue(m); i++)
                 Thread.Sleep(100);
             return m;

@@ -181,7 +181,7 @@ namespace CyroLia
 			}
 			if (tabIndex == 1)
 			{
-				this.pluginsDownLoad.painPlugin_Initi();
+				this.pluginsDownLoad.PluginPanel_Init();
 				return;
 			}
 			string skinDirectory = this.startup + "\\skins\\Aurora\\";

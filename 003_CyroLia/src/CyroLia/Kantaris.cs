@@ -221,7 +221,7 @@ namespace CyroLia {
     private Timer timerUpdate;
     private OutputWindow outputWindow;
     private Timer mouseCheck;
-    private painPlugin pluginsDownLoad;
+    private PluginPanel pluginsDownLoad;
     private BackgroundWorker dirSearch;
     private Timer timerMusicInfo;
     private Timer timerVideoInfo;
@@ -298,10 +298,10 @@ namespace CyroLia {
       equalizerToolStripMenuItem.Click += new EventHandler(equalizerToolStripMenuItem_Click);
       outputWindow.SubsEvent += new OutputWindow.SubsEventDelegate(outputWindow_SubsEvent);
 
-      pluginsDownLoad = new painPlugin();
+      pluginsDownLoad = new PluginPanel();
       splitContainer.Panel1.Controls.Add(pluginsDownLoad);
       pluginsDownLoad.Dock = DockStyle.Fill;
-      pluginsDownLoad.PluginsUpdateEvent += new painPlugin.PluginsUpdateEventDelegate(pluginsDownLoad_PluginsUpdateEvent);
+      pluginsDownLoad.PluginsUpdateEvent += new PluginPanel.PluginsUpdateEventDelegate(pluginsDownLoad_PluginsUpdateEvent);
 
       setupContextMenu();
       videoContextMenuStrip.RenderMode = ToolStripRenderMode.System;

@@ -5,7 +5,7 @@ using ICSharpCode.SharpZipLib.Zip;
 namespace CyroLia
 {
     /// <summary>
-    /// Unpacks a .kan file (a zip archive) into the folder that holds it, the way painPlugin
+    /// Unpacks a .kan file (a zip archive) into the folder that holds it, the way PluginPanel
     /// unpacks plug-in archives.
     /// </summary>
     public class UnZip

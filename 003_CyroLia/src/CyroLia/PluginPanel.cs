@@ -14,7 +14,7 @@ namespace CyroLia
   /// <summary>
   /// Summary description for Plugin panel.
   /// </summary>
-  public class painPlugin : System.Windows.Forms.UserControl
+  public class PluginPanel : System.Windows.Forms.UserControl
   {
     #region object Initi
     private System.ComponentModel.IContainer components;
@@ -27,42 +27,42 @@ namespace CyroLia
     private bool mouseSecondMoveButton = false;
     private int currentSelectIndex = 0;
     private bool returnPro = false;
-    private bool ScrollbarHandleMouDown = false;
+    private bool ScrollbarHandleMouseDown = false;
 
     private string search = Options.txt_Pleasewait;
-    internal Image BGTopLeft = (System.Drawing.Image)new System.Drawing.Bitmap(1, 1);
-    internal Image BGTopMiddle = (System.Drawing.Image)new System.Drawing.Bitmap(1, 1);
-    internal Image BGTopRight = (System.Drawing.Image)new System.Drawing.Bitmap(1, 1);
-    internal Image BGMiddleLeft = (System.Drawing.Image)new System.Drawing.Bitmap(1, 1);
-    internal Image BGMiddleMiddle = (System.Drawing.Image)new System.Drawing.Bitmap(1, 1);
-    internal Image BGMiddleRight = (System.Drawing.Image)new System.Drawing.Bitmap(1, 1);
-    internal Image BGBottomLeft = (System.Drawing.Image)new System.Drawing.Bitmap(1, 1);
-    internal Image BGBottomMiddle = (System.Drawing.Image)new System.Drawing.Bitmap(1, 1);
-    internal Image BGBottomRight = (System.Drawing.Image)new System.Drawing.Bitmap(1, 1);
-    internal Image ScrollbarBackgroundPic = (System.Drawing.Image)new System.Drawing.Bitmap(1, 1);
-    internal Image ScrollbarBackgroundPicTop = (System.Drawing.Image)new System.Drawing.Bitmap(1, 1);
-    internal Image ScrollbarBackgroundPicButtom = (System.Drawing.Image)new System.Drawing.Bitmap(1, 1);
-    internal Image ScBackPic = (System.Drawing.Image)new System.Drawing.Bitmap(1, 1);
-    internal Image ScrollbarHandlePic = (System.Drawing.Image)new System.Drawing.Bitmap(1, 1);
-    internal Image ScrollbarHandleBottomPic = (System.Drawing.Image)new System.Drawing.Bitmap(1, 1);
-    internal Image ScrollbarHandleTopPic = (System.Drawing.Image)new System.Drawing.Bitmap(1, 1);
-    internal Image selectItemLeftAndRight = (System.Drawing.Image)new System.Drawing.Bitmap(1, 1);
-    internal Image selectBGMid = (System.Drawing.Image)new System.Drawing.Bitmap(1, 1);
-    internal Image defoultItem = (System.Drawing.Image)new System.Drawing.Bitmap(1, 1);
-    internal Image pictureBorder = (System.Drawing.Image)new System.Drawing.Bitmap(1, 1);
-    internal Image installMove = (System.Drawing.Image)new System.Drawing.Bitmap(1, 1);
-    internal Image install = (System.Drawing.Image)new System.Drawing.Bitmap(1, 1);
-    internal Image uninstallMove = (System.Drawing.Image)new System.Drawing.Bitmap(1, 1);
-    internal Image uninstall = (System.Drawing.Image)new System.Drawing.Bitmap(1, 1);
-    internal Image updateMove = (System.Drawing.Image)new System.Drawing.Bitmap(1, 1);
-    internal Image update = (System.Drawing.Image)new System.Drawing.Bitmap(1, 1);
+    internal Image BGTopLeft = new System.Drawing.Bitmap(1, 1);
+    internal Image BGTopMiddle = new System.Drawing.Bitmap(1, 1);
+    internal Image BGTopRight = new System.Drawing.Bitmap(1, 1);
+    internal Image BGMiddleLeft = new System.Drawing.Bitmap(1, 1);
+    internal Image BGMiddleMiddle = new System.Drawing.Bitmap(1, 1);
+    internal Image BGMiddleRight = new System.Drawing.Bitmap(1, 1);
+    internal Image BGBottomLeft = new System.Drawing.Bitmap(1, 1);
+    internal Image BGBottomMiddle = new System.Drawing.Bitmap(1, 1);
+    internal Image BGBottomRight = new System.Drawing.Bitmap(1, 1);
+    internal Image ScrollbarBackgroundPic = new System.Drawing.Bitmap(1, 1);
+    internal Image ScrollbarBackgroundPicTop = new System.Drawing.Bitmap(1, 1);
+    internal Image ScrollbarBackgroundPicBottom = new System.Drawing.Bitmap(1, 1);
+    internal Image ScBackPic = new System.Drawing.Bitmap(1, 1);
+    internal Image ScrollbarHandlePic = new System.Drawing.Bitmap(1, 1);
+    internal Image ScrollbarHandleBottomPic = new System.Drawing.Bitmap(1, 1);
+    internal Image ScrollbarHandleTopPic = new System.Drawing.Bitmap(1, 1);
+    internal Image selectItemLeftAndRight = new System.Drawing.Bitmap(1, 1);
+    internal Image selectBGMid = new System.Drawing.Bitmap(1, 1);
+    internal Image defoultItem = new System.Drawing.Bitmap(1, 1);
+    internal Image pictureBorder = new System.Drawing.Bitmap(1, 1);
+    internal Image installMove = new System.Drawing.Bitmap(1, 1);
+    internal Image install = new System.Drawing.Bitmap(1, 1);
+    internal Image uninstallMove = new System.Drawing.Bitmap(1, 1);
+    internal Image uninstall = new System.Drawing.Bitmap(1, 1);
+    internal Image updateMove = new System.Drawing.Bitmap(1, 1);
+    internal Image update = new System.Drawing.Bitmap(1, 1);
 
-    internal Image progressBarBGLeftPic = (System.Drawing.Image)new System.Drawing.Bitmap(1, 1);
-    internal Image progressBarBGMiddlePic = (System.Drawing.Image)new System.Drawing.Bitmap(1, 1);
-    internal Image progressBarBGRightPic = (System.Drawing.Image)new System.Drawing.Bitmap(1, 1);
-    internal Image progressBarLeftPic = (System.Drawing.Image)new System.Drawing.Bitmap(1, 1);
-    internal Image progressBarMiddlePic = (System.Drawing.Image)new System.Drawing.Bitmap(1, 1);
-    internal Image progressBarRightPic = (System.Drawing.Image)new System.Drawing.Bitmap(1, 1);
+    internal Image progressBarBGLeftPic = new System.Drawing.Bitmap(1, 1);
+    internal Image progressBarBGMiddlePic = new System.Drawing.Bitmap(1, 1);
+    internal Image progressBarBGRightPic = new System.Drawing.Bitmap(1, 1);
+    internal Image progressBarLeftPic = new System.Drawing.Bitmap(1, 1);
+    internal Image progressBarMiddlePic = new System.Drawing.Bitmap(1, 1);
+    internal Image progressBarRightPic = new System.Drawing.Bitmap(1, 1);
 
     List<pluginInfo> pluginInfoList = new List<pluginInfo>();
     List<installedPluginInfo> existPlugList = new List<installedPluginInfo>();
@@ -72,8 +72,8 @@ namespace CyroLia
     private int allStartPointY = 52;
     private int ScrollbarHandleHeight = -1;
     private int ScrollbarHandleStartY = -1;
-    private System.Drawing.Point MousClickDownPoint = new System.Drawing.Point(0, 0);
-    private System.Drawing.Point MousMoveOldPoint = new System.Drawing.Point(0, 0);
+    private System.Drawing.Point MouseClickDownPoint = new System.Drawing.Point(0, 0);
+    private System.Drawing.Point MouseMoveOldPoint = new System.Drawing.Point(0, 0);
     #endregion
     //
 
@@ -89,7 +89,7 @@ namespace CyroLia
     /// </summary>
     public event PluginsUpdateEventDelegate PluginsUpdateEvent;
 
-    public painPlugin()
+    public PluginPanel()
     {
       // This call is required by the Windows.Forms Designer.
       InitializeComponent();
@@ -143,19 +143,19 @@ namespace CyroLia
       this.BGWorkerDownLoadBigImag.DoWork += new System.ComponentModel.DoWorkEventHandler(this.BGWorkerDownLoadBigImag_DoWork);
       this.BGWorkerDownLoadBigImag.ProgressChanged += new System.ComponentModel.ProgressChangedEventHandler(this.BGWorkerDownLoadBigImag_ProgressChanged);
       // 
-      // painPlugin
+      // PluginPanel
       // 
       this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 12F);
       this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
       this.BackColor = System.Drawing.Color.DimGray;
       this.DoubleBuffered = true;
       this.MinimumSize = new System.Drawing.Size(550, 38);
-      this.Name = "painPlugin";
+      this.Name = "PluginPanel";
       this.Size = new System.Drawing.Size(572, 514);
-      this.MouseDown += new System.Windows.Forms.MouseEventHandler(this.painPlugin_MouseDown);
-      this.MouseMove += new System.Windows.Forms.MouseEventHandler(this.painPlugin_MouseMove);
-      this.MouseUp += new System.Windows.Forms.MouseEventHandler(this.painPlugin_MouseUp);
-      this.Resize += new System.EventHandler(this.painPlugin_Resize);
+      this.MouseDown += new System.Windows.Forms.MouseEventHandler(this.PluginPanel_MouseDown);
+      this.MouseMove += new System.Windows.Forms.MouseEventHandler(this.PluginPanel_MouseMove);
+      this.MouseUp += new System.Windows.Forms.MouseEventHandler(this.PluginPanel_MouseUp);
+      this.Resize += new System.EventHandler(this.PluginPanel_Resize);
       this.ResumeLayout(false);
     }
     #endregion
@@ -163,16 +163,16 @@ namespace CyroLia
     /// <summary>
     /// Initialize all Plugin component , include reading the plugin information , Create Oppsite plugin information classes , Download Data From Website...etc............
     /// </summary>
-    public void painPlugin_Initi()
+    public void PluginPanel_Init()
     {
       try
       {
-        this.MouseWheel += new MouseEventHandler(painPlugin_MouseWheel);
+        this.MouseWheel += new MouseEventHandler(PluginPanel_MouseWheel);
         if (!this.backgroundWorkerSearch.IsBusy && !this.BGWorkerDownLoadBigImag.IsBusy && !this.BGWorkerDownLoadIcon.IsBusy)
         {
           if (!proStartFinish || (pluginInfoList.Count == 0))
           {
-            getEexitPluginInfoFun();
+            getExistPluginInfoFun();
             this.searchTimer.Start();
             this.backgroundWorkerSearch.RunWorkerAsync();
           }
@@ -198,7 +198,7 @@ namespace CyroLia
           g.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.NearestNeighbor;
           g.DrawImage(image, new Rectangle(0, 0, width, height), x, y, width, height, GraphicsUnit.Pixel);
           g.Dispose();
-          return (Image)bitmap;
+          return bitmap;
         }
         catch (Exception)
         {
@@ -228,7 +228,7 @@ namespace CyroLia
         int lineStartPointY = allStartPointY;
         for (int i = 0; i < pluginInfoList.Count; i++)
         {
-          lineStartPointY = onPainItem(i, lineStartPointY, e);
+          lineStartPointY = onPaintItem(i, lineStartPointY, e);
         }
       }
       else
@@ -282,7 +282,7 @@ namespace CyroLia
         return;
 
       ScrollbarBackgroundPicTop = crop(ScBackPic, ScBackPic.Width, 8, 0, 0);
-      ScrollbarBackgroundPicButtom = crop(ScBackPic, ScBackPic.Width, 8, 0, ScBackPic.Height - 8);
+      ScrollbarBackgroundPicBottom = crop(ScBackPic, ScBackPic.Width, 8, 0, ScBackPic.Height - 8);
       ScrollbarBackgroundPic = crop(ScBackPic, ScBackPic.Width, ScBackPic.Height - 16, 0, 8);
 
       rect = new Rectangle(this.Width - 38, 51, 11, 8);
@@ -291,7 +291,7 @@ namespace CyroLia
       e.Graphics.DrawImage(ScrollbarBackgroundPic, rect);
 
       rect = new Rectangle(this.Width - 38, this.Height - 33, 11, 8);
-      e.Graphics.DrawImage(ScrollbarBackgroundPicButtom, rect);
+      e.Graphics.DrawImage(ScrollbarBackgroundPicBottom, rect);
 
 
       if (ScrollbarHandleHeight < 12)
@@ -336,7 +336,7 @@ namespace CyroLia
     /// <param name="startY">plugin start Y</param>
     /// <param name="e">painting events</param>
     /// <returns></returns>
-    private int onPainItem(int i, int startY, PaintEventArgs e)
+    private int onPaintItem(int i, int startY, PaintEventArgs e)
     {
       int nowLinePointY = startY;
       int thisLineY;
@@ -348,7 +348,7 @@ namespace CyroLia
         return thisLineY;
 
       string pluginName = this.pluginInfoList[i].pluginName;
-      string intortu = "version : " + this.pluginInfoList[i].version + "  size:" + this.pluginInfoList[i].size + "  rating:" + pluginInfoList[i].rating + "  downloads : " + pluginInfoList[i].downloads + "\nDescription : " + this.pluginInfoList[i].description;
+      string detailsText = "version : " + this.pluginInfoList[i].version + "  size:" + this.pluginInfoList[i].size + "  rating:" + pluginInfoList[i].rating + "  downloads : " + pluginInfoList[i].downloads + "\nDescription : " + this.pluginInfoList[i].description;
 
       Pen p = new Pen(Color.Gray);
       Rectangle bmpRectangle = new Rectangle();
@@ -393,7 +393,7 @@ namespace CyroLia
         Font fnt2 = new Font("Calibri", 12, FontStyle.Regular);
         Rectangle drawRectangle2 = new Rectangle();
         drawRectangle2 = new Rectangle(240, nowLinePointY + 30, this.Width - 305, 95);
-        e.Graphics.DrawString(intortu, fnt2, drawBrush, drawRectangle2);
+        e.Graphics.DrawString(detailsText, fnt2, drawBrush, drawRectangle2);
 
         if (pluginInfoList[i].installState == "install")
         {
@@ -425,8 +425,8 @@ namespace CyroLia
         else
         {
           Rectangle iu;
-          int if1 = this.Width - 215;
-          iu = new Rectangle(if1, nowLinePointY + 140, 75, 25);
+          int buttonX = this.Width - 215;
+          iu = new Rectangle(buttonX, nowLinePointY + 140, 75, 25);
           if (this.mouseFirstMoveButton)
           {
             e.Graphics.DrawImage(this.updateMove, iu);
@@ -435,7 +435,7 @@ namespace CyroLia
           {
             e.Graphics.DrawImage(this.update, iu);
           }
-          iu = new Rectangle(if1 + 85, nowLinePointY + 140, 75, 25);
+          iu = new Rectangle(buttonX + 85, nowLinePointY + 140, 75, 25);
           if (this.mouseSecondMoveButton)
           {
             e.Graphics.DrawImage(this.uninstallMove, iu);
@@ -490,7 +490,7 @@ namespace CyroLia
         Font fnt2 = new Font("Calibri", 13, FontStyle.Regular);
         Rectangle drawRectangle2 = new Rectangle();
         drawRectangle2 = new Rectangle(100, nowLinePointY + 30, this.Width - 145, 25);
-        e.Graphics.DrawString(intortu, fnt2, drawBrush, drawRectangle2);
+        e.Graphics.DrawString(detailsText, fnt2, drawBrush, drawRectangle2);
         nowLinePointY += 60;
       }
       return nowLinePointY + 1;
@@ -500,12 +500,12 @@ namespace CyroLia
     /// </summary>
     /// <param name="sender"></param>
     /// <param name="e"></param>
-    private void painPlugin_Resize(object sender, System.EventArgs e)
+    private void PluginPanel_Resize(object sender, System.EventArgs e)
     {
-      int all_ss = this.pluginInfoList.Count * 61 + 110;
-      if ((allStartPointY < 52) && ((this.allStartPointY + all_ss) < (this.Height - 26)))
+      int listHeight = this.pluginInfoList.Count * 61 + 110;
+      if ((allStartPointY < 52) && ((this.allStartPointY + listHeight) < (this.Height - 26)))
       {
-        this.allStartPointY = this.Height - 26 - all_ss;
+        this.allStartPointY = this.Height - 26 - listHeight;
       }
       if (this.allStartPointY > 52)
       {
@@ -515,13 +515,13 @@ namespace CyroLia
       this.Invalidate();
     }
     #region Mouse Move Events
-    private void painPlugin_MouseMove(object sender, System.Windows.Forms.MouseEventArgs e)
+    private void PluginPanel_MouseMove(object sender, System.Windows.Forms.MouseEventArgs e)
     {
       if (this.pluginInfoList.Count == 0)
         return;
-      if (this.ScrollbarHandleMouDown)
+      if (this.ScrollbarHandleMouseDown)
       {
-        ScrollbarHandleStartY = ScrollbarHandleStartY + e.Y - MousMoveOldPoint.Y;
+        ScrollbarHandleStartY = ScrollbarHandleStartY + e.Y - MouseMoveOldPoint.Y;
         if (ScrollbarHandleStartY <= 52)
         {
           allStartPointY = 52;
@@ -535,8 +535,8 @@ namespace CyroLia
         else
           allStartPointY = 52 - System.Convert.ToInt32(1.0 * (ScrollbarHandleStartY - 52) / (this.Height - 52 - 26) * (pluginInfoList.Count * 61 + 110));
 
-        MousMoveOldPoint.X = e.X;
-        MousMoveOldPoint.Y = e.Y;
+        MouseMoveOldPoint.X = e.X;
+        MouseMoveOldPoint.Y = e.Y;
       }
       else if (((e.X > 20) && (e.X < (this.Width - 43))) && ((e.Y > 52) && (e.Y < (this.Height - 26))))
       {
@@ -576,14 +576,14 @@ namespace CyroLia
     //
     //
     #region Mouse Down Events
-    private void painPlugin_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
+    private void PluginPanel_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
     {
       if (this.pluginInfoList.Count == 0)
         return;
-      this.MousClickDownPoint.X = e.X;
-      this.MousClickDownPoint.Y = e.Y;
-      this.MousMoveOldPoint.Y = e.Y;
-      this.MousMoveOldPoint.X = e.X;
+      this.MouseClickDownPoint.X = e.X;
+      this.MouseClickDownPoint.Y = e.Y;
+      this.MouseMoveOldPoint.Y = e.Y;
+      this.MouseMoveOldPoint.X = e.X;
       int selectIndex = getSelectIndex(e.Y);
       if (((e.X > 20) && (e.X < this.Width - 43)) && ((e.Y > 52) && (e.Y < (this.Height - 26))))
       {
@@ -611,7 +611,7 @@ namespace CyroLia
         }
 
 
-        ScrollbarHandleMouDown = (((e.Y > ScrollbarHandleStartY) && (e.Y < Scy2)) && ((ScrollbarHandleHeight > 0) && (e.Button == System.Windows.Forms.MouseButtons.Left)));
+        ScrollbarHandleMouseDown = (((e.Y > ScrollbarHandleStartY) && (e.Y < Scy2)) && ((ScrollbarHandleHeight > 0) && (e.Button == System.Windows.Forms.MouseButtons.Left)));
       }
       this.Invalidate();
     }
@@ -619,16 +619,16 @@ namespace CyroLia
     //
     //
     #region Mouse Up Events
-    private void painPlugin_MouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
+    private void PluginPanel_MouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
     {
       mouseSecondMoveButton = false;
       mouseFirstMoveButton = false;
-      ScrollbarHandleMouDown = false;
+      ScrollbarHandleMouseDown = false;
       if (this.pluginInfoList.Count == 0)
         return;
-      if (((MousClickDownPoint.X > 20) && (MousClickDownPoint.X < this.Width - 43)) && ((MousClickDownPoint.Y > 52) && (MousClickDownPoint.Y < this.Height - 26)))
+      if (((MouseClickDownPoint.X > 20) && (MouseClickDownPoint.X < this.Width - 43)) && ((MouseClickDownPoint.Y > 52) && (MouseClickDownPoint.Y < this.Height - 26)))
       {
-        int selectIndex = getSelectIndex(MousClickDownPoint.Y);
+        int selectIndex = getSelectIndex(MouseClickDownPoint.Y);
 
         switch (selectIndex)
         {
@@ -641,7 +641,7 @@ namespace CyroLia
             int cx;
             x = this.Width - 215;
             y = currentSelectIndex * 61 + allStartPointY + 140;
-            if ((pluginInfoList[currentSelectIndex].installState == "update") && ((MousClickDownPoint.X > x) && (MousClickDownPoint.X < (x + 75))) && ((MousClickDownPoint.Y > y) && (MousClickDownPoint.Y < (y + 25))) && (!this.pluginInfoList[this.currentSelectIndex].progressStart))
+            if ((pluginInfoList[currentSelectIndex].installState == "update") && ((MouseClickDownPoint.X > x) && (MouseClickDownPoint.X < (x + 75))) && ((MouseClickDownPoint.Y > y) && (MouseClickDownPoint.Y < (y + 25))) && (!this.pluginInfoList[this.currentSelectIndex].progressStart))
             {
               this.pluginEditFun(1);
               this.Invalidate();
@@ -649,7 +649,7 @@ namespace CyroLia
               return;
             }
             cx = this.Width - 130;
-            if ((((MousClickDownPoint.X > cx) && (MousClickDownPoint.X < (cx + 75))) && ((MousClickDownPoint.Y > y) && (MousClickDownPoint.Y < (y + 25)))) && (!this.pluginInfoList[this.currentSelectIndex].progressStart))
+            if ((((MouseClickDownPoint.X > cx) && (MouseClickDownPoint.X < (cx + 75))) && ((MouseClickDownPoint.Y > y) && (MouseClickDownPoint.Y < (y + 25)))) && (!this.pluginInfoList[this.currentSelectIndex].progressStart))
             {
               this.pluginEditFun(2);
               this.Invalidate();
@@ -662,14 +662,14 @@ namespace CyroLia
             break;
         }
       }
-      MousClickDownPoint.X = 0;
-      MousClickDownPoint.Y = 0;
+      MouseClickDownPoint.X = 0;
+      MouseClickDownPoint.Y = 0;
     }
     #endregion
     //
     //
     #region Mouse Wheel Event
-    private void painPlugin_MouseWheel(object sender, System.Windows.Forms.MouseEventArgs e)
+    private void PluginPanel_MouseWheel(object sender, System.Windows.Forms.MouseEventArgs e)
     {
       if (((this.pluginInfoList.Count == 0) || (e.X <= 20)) || ((e.X >= (this.Width - 27)) || (e.Y <= 52)) || (e.Y >= (this.Height - 26)))
         return;
@@ -719,7 +719,7 @@ namespace CyroLia
               File.Delete(this.filePathStr + delFile);
             }
             pluginInfoList[currentSelectIndex].installState = "install";
-            updateExitPluginInfoFun("install", currentSelectIndex);
+            updateExistPluginInfoFun("install", currentSelectIndex);
             writeInfoToinstallFile();
             raisePluginsUpdateEvent();
           }
@@ -737,7 +737,7 @@ namespace CyroLia
     /// </summary>
     /// <param name="str">this is update this is uninstall and install</param>
     /// <param name="indexNum">current plugin index</param>
-    private void updateExitPluginInfoFun(string str, int indexNum)
+    private void updateExistPluginInfoFun(string str, int indexNum)
     {
       if (str == "update")
       {
@@ -799,18 +799,18 @@ namespace CyroLia
     {
       ScrollbarHandleHeight = -1;
       ScrollbarHandleStartY = -1;
-      int all_ss = this.pluginInfoList.Count * 61 + 110;
+      int listHeight = this.pluginInfoList.Count * 61 + 110;
 
-      if (all_ss <= this.Height - 52 - 26) return;
+      if (listHeight <= this.Height - 52 - 26) return;
 
-      ScrollbarHandleHeight = System.Convert.ToInt32((this.Height - 52 - 26) * (1.0 * (this.Height - 52 - 26) / all_ss));
-      ScrollbarHandleStartY = System.Convert.ToInt32((52 - this.allStartPointY) * 1.0 * (this.Height - 52 - 26) / all_ss) + 52;
+      ScrollbarHandleHeight = System.Convert.ToInt32((this.Height - 52 - 26) * (1.0 * (this.Height - 52 - 26) / listHeight));
+      ScrollbarHandleStartY = System.Convert.ToInt32((52 - this.allStartPointY) * 1.0 * (this.Height - 52 - 26) / listHeight) + 52;
       return;
     }
     /// <summary>
     /// Get the infomation of existing plug-ins
     /// </summary>
-    private void getEexitPluginInfoFun()
+    private void getExistPluginInfoFun()
     {
       try
       {
@@ -835,7 +835,7 @@ namespace CyroLia
     /// <summary>
     /// And the document of existing plug-ins have the update comparison
     /// </summary>
-    private void comperExistPlug()
+    private void compareExistPlug()
     {
       for (int i = 0; i < this.pluginInfoList.Count; i++)
       {
@@ -866,7 +866,7 @@ namespace CyroLia
     /// <returns></returns>
     private int getSelectIndex(int pointY)
     {
-      int findSS = 0;
+      int selectIndex = 0;
       int allLinePointY = currentSelectIndex * 61 + allStartPointY;
       int currentLinePointY2 = allLinePointY + 171;
       int currentLinePointY;
@@ -876,21 +876,21 @@ namespace CyroLia
 
       if ((pointY <= 52) || (pointY >= currentLinePointY))
       {
-        findSS = -2;
+        selectIndex = -2;
       }
       else if (pointY < allLinePointY)
       {
-        findSS = (pointY - allStartPointY) / 61;
+        selectIndex = (pointY - allStartPointY) / 61;
       }
       else if ((pointY >= allLinePointY) && (pointY <= (currentLinePointY2)))
       {
-        findSS = -1;
+        selectIndex = -1;
       }
       else if ((pointY > currentLinePointY2) && (pointY <= currentLinePointY))
       {
-        findSS = (pointY - 110 - allStartPointY) / 61;
+        selectIndex = (pointY - 110 - allStartPointY) / 61;
       }
-      return findSS;
+      return selectIndex;
     }
     #endregion
     #region set Timer Event
@@ -901,8 +901,7 @@ namespace CyroLia
     /// <param name="e"></param>
     private void searchTimer_Tick(object sender, System.EventArgs e)
     {
-      string pleaseT = Options.txt_Pleasewait;
-      if (search == "") search = pleaseT;
+      if (search == "") search = Options.txt_Pleasewait;
       search = search + ".";
       if (search.Contains("......")) search = Options.txt_Pleasewait;
 
@@ -925,8 +924,7 @@ namespace CyroLia
         string url = " http://plugins.example/ReadData.php";
         XmlDocument xd = new XmlDocument();
         xd.XmlResolver = null;
-        string intortu = Encoding.UTF8.GetString(client.DownloadData(url));
-        xd.LoadXml(intortu);
+        xd.LoadXml(Encoding.UTF8.GetString(client.DownloadData(url)));
 
         XmlElement root = xd.DocumentElement;
         if (root != null && root.HasChildNodes)
@@ -969,7 +967,7 @@ namespace CyroLia
             }
           }
         }
-        this.comperExistPlug();
+        this.compareExistPlug();
         this.BGWorkerDownLoadIcon.RunWorkerAsync();
         this.BGWorkerDownLoadBigImag.RunWorkerAsync();
       }
@@ -1023,8 +1021,7 @@ namespace CyroLia
             if (!result.ContentType.ToLower().StartsWith("text/"))
             {
               System.IO.Stream rs = result.GetResponseStream();
-              System.Drawing.Image im = new Bitmap(System.Drawing.Image.FromStream(rs), 50, 50);
-              this.pluginInfoList[i].iconPicture = im;
+              this.pluginInfoList[i].iconPicture = new Bitmap(System.Drawing.Image.FromStream(rs), 50, 50);
               this.BGWorkerDownLoadIcon.ReportProgress(1);
               if (rs != null)
                 rs.Close();
@@ -1121,46 +1118,46 @@ namespace CyroLia
         cl.DownloadFileCompleted += new System.ComponentModel.AsyncCompletedEventHandler(client_DownloadFileCompleted);
 
         Uri u = new Uri(downloadURLStr);
-        string miao = listIndex.ToString() + ";" + fileName;
-        cl.DownloadFileAsync(u, this.filePathStr + fileName, (object)miao);
+        string userState = listIndex.ToString() + ";" + fileName;
+        cl.DownloadFileAsync(u, this.filePathStr + fileName, userState);
       }
-      catch (System.Net.WebException eeee)
+      catch (System.Net.WebException ex)
       {
         this.pluginInfoList[listIndex].progressStart = false;
         this.pluginInfoList[listIndex].progressPercentage = 0;
-        MessageBox.Show(eeee.Message, "Error ");
+        MessageBox.Show(ex.Message, "Error ");
         this.Cursor = Cursors.Default;
       }
     }
 
     void client_DownloadFileCompleted(object sender, System.ComponentModel.AsyncCompletedEventArgs e)
     {
-      string stt = e.UserState.ToString();
-      int ta = System.Convert.ToInt32(stt.Substring(0, stt.IndexOf(";")));
-      string fileName = stt.Remove(0, stt.IndexOf(";") + 1);
+      string userState = e.UserState.ToString();
+      int listIndex = System.Convert.ToInt32(userState.Substring(0, userState.IndexOf(";")));
+      string fileName = userState.Remove(0, userState.IndexOf(";") + 1);
       try
       {
         if (returnPro)
           return;
 
-        string oldState = this.pluginInfoList[ta].installState;
-        string ts = this.UnZipFile(this.filePathStr + fileName, ta);
-        if (ts != "")
+        string oldState = this.pluginInfoList[listIndex].installState;
+        string error = this.UnZipFile(this.filePathStr + fileName, listIndex);
+        if (error != "")
         {
-          throw new System.Net.WebException(ts);
+          throw new System.Net.WebException(error);
         }
-        this.pluginInfoList[ta].progressStart = false;
-        this.pluginInfoList[ta].progressPercentage = 0;
+        this.pluginInfoList[listIndex].progressStart = false;
+        this.pluginInfoList[listIndex].progressPercentage = 0;
         this.Cursor = Cursors.Default;
         if (oldState == "update")
         {
-          this.updateExitPluginInfoFun("update", ta);
+          this.updateExistPluginInfoFun("update", listIndex);
           this.writeInfoToinstallFile();
           this.raisePluginsUpdateEvent();
         }
-        else if (this.pluginInfoList[ta].installState == "uninstall")
+        else if (this.pluginInfoList[listIndex].installState == "uninstall")
         {
-          this.updateExitPluginInfoFun("uninstall", ta);
+          this.updateExistPluginInfoFun("uninstall", listIndex);
           this.writeInfoToinstallFile();
           this.raisePluginsUpdateEvent();
         }
@@ -1168,8 +1165,8 @@ namespace CyroLia
       catch (System.Net.WebException)
       {
         MessageBox.Show("This plugin needs Norvavio version 0.7.4 or later. Please upgrade.");
-        this.pluginInfoList[ta].progressStart = false;
-        this.pluginInfoList[ta].progressPercentage = 0;
+        this.pluginInfoList[listIndex].progressStart = false;
+        this.pluginInfoList[listIndex].progressPercentage = 0;
         this.Cursor = Cursors.Default;
       }
       this.Invalidate();
@@ -1182,8 +1179,8 @@ namespace CyroLia
       {
         if (returnPro)
           return;
-        string mm = e.UserState.ToString();
-        this.pluginInfoList[System.Convert.ToInt32(mm.Substring(0, mm.IndexOf(";")))].progressPercentage = e.ProgressPercentage / 100.0;
+        string userState = e.UserState.ToString();
+        this.pluginInfoList[System.Convert.ToInt32(userState.Substring(0, userState.IndexOf(";")))].progressPercentage = e.ProgressPercentage / 100.0;
         this.Invalidate();
       }
       catch { }
