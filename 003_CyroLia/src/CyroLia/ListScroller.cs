@@ -8,7 +8,7 @@ namespace CyroLia
 {
     /// <summary>
     /// Skinned vertical scrollbar that reports the first visible row through UpdateEvent. Nothing
-    /// is painted until drawScroller is called with drsc set to true.
+    /// is painted until drawScroller is called with show set to true.
     /// </summary>
     public class ListScroller : UserControl
     {
@@ -18,10 +18,10 @@ namespace CyroLia
         public bool drScroller;
         public int scrollerHeight = 0;            //滚动条总高 
         public int scrollerHandleHeight = 0; //进度条高
-        public int scrollerHandleStarY = 0;  //进度条初始位置
-        public int displayStarItemIndex = 0; 
+        public int scrollerHandleStartY = 0;  //进度条初始位置
+        public int displayStartItemIndex = 0; 
         public int itemTotalNum = 0;
-        public int disPlayitemNum = 0;
+        public int displayItemNum = 0;
 
         private System.ComponentModel.IContainer components;
         private bool handleMouseDown = false;
@@ -76,26 +76,26 @@ namespace CyroLia
             }   
         }
 
-        public void drawScroller(int formTotalItemNum, int formdisplayItemNum, int formdisplayStarItemIndex,bool drsc)
+        public void drawScroller(int totalItemNum, int displayItemNum, int startItemIndex,bool show)
         {
-            this.itemTotalNum = formTotalItemNum;
-            this.disPlayitemNum = formdisplayItemNum;
-            this.displayStarItemIndex = formdisplayStarItemIndex;
+            this.itemTotalNum = totalItemNum;
+            this.displayItemNum = displayItemNum;
+            this.displayStartItemIndex = startItemIndex;
             scrollerHeight = this.Height - 10;            
             // Handle length is the visible share of the track, with a minimum of 10 px. For
             // example, Height 138 gives a 128 px track, and 20 of 100 rows visible gives a 25 px
             // handle.
-            scrollerHandleHeight = (int)(((double)formdisplayItemNum / (double)formTotalItemNum) * scrollerHeight);
+            scrollerHandleHeight = (int)(((double)displayItemNum / (double)totalItemNum) * scrollerHeight);
             if(scrollerHandleHeight<10)
                 scrollerHandleHeight = 10;
             // The 5 px margin keeps the handle off the top edge. Continuing the example, start row
             // 40 gives y = 51 + 5 = 56. The handle is then clamped so its bottom stays 5 px above
             // the control's bottom.
-            scrollerHandleStarY = (int)(((double)formdisplayStarItemIndex / (double)formTotalItemNum) * scrollerHeight)+5;
-            if (scrollerHandleStarY + scrollerHandleHeight > this.Height-5)
-                scrollerHandleStarY = this.Height - 5 - scrollerHandleHeight;
+            scrollerHandleStartY = (int)(((double)startItemIndex / (double)totalItemNum) * scrollerHeight)+5;
+            if (scrollerHandleStartY + scrollerHandleHeight > this.Height-5)
+                scrollerHandleStartY = this.Height - 5 - scrollerHandleHeight;
 
-            this.drScroller = drsc;
+            this.drScroller = show;
             this.Invalidate();
         }
 
@@ -112,24 +112,24 @@ namespace CyroLia
             // half the height, and no middle is drawn.
             if (scrollerHandleHeight < 16)
             {
-                gs.DrawImage(thandle, new Rectangle(0, scrollerHandleStarY, thandle.Width, scrollerHandleHeight / 2));
-                gs.DrawImage(bhandle, new Rectangle(0, scrollerHandleStarY + scrollerHandleHeight / 2 - 1, thandle.Width, scrollerHandleHeight / 2));                
+                gs.DrawImage(thandle, new Rectangle(0, scrollerHandleStartY, thandle.Width, scrollerHandleHeight / 2));
+                gs.DrawImage(bhandle, new Rectangle(0, scrollerHandleStartY + scrollerHandleHeight / 2 - 1, thandle.Width, scrollerHandleHeight / 2));                
             }
             else
             {
-                gs.DrawImage(thandle, 0, scrollerHandleStarY);
+                gs.DrawImage(thandle, 0, scrollerHandleStartY);
                 // A handle longer than 150 px has its middle drawn as two stretched halves rather
                 // than one.
                 if (scrollerHandleHeight > 150)
                 {
-                    gs.DrawImage(handle, new Rectangle(0, scrollerHandleStarY + 8, handle.Width, scrollerHandleHeight / 2));
-                    gs.DrawImage(handle, new Rectangle(0, scrollerHandleStarY + scrollerHandleHeight / 2, handle.Width, scrollerHandleHeight / 2 - 3));
+                    gs.DrawImage(handle, new Rectangle(0, scrollerHandleStartY + 8, handle.Width, scrollerHandleHeight / 2));
+                    gs.DrawImage(handle, new Rectangle(0, scrollerHandleStartY + scrollerHandleHeight / 2, handle.Width, scrollerHandleHeight / 2 - 3));
                 }
                 else
                 {
-                    gs.DrawImage(handle, new Rectangle(0, scrollerHandleStarY + 8, handle.Width, scrollerHandleHeight - 11));
+                    gs.DrawImage(handle, new Rectangle(0, scrollerHandleStartY + 8, handle.Width, scrollerHandleHeight - 11));
                 }
-                gs.DrawImage(bhandle, 0, scrollerHandleStarY + scrollerHandleHeight-8);
+                gs.DrawImage(bhandle, 0, scrollerHandleStartY + scrollerHandleHeight-8);
             }
 
         }
@@ -138,7 +138,7 @@ namespace CyroLia
         {
             // A press on the handle starts a drag. A press elsewhere on the track jumps toward the
             // click.
-            if (e.X > 0 && e.X < this.back.Width && e.Y > scrollerHandleStarY && e.Y < scrollerHandleStarY + scrollerHandleHeight && drScroller)
+            if (e.X > 0 && e.X < this.back.Width && e.Y > scrollerHandleStartY && e.Y < scrollerHandleStartY + scrollerHandleHeight && drScroller)
             {
                 handleMouseDown = true;
                 handleMouseDownLocPointY = e.Y;
@@ -148,7 +148,7 @@ namespace CyroLia
                 // Converts the pixel distance from the handle centre to rows. With a 128 px track
                 // and 100 rows, a click 32 px below the centre gives -25, which moves the start
                 // row down by 25.
-                int indexCh = (int)((scrollerHandleStarY + scrollerHandleHeight / 2 - e.Y) * ((double)itemTotalNum / (double)(this.Height - 10)));
+                int indexCh = (int)((scrollerHandleStartY + scrollerHandleHeight / 2 - e.Y) * ((double)itemTotalNum / (double)(this.Height - 10)));
                 if (indexCh == 0)
                     return;
                 updrawInfo(indexCh);    
@@ -178,7 +178,7 @@ namespace CyroLia
         {
             // One wheel notch is 120 delta and scrolls one row. Wheel up is positive and lowers
             // the start row. Nothing scrolls before drawScroller has shown the scroller.
-            int indexCh = ((int)e.Delta / 120);
+            int indexCh = (e.Delta / 120);
             if (indexCh == 0 || !drScroller)
                 return;
             updrawInfo(indexCh);
@@ -190,26 +190,26 @@ namespace CyroLia
         /// </summary>
         private void updrawInfo(int indexCh)
         {
-            displayStarItemIndex -= indexCh;
+            displayStartItemIndex -= indexCh;
 
-            scrollerHandleStarY = displayStarItemIndex * (scrollerHeight ) / itemTotalNum + 5;
-            if (scrollerHandleStarY + scrollerHandleHeight > this.Height - 5)
-                scrollerHandleStarY = this.Height - 5 - scrollerHandleHeight;
+            scrollerHandleStartY = displayStartItemIndex * (scrollerHeight ) / itemTotalNum + 5;
+            if (scrollerHandleStartY + scrollerHandleHeight > this.Height - 5)
+                scrollerHandleStartY = this.Height - 5 - scrollerHandleHeight;
             // Clamping comes after the position is set, so at either end the row is limited to
             // 0..total-visible (0 when all rows fit) and the handle snaps exactly to the track end.
-            if (displayStarItemIndex < 0)
+            if (displayStartItemIndex < 0)
             {
-                displayStarItemIndex = 0;
-                scrollerHandleStarY = 5;
+                displayStartItemIndex = 0;
+                scrollerHandleStartY = 5;
             }
-            else if (displayStarItemIndex + disPlayitemNum > itemTotalNum)
+            else if (displayStartItemIndex + displayItemNum > itemTotalNum)
             {
-                displayStarItemIndex = Math.Max(0, itemTotalNum - disPlayitemNum);
-                scrollerHandleStarY = this.Height - 5 - scrollerHandleHeight;
+                displayStartItemIndex = Math.Max(0, itemTotalNum - displayItemNum);
+                scrollerHandleStartY = this.Height - 5 - scrollerHandleHeight;
             }
             this.Invalidate();
             if (UpdateEvent != null)
-                UpdateEvent(displayStarItemIndex);
+                UpdateEvent(displayStartItemIndex);
         }
 
         protected override void Dispose(bool disposing)

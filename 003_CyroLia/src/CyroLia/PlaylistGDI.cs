@@ -73,11 +73,11 @@ namespace CyroLia
                 return this.itemArray;
             }
         }
-        private int currentStarIndex = 0;
+        private int currentStartIndex = 0;
         internal int moveEndIndex = -1;
         private int displayNum;
         private bool dragShow;
-        private int fiIndex = -1;        
+        private int dragFromIndex = -1;        
         private int rowHeight = 17;
         internal List<Item> itemArray = new List<Item>();
 		/// <summary>
@@ -132,10 +132,10 @@ namespace CyroLia
                     Rectangle rect3 = new Rectangle(0, 0, 1, 1); //Rating
                     Rectangle rect4 = new Rectangle(0, 0, 1, 1); //Trackname
                     Font myfont = new Font("Arial", 8.0F);
-                    // Rows are drawn from currentStarIndex while the whole row still fits, so a
+                    // Rows are drawn from currentStartIndex while the whole row still fits, so a
                     // partial row at the bottom is never drawn. With Height 138 and rowHeight 17,
                     // at most 8 rows are shown.
-                    for (int i = this.currentStarIndex; (i < this.itemArray.Count) && (((i - this.currentStarIndex) + 1) * this.rowHeight <= this.Height); i++)
+                    for (int i = this.currentStartIndex; (i < this.itemArray.Count) && (((i - this.currentStartIndex) + 1) * this.rowHeight <= this.Height); i++)
                     {
                         Brush timeBrush = new System.Drawing.SolidBrush(this.itemArray[i].color);
                         Rectangle rect1;
@@ -146,30 +146,30 @@ namespace CyroLia
                             // the icon drawn at x = 3. Downloads, rating and title follow at fixed
                             // offsets of 100 pixels each; artist and downloads are trimmed at the next
                             // column.
-                            rect = new Rectangle(24, (i - this.currentStarIndex) * this.rowHeight, 100, 14);
-                            rect1 = new Rectangle(this.Width - 39, (i - this.currentStarIndex) * this.rowHeight, 36, 14);
-                            rect2 = new Rectangle(124, (i - this.currentStarIndex) * this.rowHeight, 100, 14);
-                            rect3 = new Rectangle(224, (i - this.currentStarIndex) * this.rowHeight, this.Width - 3, 14);
-                            rect4 = new Rectangle(324, (i - this.currentStarIndex) * this.rowHeight, this.Width - 3, 14);
+                            rect = new Rectangle(24, (i - this.currentStartIndex) * this.rowHeight, 100, 14);
+                            rect1 = new Rectangle(this.Width - 39, (i - this.currentStartIndex) * this.rowHeight, 36, 14);
+                            rect2 = new Rectangle(124, (i - this.currentStartIndex) * this.rowHeight, 100, 14);
+                            rect3 = new Rectangle(224, (i - this.currentStartIndex) * this.rowHeight, this.Width - 3, 14);
+                            rect4 = new Rectangle(324, (i - this.currentStartIndex) * this.rowHeight, this.Width - 3, 14);
                         }
                         else
                         {
                             // Rows without an image split the width between the artist text and a
                             // timeColumnWidth pixel time column on the right.
-                            rect = new Rectangle(5, (i - this.currentStarIndex) * this.rowHeight, (this.Width - timewidth) - 1, 14);
-                            rect1 = new Rectangle(this.Width - timewidth, (i - this.currentStarIndex) * this.rowHeight, timewidth - 3, 14);
+                            rect = new Rectangle(5, (i - this.currentStartIndex) * this.rowHeight, (this.Width - timewidth) - 1, 14);
+                            rect1 = new Rectangle(this.Width - timewidth, (i - this.currentStartIndex) * this.rowHeight, timewidth - 3, 14);
                         }
                         if (this.itemArray[i].playing == true)
                         {                            
                             // Both playImage and selectImage must be set before a playing or
                             // selected row is painted. Any error here is caught below and shown in
                             // a message box.
-                            grp.DrawImage(this.playImage, 3, (i - this.currentStarIndex) * this.rowHeight, this.Width-6, this.rowHeight);
+                            grp.DrawImage(this.playImage, 3, (i - this.currentStartIndex) * this.rowHeight, this.Width-6, this.rowHeight);
                             grp.DrawString(this.itemArray[i].artist, myfont, drawBrush, rect, format);
                             grp.DrawString(this.itemArray[i].time, myfont, drawBrush, rect1, format2);
                             if (this.itemArray[i].image != null)
                             {
-                                grp.DrawImage(this.itemArray[i].image, 3, (i - this.currentStarIndex) * this.rowHeight + 3);
+                                grp.DrawImage(this.itemArray[i].image, 3, (i - this.currentStartIndex) * this.rowHeight + 3);
                                 grp.DrawString(this.itemArray[i].downloads, myfont, drawBrush, rect2, format);
                                 grp.DrawString(this.itemArray[i].rating, myfont, drawBrush, rect3, format);
                                 grp.DrawString(this.itemArray[i].trackTitle, myfont, drawBrush, rect4, format);
@@ -178,14 +178,14 @@ namespace CyroLia
                         }
                         else if (this.itemArray[i].selected == true)
                         {
-                            grp.DrawImage(this.selectImage, 3, (i - this.currentStarIndex) * this.rowHeight, this.Width-6, this.rowHeight);
+                            grp.DrawImage(this.selectImage, 3, (i - this.currentStartIndex) * this.rowHeight, this.Width-6, this.rowHeight);
                             grp.DrawString(this.itemArray[i].artist, myfont, timeBrush, rect, format);
                             grp.DrawString(this.itemArray[i].time, myfont, timeBrush, rect1, format2);
                             if (this.itemArray[i].image != null)
                             {
                                 grp.DrawString(this.itemArray[i].downloads, myfont, timeBrush, rect2, format);
                                 grp.DrawString(this.itemArray[i].rating, myfont, timeBrush, rect3, format);
-                                grp.DrawImage(this.itemArray[i].image, 3, (i - this.currentStarIndex) * this.rowHeight + 3);
+                                grp.DrawImage(this.itemArray[i].image, 3, (i - this.currentStartIndex) * this.rowHeight + 3);
                                 grp.DrawString(this.itemArray[i].trackTitle, myfont, timeBrush, rect4, format);
                             }
 
@@ -198,7 +198,7 @@ namespace CyroLia
                             {
                                 grp.DrawString(this.itemArray[i].downloads, myfont, timeBrush, rect2, format);
                                 grp.DrawString(this.itemArray[i].rating, myfont, timeBrush, rect3, format);
-                                grp.DrawImage(this.itemArray[i].image, 3, (i - this.currentStarIndex) * this.rowHeight + 3);
+                                grp.DrawImage(this.itemArray[i].image, 3, (i - this.currentStartIndex) * this.rowHeight + 3);
                                 grp.DrawString(this.itemArray[i].trackTitle, myfont, timeBrush, rect4, format);
                             }
 
@@ -211,10 +211,10 @@ namespace CyroLia
                     // will land.
                     if (this.dragShow)
                     {
-                        if (this.moveEndIndex < this.fiIndex)
-                            grp.FillRectangle(playBrush, 0, (this.moveEndIndex - this.currentStarIndex) * this.rowHeight, this.Width, 2);
+                        if (this.moveEndIndex < this.dragFromIndex)
+                            grp.FillRectangle(playBrush, 0, (this.moveEndIndex - this.currentStartIndex) * this.rowHeight, this.Width, 2);
                         else
-                            grp.FillRectangle(playBrush, 0, (this.moveEndIndex - this.currentStarIndex + 1) * this.rowHeight, this.Width, 2);
+                            grp.FillRectangle(playBrush, 0, (this.moveEndIndex - this.currentStartIndex + 1) * this.rowHeight, this.Width, 2);
                     }
                     playBrush.Dispose();
                     format.Dispose();
@@ -261,11 +261,11 @@ namespace CyroLia
             int currenindex = -1;
             // Only visible rows are tested, and displayNum is set only by drawPlayList. Until that
             // method has run, no row can be hit.
-            for (int i = this.currentStarIndex; (i < this.itemArray.Count) && (i < (this.currentStarIndex + this.displayNum)); i++)
+            for (int i = this.currentStartIndex; (i < this.itemArray.Count) && (i < (this.currentStartIndex + this.displayNum)); i++)
             {
                 // The top edge is included and the bottom edge excluded. With rowHeight 17, y = 0
                 // belongs to the first visible row and y = 17 to the second.
-                if ((eY >= ((i - this.currentStarIndex) * this.rowHeight)) && (eY < ((i - this.currentStarIndex + 1) * this.rowHeight)))
+                if ((eY >= ((i - this.currentStartIndex) * this.rowHeight)) && (eY < ((i - this.currentStartIndex + 1) * this.rowHeight)))
                 {
                     return i;
                 }
@@ -280,32 +280,32 @@ namespace CyroLia
         }
         private void PlaylistGDI_MouseDown(object sender, MouseEventArgs e)
         {
-            // fiIndex records the row under the press as the drag source. It stays -1 for clicks
+            // dragFromIndex records the row under the press as the drag source. It stays -1 for clicks
             // on empty space, which MouseMove and MouseUp then ignore.
-            this.fiIndex = this.currentIndex(e.Y);
-            if (this.fiIndex < 0)
+            this.dragFromIndex = this.currentIndex(e.Y);
+            if (this.dragFromIndex < 0)
                 return;
             mouseSelect(e);
         }
         private void PlaylistGDI_MouseUp(object sender, MouseEventArgs e)
         {
-            if ((e.Button != MouseButtons.Left) || (this.fiIndex == -1))
+            if ((e.Button != MouseButtons.Left) || (this.dragFromIndex == -1))
                 return;
             this.Cursor = Cursors.Default;
             // The move is a swap of the two entries, not an insert. With 0..4 and a drag from 1 to
             // 3, the order becomes 0,3,2,1,4.
-            if ((this.moveEndIndex != -1) && (this.moveEndIndex != this.fiIndex) && this.dragShow)
+            if ((this.moveEndIndex != -1) && (this.moveEndIndex != this.dragFromIndex) && this.dragShow)
             {
                 // moveEndIndex is not reset after the drop, so this check depends on dragShow to
                 // skip stale targets.
                 Item item = this.itemArray[this.moveEndIndex];
-                this.itemArray[this.moveEndIndex] = this.itemArray[this.fiIndex];
-                this.itemArray[this.fiIndex] = item;
+                this.itemArray[this.moveEndIndex] = this.itemArray[this.dragFromIndex];
+                this.itemArray[this.dragFromIndex] = item;
                 // Listeners receive the source index and then the target index, after the swap has
                 // already been made in itemArray.
                 ChangeListDelegate ev = ChangeListEvent;
                 if (ev != null)
-                    ev(this.fiIndex, this.moveEndIndex);
+                    ev(this.dragFromIndex, this.moveEndIndex);
                 UpdateInterfaceEvent ev2 = UpdateEvent;
                 if (ev2 != null)
                     ev2(-1);
@@ -313,16 +313,16 @@ namespace CyroLia
             // Resetting here ends the drag whether or not a swap happened. Without it, later moves
             // would keep dragging.
             this.dragShow = false;
-            this.fiIndex = -1;
+            this.dragFromIndex = -1;
         }
         private void PlaylistGDI_MouseMove(object sender, MouseEventArgs e)
         {
-            if ((e.Button != MouseButtons.Left) || (this.fiIndex == -1))
+            if ((e.Button != MouseButtons.Left) || (this.dragFromIndex == -1))
                 return;
             // When the pointer leaves the visible rows, the result is -1. That triggers
             // auto-scrolling below rather than a drop target.
             this.moveEndIndex = this.currentIndex(e.Y);
-            if (this.moveEndIndex == this.fiIndex)
+            if (this.moveEndIndex == this.dragFromIndex)
                 return;
             if (this.moveEndIndex != -1)
             {
@@ -331,14 +331,14 @@ namespace CyroLia
             }
             else if (e.Y <= 0)
             {
-                if (this.currentStarIndex > 0)
+                if (this.currentStartIndex > 0)
                 {
-                    this.currentStarIndex--;
+                    this.currentStartIndex--;
                 }
             }
-            else if ((this.currentStarIndex + this.displayNum) < this.itemArray.Count)
+            else if ((this.currentStartIndex + this.displayNum) < this.itemArray.Count)
             {
-                this.currentStarIndex++;
+                this.currentStartIndex++;
             }
             // Nothing is invalidated here. Repainting and scrollbar updates are left to the
             // UpdateEvent listener.
@@ -361,24 +361,24 @@ namespace CyroLia
             }
             this.Invalidate();
         }
-        public int[] drawPlayList(int scrllerStarIndex, int kanListWidth, int listConWidth)
+        public int[] drawPlayList(int scrollerStartIndex, int kanListWidth, int listConWidth)
         {
             // This sets how many whole rows fit; for example, 138 / 17 = 8. Hit testing and scroll
             // limits use it.
             this.displayNum = (this.Height - 0) / this.rowHeight;
-            if (scrllerStarIndex >= 0)
-                this.currentStarIndex = scrllerStarIndex;
+            if (scrollerStartIndex >= 0)
+                this.currentStartIndex = scrollerStartIndex;
 
             // Callers get item count, visible rows and the start index in that order; the start
             // index is set again below once it is clamped.
-            int[] data = new int[] { this.itemArray.Count, this.displayNum, this.currentStarIndex };
+            int[] data = new int[] { this.itemArray.Count, this.displayNum, this.currentStartIndex };
             // The start index is clamped so the last page stays full. With 20 items and 8 rows,
             // the highest start is 12. Short lists end at 0.
-            if (this.displayNum > (this.itemArray.Count - this.currentStarIndex))
-                this.currentStarIndex = this.itemArray.Count - this.displayNum;
-            if (this.currentStarIndex < 0)
-                this.currentStarIndex = 0;
-            data[2] = this.currentStarIndex;
+            if (this.displayNum > (this.itemArray.Count - this.currentStartIndex))
+                this.currentStartIndex = this.itemArray.Count - this.displayNum;
+            if (this.currentStartIndex < 0)
+                this.currentStartIndex = 0;
+            data[2] = this.currentStartIndex;
             // When items outnumber visible rows, the width is reduced by listConWidth to leave
             // room for the scroll bar.
             if (data[0] > data[1])
@@ -419,14 +419,14 @@ namespace CyroLia
             if (num == 0)
                 return;
             // A positive delta (wheel up) moves the view toward the top of the list.
-            this.currentStarIndex -= num;
-            if (this.currentStarIndex < 0)
+            this.currentStartIndex -= num;
+            if (this.currentStartIndex < 0)
             {
-                this.currentStarIndex = 0;
+                this.currentStartIndex = 0;
             }
-            else if ((this.currentStarIndex + this.displayNum) > this.itemArray.Count)
+            else if ((this.currentStartIndex + this.displayNum) > this.itemArray.Count)
             {
-                this.currentStarIndex = this.itemArray.Count - this.displayNum;
+                this.currentStartIndex = this.itemArray.Count - this.displayNum;
             }
             UpdateInterfaceEvent ev = UpdateEvent;
             if (ev != null)
@@ -438,7 +438,7 @@ namespace CyroLia
             // given keep a mark.
             for (int i = 0; i < this.itemArray.Count; i++)
             {
-                Item plitem = (Item)this.itemArray[i];
+                Item plitem = this.itemArray[i];
                 {
                     plitem.color = Color.FromArgb(137, 143, 162);
                 }
@@ -447,13 +447,13 @@ namespace CyroLia
             // origPos and syncPos must be -1 or a valid index. Any other value throws.
             if (origPos != -1)
             {
-                Item plitem1 = (Item)this.itemArray[origPos];
+                Item plitem1 = this.itemArray[origPos];
                 plitem1.color = Color.Green;
             }
             if (syncPos != -1)
                 if (syncPos != origPos)
                 {
-                    Item plitem2 = (Item)this.itemArray[syncPos];
+                    Item plitem2 = this.itemArray[syncPos];
                     plitem2.color = Color.Red;
                 }
 			Invalidate();

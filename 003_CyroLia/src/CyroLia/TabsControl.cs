@@ -164,7 +164,7 @@ namespace CyroLia
         internal Rectangle visualizationTextRect;
         internal Rectangle chaptersTextRect;
 
-        Font fo;
+        Font tabFont;
         Int32 frame;
         Brush textBrush;
         Brush selectBrush;
@@ -199,7 +199,7 @@ namespace CyroLia
             selectBrush = new SolidBrush(Color.White);
             textBrush = new SolidBrush(Color.FromArgb(137, 143, 162));
             textFont = new Font("Arial", 10f, FontStyle.Regular, GraphicsUnit.Pixel);
-            fo = new Font("Arial", 10f, FontStyle.Regular, GraphicsUnit.Pixel);
+            tabFont = new Font("Arial", 10f, FontStyle.Regular, GraphicsUnit.Pixel);
         }
         private void TabsControl_Resize(object sender, EventArgs e)
         {
@@ -264,8 +264,8 @@ namespace CyroLia
                         // pixel higher, for a raised look.
                         Rectangle rc11 = new Rectangle(tab1Rect.X - backRect.X + i * tabDistance, tabTextRect1.Y - backRect.Y, tab1Rect.Width, tabTextRect1.Height + 3);
                         Rectangle rc21 = new Rectangle(tab1Rect.X - backRect.X + i * tabDistance, tabTextRect1.Y - 1 - backRect.Y, tab1Rect.Width, tabTextRect1.Height + 3);
-                        e.Graphics.DrawString("MORE...", fo, shadow, rc11, sf);
-                        e.Graphics.DrawString("MORE...", fo, myTextureBrush, rc21, sf);
+                        e.Graphics.DrawString("MORE...", tabFont, shadow, rc11, sf);
+                        e.Graphics.DrawString("MORE...", tabFont, myTextureBrush, rc21, sf);
                         // Nothing is drawn after the "MORE..." slot. Tabs with an index above
                         // displaynumber live only in the context menu.
                         break;
@@ -290,8 +290,8 @@ namespace CyroLia
                     // pressed image is offset differently.
                     Rectangle rc1 = new Rectangle(tab1Rect.X - backRect.X + i * tabDistance, tabTextRect1.Y - backRect.Y, tab1Rect.Width, tabTextRect1.Height + 3);
                     Rectangle rc2 = new Rectangle(tab1Rect.X - backRect.X + i * tabDistance, tabTextRect1.Y - 1 - backRect.Y, tab1Rect.Width, tabTextRect1.Height + 3);
-                    e.Graphics.DrawString(tabTitles[i], fo, shadow, rc1, sf);
-                    e.Graphics.DrawString(tabTitles[i], fo, myTextureBrush, rc2, sf);
+                    e.Graphics.DrawString(tabTitles[i], tabFont, shadow, rc1, sf);
+                    e.Graphics.DrawString(tabTitles[i], tabFont, myTextureBrush, rc2, sf);
 
 
             }
@@ -402,7 +402,7 @@ namespace CyroLia
                     Int32 t = drawMenuItem(e, s, subtitlesTextState, subtitlesText, out subtitlesTextRect);
                     q = drawMenuItem(e, t, chaptersTextState, chaptersText, out chaptersTextRect);
                 }
-                Int32 n = drawMenuItem(e, q, helpTextState, helpText, out helpTextRect); 
+                drawMenuItem(e, q, helpTextState, helpText, out helpTextRect); 
                 
             }
             else
@@ -1196,10 +1196,10 @@ namespace CyroLia
             // The brushes and font of an earlier skin are released before they are replaced.
             myTextureBrush.Dispose();
             shadow.Dispose();
-            fo.Dispose();
+            tabFont.Dispose();
             myTextureBrush = new TextureBrush(textFill);
             shadow = new System.Drawing.SolidBrush(Color.Black);
-            fo = new Font("Arial", 9f, FontStyle.Regular, GraphicsUnit.Pixel);
+            tabFont = new Font("Arial", 9f, FontStyle.Regular, GraphicsUnit.Pixel);
         }
 
         internal void setFullscreen(Boolean fullScreen)
@@ -1230,7 +1230,7 @@ namespace CyroLia
             // frame 0 the offset is the full height, at frame 20 it is 0, and at frame 40 it is
             // the full height again. For example, with height 40, frame 10 gives 40/400 * (400 -
             // 300) = 10 pixels.
-            backRect.Y = oldBackRect.Y + (Int32)((double)oldBackRect.Height / (double)400 * (400 - (40 * frame - (frame * frame))));
+            backRect.Y = oldBackRect.Y + (Int32)((double)oldBackRect.Height / 400 * (400 - (40 * frame - (frame * frame))));
             frame++;
             Invalidate();
             // Frames 20 to 39 are the second half of the cycle. Reaching 40 wraps the counter back

@@ -79,7 +79,7 @@ namespace CyroLia
                 do
                 {
                     temp = newEvent;
-                    newEvent = (PlayEventDelegate)System.Threading.Interlocked.CompareExchange<PlayEventDelegate>(
+                    newEvent = System.Threading.Interlocked.CompareExchange<PlayEventDelegate>(
                         ref play, 
                         (PlayEventDelegate)Delegate.Combine(temp, value), 
                         temp);
@@ -93,7 +93,7 @@ namespace CyroLia
                 do
                 {
                     temp = newEvent;
-                    newEvent = (PlayEventDelegate)System.Threading.Interlocked.CompareExchange<PlayEventDelegate>(
+                    newEvent = System.Threading.Interlocked.CompareExchange<PlayEventDelegate>(
                         ref play,
                         (PlayEventDelegate)Delegate.Remove(temp, value), 
                         temp);
@@ -111,7 +111,7 @@ namespace CyroLia
                 do
                 {
                     temp = newEvent;
-                    newEvent = (DragEventDelegate)System.Threading.Interlocked.CompareExchange<DragEventDelegate>(
+                    newEvent = System.Threading.Interlocked.CompareExchange<DragEventDelegate>(
                         ref drag,
                         (DragEventDelegate)Delegate.Combine(temp, value),
                         temp);
@@ -125,7 +125,7 @@ namespace CyroLia
                 do
                 {
                     temp = newEvent;
-                    newEvent = (DragEventDelegate)System.Threading.Interlocked.CompareExchange<DragEventDelegate>(
+                    newEvent = System.Threading.Interlocked.CompareExchange<DragEventDelegate>(
                         ref drag,
                         (DragEventDelegate)Delegate.Remove(temp, value),
                         temp);
@@ -145,7 +145,7 @@ namespace CyroLia
                 do
                 {
                 	 temp = newEvent;
-                	 newEvent = (AddEventDelegate)System.Threading.Interlocked.CompareExchange<AddEventDelegate>(
+                	 newEvent = System.Threading.Interlocked.CompareExchange<AddEventDelegate>(
                 	 	ref add,
                 	 	(AddEventDelegate)Delegate.Combine(temp, value),
                 	 	temp);
@@ -158,7 +158,7 @@ namespace CyroLia
                 do
                 {
                 	temp = newEvent;
-                	newEvent = (AddEventDelegate)System.Threading.Interlocked.CompareExchange<AddEventDelegate>(
+                	newEvent = System.Threading.Interlocked.CompareExchange<AddEventDelegate>(
                 	                                                                                            ref add,
                 	                                                                                            (AddEventDelegate)Delegate.Remove(temp , value),
                 	                                                                                            temp);
