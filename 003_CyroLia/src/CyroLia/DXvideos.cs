@@ -65,7 +65,7 @@ namespace CyroLia
 
         private Point selectPoint = new Point(-1,-1);
 
-        ArrayList wlist = new ArrayList();
+        ArrayList lookupQueue = new ArrayList();
 
         XmlDocument xd = new XmlDocument();
 
@@ -161,7 +161,7 @@ namespace CyroLia
             for (int j = 0; j < p.Length; j++)
             {
                 //skip duplicates
-                bool add = false;
+                bool alreadyListed = false;
                 for (int i = 0; i < movieListx.Count; i++)
                 {
 
@@ -170,13 +170,11 @@ namespace CyroLia
 
                     if (filepathtext.Equals(p[j]))
                     {
-                        add = true;
+                        alreadyListed = true;
                     }
                 }
-                if (!add)
+                if (!alreadyListed)
                 {
-                    // The "add" flag is true when the path is already in the library, so a file
-                    // that is already listed is skipped rather than added twice.
                     // A name without an extension, such as a folder's, is taken whole.
                     int nameEnd = p[j].LastIndexOf(".") > p[j].LastIndexOf("\\") ? p[j].LastIndexOf(".") : p[j].Length;
                     string movieName = parseMovieName(p[j].Substring(p[j].LastIndexOf("\\") + 1, nameEnd - p[j].LastIndexOf("\\") - 1));
@@ -217,7 +215,7 @@ namespace CyroLia
                         // Every dropped file goes in as "New" with empty metadata. The lookup
                         // worker fills in title, plot, category and image afterwards.
                         xmlAdd(p[j], movieName, "New", season, episode, "", "", "", "", "");
-                        // Only one lookup runs at a time. Later paths wait in wlist, and the
+                        // Only one lookup runs at a time. Later paths wait in lookupQueue, and the
                         // completion handler takes them one by one.
                         if (!IMDBWorker.IsBusy)
                         {
@@ -225,7 +223,7 @@ namespace CyroLia
                         }
                         else
                         {
-                            wlist.Add(p[j]);
+                            lookupQueue.Add(p[j]);
                         }
                 }
             }
@@ -316,7 +314,7 @@ namespace CyroLia
 
         /// <summary>
         /// Maps one flat cover index onto the four lists, in the order new, movies, shows, others.
-        /// This matches the order VertexDeclaration writes covers and the order the worker loads
+        /// This matches the order createCoverVertices writes covers and the order the worker loads
         /// textures. Example: with 3 new and 2 movies, index 4 gives movies[1]. Any index past the
         /// total returns null.
         /// </summary>
@@ -362,8 +360,7 @@ namespace CyroLia
             newdevtexture = c3d.LoadTexture(newdev);
 
             //choose the white cover in selecter as starting point!
-            Bitmap picTemp = selecterBitmap;
-            pic = picTemp;
+            pic = selecterBitmap;
 
             // Six vertices make two triangles forming one quad. The selecter sits at z 0.01,
             // slightly in front of the covers at z 0.
@@ -405,7 +402,7 @@ namespace CyroLia
             selecter = c3d.LoadTexture(selecterBitmap);
             playTexture = c3d.LoadTexture(playButton);
             infoPanel = c3d.LoadTexture(info);
-            Resize += new EventHandler(WinForm_Resize);
+            Resize += new EventHandler(DXvideos_Resize);
 
             // Creates an empty library on first run, then always reloads it from disk.
             if (!File.Exists(libraryPath))
@@ -418,12 +415,12 @@ namespace CyroLia
 
             // Drawing work begins only after the device and textures above exist. FinishedEvent
             // fires each time the worker completes.
-            drawWorker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(backgroundWorker1_RunWorkerCompleted);
+            drawWorker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(drawWorker_RunWorkerCompleted);
             drawWorker.RunWorkerAsync();
-            MouseWheel += new MouseEventHandler(WinForm_MouseWheel);
+            MouseWheel += new MouseEventHandler(DXvideos_MouseWheel);
             MouseDown += new MouseEventHandler(DXvideos_MouseDown);
             MouseUp += new MouseEventHandler(DXvideos_MouseUp);
-            MouseMove += new MouseEventHandler(DXcovers_MouseMove);
+            MouseMove += new MouseEventHandler(DXvideos_MouseMove);
 
             // Polls every 500 ms for the cover under the pointer, rather than hit-testing on every
             // mouse move.
@@ -533,7 +530,7 @@ namespace CyroLia
         /// movement scrolls and vertical movement zooms. Updating previousX/Y on every move keeps
         /// each delta relative to the last event.
         /// </summary>
-        private void DXcovers_MouseMove(object sender, System.Windows.Forms.MouseEventArgs e)
+        private void DXvideos_MouseMove(object sender, System.Windows.Forms.MouseEventArgs e)
         {
             if (e.Clicks == 0)
             {
@@ -551,7 +548,7 @@ namespace CyroLia
         /// <summary>
         /// Raised after every drawWorker run, including reruns started by updateVideos.
         /// </summary>
-        private void backgroundWorker1_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+        private void drawWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             if (FinishedEvent != null)
             {
@@ -569,14 +566,14 @@ namespace CyroLia
         {
         }
 
-        private void WinForm_Resize(object sender, EventArgs e)
+        private void DXvideos_Resize(object sender, EventArgs e)
         {
             c3d.transformView(Width, Height);
             c3d.width = Width;
             c3d.height = Height;
         }
 
-        private void WinForm_MouseWheel(object sender, MouseEventArgs e)
+        private void DXvideos_MouseWheel(object sender, MouseEventArgs e)
         {
                 c3d.zGoingTo = e.Delta;
         }
@@ -681,7 +678,7 @@ namespace CyroLia
         /// wide, so neighbouring columns touch. Each group starts with a full-height divider
         /// column, followed by its covers two per column. Covers go top row first, then bottom row.
         /// </summary>
-        private void VertexDeclaration()
+        private void createCoverVertices()
         {
             int t = (0);
             if (newvids.Count > 0)
@@ -875,11 +872,11 @@ namespace CyroLia
             // 
             // drawWorker
             // 
-            this.drawWorker.DoWork += new System.ComponentModel.DoWorkEventHandler(this.backgroundWorker1_DoWork_1);
+            this.drawWorker.DoWork += new System.ComponentModel.DoWorkEventHandler(this.drawWorker_DoWork);
             // 
             // infoWorker
             // 
-            this.infoWorker.DoWork += new System.ComponentModel.DoWorkEventHandler(this.backgroundWorker2_DoWork);
+            this.infoWorker.DoWork += new System.ComponentModel.DoWorkEventHandler(this.infoWorker_DoWork);
             // 
             // IMDBWorker
             // 
@@ -1108,10 +1105,10 @@ namespace CyroLia
 
         /// <summary>
         /// Rebuilds the four category lists and all geometry from the in-memory library. Everything
-        /// is cleared first, because VertexDeclaration appends to the lists rather than replacing
+        /// is cleared first, because createCoverVertices appends to the lists rather than replacing
         /// them.
         /// </summary>
-        private void backgroundWorker1_DoWork_1(object sender, DoWorkEventArgs e)
+        private void drawWorker_DoWork(object sender, DoWorkEventArgs e)
         {
             XmlNodeList movieListx = xd.GetElementsByTagName("filepath");
 
@@ -1156,20 +1153,20 @@ namespace CyroLia
                     others.Add(v);
                 }
             }
-            // Sorting here sets the order that VertexDeclaration, videoAt and the texture loops
+            // Sorting here sets the order that createCoverVertices, videoAt and the texture loops
             // all rely on.
             newvids.Sort();
             movies.Sort();
             shows.Sort();
             others.Sort();
-            VertexDeclaration();
+            createCoverVertices();
             // Sized by the count of every filepath node, which is at least the number of covers
             // shown, so each drawCover index fits.
             scenerytextures = new Texture[nbrOfCovers];
            
                     if (!isEmpty())
                     {
-                        VideoItem temp = (VideoItem)videoAt(0);
+                        VideoItem temp = videoAt(0);
                         writeText(temp.title, temp.filePath);
                         c3d.selectIndex = 0;
                     }
@@ -1185,7 +1182,7 @@ namespace CyroLia
                         Image ximg;
                         foreach(VideoItem item in newvids) 
                         {
-                            temp = (VideoItem)item;
+                            temp = item;
 
                             if (File.Exists(path + temp.smallImage))
                             {
@@ -1221,7 +1218,7 @@ namespace CyroLia
 
                         foreach (VideoItem item in movies)
                         {
-                            temp = (VideoItem)item;
+                            temp = item;
 
                             if (File.Exists(path + temp.smallImage))
                             {
@@ -1258,7 +1255,7 @@ namespace CyroLia
 
                         foreach (VideoItem item in shows)
                         {
-                            temp = (VideoItem)item;
+                            temp = item;
 
                             if (File.Exists(path + temp.smallImage))
                             {
@@ -1292,7 +1289,7 @@ namespace CyroLia
 
                         foreach (VideoItem item in others)
                         {
-                            temp = (VideoItem)item;
+                            temp = item;
 
                             if (File.Exists(path + temp.smallImage))
                             {
@@ -1419,7 +1416,7 @@ namespace CyroLia
 
             // The JSON reply is turned into XML under a "root" element so it can be queried with
             // XPath.
-            XmlDocument xItem = (XmlDocument)JsonConvert.DeserializeXmlNode((result), "root");
+            XmlDocument xItem = JsonConvert.DeserializeXmlNode(result, "root");
 
             XmlNodeList list =  xItem.SelectNodes("//root/responseData/results");
             
@@ -1427,22 +1424,22 @@ namespace CyroLia
             {
                 string title = list[0].SelectSingleNode("titleNoFormatting").InnerText;
                 string content = list[0].SelectSingleNode("content").InnerText;
-                string url2 = list[0].SelectSingleNode("url").InnerText;
-                url2 = url2.Substring(url2.LastIndexOf("tt") + 2);
+                string imdbId = list[0].SelectSingleNode("url").InnerText;
+                imdbId = imdbId.Substring(imdbId.LastIndexOf("tt") + 2);
 
                 title = HttpUtility.HtmlDecode(title);
                 content = HttpUtility.HtmlDecode(content);
                 title = Regex.Replace(title, @"<(.|\n)*?>", string.Empty);
                 content = Regex.Replace(content, @"<(.|\n)*?>", string.Empty);
 
-                object[] thing = new object[4];
-                thing[0] = fileName;
-                thing[1] = title; 
-                thing[2] = content; //plot
-                Bitmap poster = downloadMoviePoster(url2);
+                object[] lookup = new object[4];
+                lookup[0] = fileName;
+                lookup[1] = title; 
+                lookup[2] = content; //plot
+                Bitmap poster = downloadMoviePoster(imdbId);
 
-                thing[3] = poster;// poster
-                return thing;
+                lookup[3] = poster;// poster
+                return lookup;
             }
             return null;
         }
@@ -1450,13 +1447,13 @@ namespace CyroLia
         /// <summary>
         /// Any failure returns a 1×1 bitmap instead of null, so the caller can still save it.
         /// </summary>
-        private static Bitmap downloadMoviePoster(String imbdId)
+        private static Bitmap downloadMoviePoster(String imdbId)
         {
             
                 try
                 {
                     WebClient client = new WebClient();
-                    String list = client.DownloadString("http://www.movieposterdb.com/movie/" + imbdId);
+                    String list = client.DownloadString("http://www.movieposterdb.com/movie/" + imdbId);
 
                     int posStart = list.IndexOf("http://www.movieposterdb.com/posters/");
                     list = list.Substring(posStart);
@@ -1819,7 +1816,7 @@ namespace CyroLia
         /// copy is preferred, with the shelf-size image as fallback. trailerURL holds the file path
         /// later returned by getStreamURL.
         /// </summary>
-        private void backgroundWorker2_DoWork(object sender, DoWorkEventArgs e)
+        private void infoWorker_DoWork(object sender, DoWorkEventArgs e)
         {
             int x = (int)e.Argument;
 
@@ -1886,16 +1883,16 @@ namespace CyroLia
         {
             if (e.Error == null && e.Result != null)
             {
-                object[] thing = (object[])e.Result;
-                string file = (string)thing[0];
+                object[] lookup = (object[])e.Result;
+                string file = (string)lookup[0];
                 XmlNodeList d = xd.SelectNodes("//library/video");
                 foreach (XmlNode x in d)
                 {
                     String path2 = x.SelectSingleNode("filepath").InnerText;
                     if (path2.Equals(file))
                     {
-                        x.SelectSingleNode("title").InnerText = HttpUtility.HtmlDecode((string)thing[1]);
-                        x.SelectSingleNode("plot").InnerText = (string)thing[2];
+                        x.SelectSingleNode("title").InnerText = HttpUtility.HtmlDecode((string)lookup[1]);
+                        x.SelectSingleNode("plot").InnerText = (string)lookup[2];
                         // A title that begins with a double quote marks a show, the same rule
                         // getOpenSubtitlesInfo uses.
                         if (x.SelectSingleNode("title").InnerText[0] == '"')
@@ -1914,7 +1911,7 @@ namespace CyroLia
                         image = image.Substring(0, image.Contains(".") ? image.LastIndexOf('.') : image.Length);
                         image += ".jpg";
                         string savePath = path + image;
-                        ((Bitmap)thing[3]).Save(savePath);
+                        ((Bitmap)lookup[3]).Save(savePath);
                         x.SelectSingleNode("image").InnerText = image;
                         x.SelectSingleNode("rating").InnerText = "";
                         // While drawWorker rebuilds newvids, the redraw asked for here loads the
@@ -1952,10 +1949,10 @@ namespace CyroLia
             }
             // The next queued path is started before it is removed from the list, so each queued
             // path is looked up once.
-            if (wlist.Count>0)
+            if (lookupQueue.Count>0)
             {
-                IMDBWorker.RunWorkerAsync(wlist[0]);
-                wlist.Remove(wlist[0]);
+                IMDBWorker.RunWorkerAsync(lookupQueue[0]);
+                lookupQueue.Remove(lookupQueue[0]);
             }
         }
     }

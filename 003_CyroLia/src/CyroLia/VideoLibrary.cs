@@ -24,7 +24,7 @@ namespace CyroLia
 
             coverControl.setText(sMessage);
             
-            Resize += new EventHandler(AppleTrailers_Resize);
+            Resize += new EventHandler(VideoLibrary_Resize);
             coverControl.showManage(lLib, lFile, lFolder);
             dXvideos1.LoaderEvent += new DXvideos.LoaderEventDelegate(dXvideos1_LoaderEvent);
             dXvideos1.FinishedEvent += new DXvideos.FinishedEventDelegate(dXvideos1_FinishedEvent);
@@ -155,7 +155,7 @@ namespace CyroLia
                 TrailerEvent(this, new EventArgs());            
         }
 
-        void AppleTrailers_Resize(object sender, EventArgs e)
+        void VideoLibrary_Resize(object sender, EventArgs e)
         {
             dXvideos1.Size = new System.Drawing.Size(Width, Height - 18);            
         }
