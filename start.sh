@@ -13,7 +13,7 @@ if [ -f "$web" ] && ! (exec 3<>/dev/tcp/127.0.0.1/8123) 2>/dev/null; then
     mono "$web" 8123 &
     webpid=$!
 fi
-MONO_IOMAP=all http_proxy=http://127.0.0.1:8123 mono "$here/003_CyroLia/bin/Debug/net48/CyroLia.exe" "${args[@]}"
+MONO_IOMAP=all http_proxy=http://127.0.0.1:8123 mono "$here/CyroLia/bin/Debug/net48/CyroLia.exe" "${args[@]}"
 rc=$?
 [ -n "$webpid" ] && kill "$webpid" 2>/dev/null
 exit $rc
