@@ -248,8 +248,8 @@ namespace CyroLia
 		{
 			if (this.outputWindow.Visible)
 			{
-				// Playback shortcuts act only while the output tab is visible and fileForm is absent or
-				// hidden. The settings values are compared with the whole KeyData, modifiers
+				// Playback shortcuts act only while the output tab is visible and fileForm is absent
+				// or hidden. The settings values are compared with the whole KeyData, modifiers
 				// included, so Ctrl+P never matches a shortcut saved as P.
 				if (Kantaris.fileForm == null || !Kantaris.fileForm.Visible)
 				{

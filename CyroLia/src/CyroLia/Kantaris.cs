@@ -280,8 +280,8 @@ namespace CyroLia {
       IntPtr splashWindow = FindWindow("KantarisSplash", null);
       SendMessage(splashWindow, WM_SPLASH, IntPtr.Zero, IntPtr.Zero);
 
-      // Reads whether the screensaver is enabled into screenSaverWasActive. It is switched off only when it
-      // was on, and screenSaverWasActive keeps the prior state.
+      // Reads whether the screensaver is enabled into screenSaverWasActive. It is switched off
+      // only when it was on, and screenSaverWasActive keeps the prior state.
       SystemParametersInfo(SPI_GETSCREENSAVEACTIVE, 0, ref screenSaverWasActive, 0);
       if (screenSaverWasActive)
         SystemParametersInfo(SPI_SETSCREENSAVEACTIVE, false, 0, 0);

@@ -280,8 +280,8 @@ namespace CyroLia
         }
         private void PlaylistGDI_MouseDown(object sender, MouseEventArgs e)
         {
-            // dragFromIndex records the row under the press as the drag source. It stays -1 for clicks
-            // on empty space, which MouseMove and MouseUp then ignore.
+            // dragFromIndex records the row under the press as the drag source. It stays -1 for
+            // clicks on empty space, which MouseMove and MouseUp then ignore.
             this.dragFromIndex = this.currentIndex(e.Y);
             if (this.dragFromIndex < 0)
                 return;

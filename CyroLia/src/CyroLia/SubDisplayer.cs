@@ -26,10 +26,11 @@ namespace CyroLia
         internal string line2Text = "";
 
         /// <summary>
-        /// b1 and b2 hold the last rendered line images so resize() can rescale them without
-        /// redrawing the text; b3 is the one-pixel image shown when the text is cleared.
+        /// line1Bitmap and line2Bitmap hold the last rendered line images so resize() can rescale
+        /// them without redrawing the text; emptyBitmap is the one-pixel image shown when the text
+        /// is cleared.
         /// </summary>
-        Bitmap b1 = new Bitmap(2000, 100), b2 = new Bitmap(2000, 100), b3 = new Bitmap(1, 1);
+        Bitmap line1Bitmap = new Bitmap(2000, 100), line2Bitmap = new Bitmap(2000, 100), emptyBitmap = new Bitmap(1, 1);
 
         PerPixelAlphaForm alphaForm = new PerPixelAlphaForm();
         /// <summary>
@@ -37,8 +38,8 @@ namespace CyroLia
         /// </summary>
         Size prevSize = new Size(100, 100);
         /// <summary>
-        /// True while the overlay shows b3 instead of text; clear() and resize() do nothing in that
-        /// state.
+        /// True while the overlay shows emptyBitmap instead of text; clear() and resize() do
+        /// nothing in that state.
         /// </summary>
         bool clearText = true;
 
@@ -75,9 +76,9 @@ namespace CyroLia
             alphaForm.Size = size;
         }
 
-        internal void setLocation(Point pp)
+        internal void setLocation(Point location)
         {
-            alphaForm.Location = pp;
+            alphaForm.Location = location;
         }
 
         internal IntPtr getWindowHandle()
@@ -94,7 +95,7 @@ namespace CyroLia
                 return;
 
                 clearText = true;
-                alphaForm.SetBitmap(b3);
+                alphaForm.SetBitmap(emptyBitmap);
         }
 
         /// <summary>
@@ -137,14 +138,14 @@ namespace CyroLia
                 line1Text = "";
             }
 
-            drawText(b1, line1Text, Settings.Default.SubtitleBorderThickness);
+            drawText(line1Bitmap, line1Text, Settings.Default.SubtitleBorderThickness);
             // Each line is scaled to the full window width and one twentieth of it in height; line
             // two starts at one thirtieth. With a width of 600, line one covers y 0 to 30 and line
             // two y 20 to 50.
-            g.DrawImage(b1, 0, 0, alphaForm.Width, alphaForm.Width / 20);
+            g.DrawImage(line1Bitmap, 0, 0, alphaForm.Width, alphaForm.Width / 20);
 
-            drawText(b2, line2Text, Settings.Default.SubtitleBorderThickness);
-            g.DrawImage(b2, 0, alphaForm.Width / 30, alphaForm.Width, alphaForm.Width / 20);
+            drawText(line2Bitmap, line2Text, Settings.Default.SubtitleBorderThickness);
+            g.DrawImage(line2Bitmap, 0, alphaForm.Width / 30, alphaForm.Width, alphaForm.Width / 20);
 
             g.Dispose();
             alphaForm.SetBitmap(b);
@@ -361,10 +362,10 @@ namespace CyroLia
                 line1Text = "";
             }
 
-            if (b1 != null)
+            if (line1Bitmap != null)
             {
-                g.DrawImage(b1, 0, 0, alphaForm.Width, alphaForm.Width / 20);
-                g.DrawImage(b2, 0, alphaForm.Width / 30, alphaForm.Width, alphaForm.Width / 20);
+                g.DrawImage(line1Bitmap, 0, 0, alphaForm.Width, alphaForm.Width / 20);
+                g.DrawImage(line2Bitmap, 0, alphaForm.Width / 30, alphaForm.Width, alphaForm.Width / 20);
             }
 
             g.Dispose();

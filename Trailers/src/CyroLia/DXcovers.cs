@@ -638,7 +638,8 @@ namespace CyroLia
         private void drawCover(int index, Bitmap cover)
         {
             // Vertices are built when the first cover that loads arrives, because scenerytextures
-            // is created inside createCoverVertices and must exist before the first texture is stored.
+            // is created inside createCoverVertices and must exist before the first texture is
+            // stored.
             if(scenerytextures == null)createCoverVertices();
             scenerytextures[index] = c3d.LoadTexture(cover);
         }
@@ -756,8 +757,8 @@ namespace CyroLia
                     string folder = urlParts[urlParts.Length - 3];
                     cacheName = folder + cacheName;
                     // Invalid characters are rejected after the folder name has been prepended, so
-                    // the path + cacheName and path + "F" + cacheName files below cannot leave the cache
-                    // folder.
+                    // the path + cacheName and path + "F" + cacheName files below cannot leave the
+                    // cache folder.
                     if (cacheName.Length == 0 || cacheName.IndexOfAny(Path.GetInvalidFileNameChars()) >= 0)
                     {
                         // cached poster name must be a plain file name in the cache folder
