@@ -21,15 +21,15 @@ namespace CyroLia
     private System.Windows.Forms.Timer searchTimer;
     private System.ComponentModel.BackgroundWorker backgroundWorkerSearch;
     private System.ComponentModel.BackgroundWorker BGWorkerDownLoadIcon;
-    private System.ComponentModel.BackgroundWorker BGWorkerDownLoadBigImag;
+    private System.ComponentModel.BackgroundWorker BGWorkerDownLoadBigImage;
     private bool proStartFinish = false;
     private bool mouseFirstMoveButton = false;
     private bool mouseSecondMoveButton = false;
     private int currentSelectIndex = 0;
-    private bool returnPro = false;
+    private bool closed = false;
     private bool ScrollbarHandleMouseDown = false;
 
-    private string search = Options.txt_Pleasewait;
+    private string waitText = Options.txt_Pleasewait;
     internal Image BGTopLeft = new System.Drawing.Bitmap(1, 1);
     internal Image BGTopMiddle = new System.Drawing.Bitmap(1, 1);
     internal Image BGTopRight = new System.Drawing.Bitmap(1, 1);
@@ -117,7 +117,7 @@ namespace CyroLia
       this.searchTimer = new System.Windows.Forms.Timer(this.components);
       this.backgroundWorkerSearch = new System.ComponentModel.BackgroundWorker();
       this.BGWorkerDownLoadIcon = new System.ComponentModel.BackgroundWorker();
-      this.BGWorkerDownLoadBigImag = new System.ComponentModel.BackgroundWorker();
+      this.BGWorkerDownLoadBigImage = new System.ComponentModel.BackgroundWorker();
       this.SuspendLayout();
       // 
       // searchTimer
@@ -137,11 +137,11 @@ namespace CyroLia
       this.BGWorkerDownLoadIcon.DoWork += new System.ComponentModel.DoWorkEventHandler(this.BGWorkerDownLoadIcon_DoWork);
       this.BGWorkerDownLoadIcon.ProgressChanged += new System.ComponentModel.ProgressChangedEventHandler(this.BGWorkerDownLoadIcon_ProgressChanged);
       // 
-      // BGWorkerDownLoadBigImag
+      // BGWorkerDownLoadBigImage
       // 
-      this.BGWorkerDownLoadBigImag.WorkerReportsProgress = true;
-      this.BGWorkerDownLoadBigImag.DoWork += new System.ComponentModel.DoWorkEventHandler(this.BGWorkerDownLoadBigImag_DoWork);
-      this.BGWorkerDownLoadBigImag.ProgressChanged += new System.ComponentModel.ProgressChangedEventHandler(this.BGWorkerDownLoadBigImag_ProgressChanged);
+      this.BGWorkerDownLoadBigImage.WorkerReportsProgress = true;
+      this.BGWorkerDownLoadBigImage.DoWork += new System.ComponentModel.DoWorkEventHandler(this.BGWorkerDownLoadBigImage_DoWork);
+      this.BGWorkerDownLoadBigImage.ProgressChanged += new System.ComponentModel.ProgressChangedEventHandler(this.BGWorkerDownLoadBigImage_ProgressChanged);
       // 
       // PluginPanel
       // 
@@ -168,7 +168,7 @@ namespace CyroLia
       try
       {
         this.MouseWheel += new MouseEventHandler(PluginPanel_MouseWheel);
-        if (!this.backgroundWorkerSearch.IsBusy && !this.BGWorkerDownLoadBigImag.IsBusy && !this.BGWorkerDownLoadIcon.IsBusy)
+        if (!this.backgroundWorkerSearch.IsBusy && !this.BGWorkerDownLoadBigImage.IsBusy && !this.BGWorkerDownLoadIcon.IsBusy)
         {
           if (!proStartFinish || (pluginInfoList.Count == 0))
           {
@@ -239,9 +239,9 @@ namespace CyroLia
 
 
         drawRectangle = new Rectangle(this.Width / 2 - 90, this.Height / 2, 180, 40);
-        if (search == "")
-          search = Options.txt_Pleasewait;
-        e.Graphics.DrawString(search, fnt, drawBrush, drawRectangle);
+        if (waitText == "")
+          waitText = Options.txt_Pleasewait;
+        e.Graphics.DrawString(waitText, fnt, drawBrush, drawRectangle);
       }
       #endregion
       //
@@ -901,9 +901,9 @@ namespace CyroLia
     /// <param name="e"></param>
     private void searchTimer_Tick(object sender, System.EventArgs e)
     {
-      if (search == "") search = Options.txt_Pleasewait;
-      search = search + ".";
-      if (search.Contains("......")) search = Options.txt_Pleasewait;
+      if (waitText == "") waitText = Options.txt_Pleasewait;
+      waitText = waitText + ".";
+      if (waitText.Contains("......")) waitText = Options.txt_Pleasewait;
 
       this.Invalidate();
     }
@@ -969,7 +969,7 @@ namespace CyroLia
         }
         this.compareExistPlug();
         this.BGWorkerDownLoadIcon.RunWorkerAsync();
-        this.BGWorkerDownLoadBigImag.RunWorkerAsync();
+        this.BGWorkerDownLoadBigImage.RunWorkerAsync();
       }
       catch { }
     }
@@ -1050,7 +1050,7 @@ namespace CyroLia
     /// </summary>
     /// <param name="sender"></param>
     /// <param name="e"></param>
-    private void BGWorkerDownLoadBigImag_DoWork(object sender, System.ComponentModel.DoWorkEventArgs e)
+    private void BGWorkerDownLoadBigImage_DoWork(object sender, System.ComponentModel.DoWorkEventArgs e)
     {
       for (int i = 0; i < pluginInfoList.Count; i++)
       {
@@ -1067,7 +1067,7 @@ namespace CyroLia
             {
               System.IO.Stream rs = result.GetResponseStream();
               System.Drawing.Image im = new Bitmap(System.Drawing.Image.FromStream(rs), 120, 90);
-              this.BGWorkerDownLoadBigImag.ReportProgress(1);
+              this.BGWorkerDownLoadBigImage.ReportProgress(1);
               this.pluginInfoList[i].imagePicture = im;
               if (rs != null)
                 rs.Close();
@@ -1087,7 +1087,7 @@ namespace CyroLia
     /// </summary>
     /// <param name="sender"></param>
     /// <param name="e"></param>
-    private void BGWorkerDownLoadBigImag_ProgressChanged(object sender, System.ComponentModel.ProgressChangedEventArgs e)
+    private void BGWorkerDownLoadBigImage_ProgressChanged(object sender, System.ComponentModel.ProgressChangedEventArgs e)
     {
       this.Invalidate();
     }
@@ -1137,7 +1137,7 @@ namespace CyroLia
       string fileName = userState.Remove(0, userState.IndexOf(";") + 1);
       try
       {
-        if (returnPro)
+        if (closed)
           return;
 
         string oldState = this.pluginInfoList[listIndex].installState;
@@ -1177,7 +1177,7 @@ namespace CyroLia
     {
       try
       {
-        if (returnPro)
+        if (closed)
           return;
         string userState = e.UserState.ToString();
         this.pluginInfoList[System.Convert.ToInt32(userState.Substring(0, userState.IndexOf(";")))].progressPercentage = e.ProgressPercentage / 100.0;
@@ -1192,7 +1192,7 @@ namespace CyroLia
     /// <param name="e"></param>
     private void pluginManager_FormClosed(object sender, System.Windows.Forms.FormClosedEventArgs e)
     {
-      this.returnPro = true;
+      this.closed = true;
     }
     #endregion
     //
